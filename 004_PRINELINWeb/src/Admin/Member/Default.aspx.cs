@@ -1,0 +1,19 @@
+using System;
+using System.Web.UI.HtmlControls;
+using PRINELIN.Common;
+
+namespace PRINELIN.Web.Admin.Member
+{
+    public class Default : BaseAdminPage
+    {
+        protected HtmlHead Head1;
+        protected HtmlForm form1;
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            Authority(3);
+            if (IsPostBack)
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using PRINELIN.Common;
+
+namespace PRINELIN.Web.Admin.Order
+{
+    public partial class Default : BaseAdminPage
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            Authority(2);
+
+            if (IsPostBack) { }
+
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace PRINELIN.Web.Admin.Page
+{
+    public partial class Analyze
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

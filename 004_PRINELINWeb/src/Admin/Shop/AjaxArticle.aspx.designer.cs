@@ -1,0 +1,13 @@
+namespace PRINELIN.Web.Admin.Shop
+{
+    public partial class AjaxArticle
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputText keyword;
+
+        protected global::System.Web.UI.WebControls.Repeater repeater1;
+
+        protected global::PRINELIN.Common.Pager Pager1;
+    }
+}

@@ -1,0 +1,13 @@
+namespace PRINELIN.Web.Admin.Shop
+{
+    public partial class TopicList
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+
+        protected global::System.Web.UI.WebControls.Repeater Repeater1;
+
+        protected global::PRINELIN.Common.Pager Pager1;
+    }
+}

@@ -1,0 +1,10 @@
+using PRINELIN.Common;
+using PRINELIN.Data;
+
+namespace PRINELIN.Web.wap
+{
+    public class helps : BasePage
+    {
+        public helps() { }
+    }
+}

@@ -1,0 +1,9 @@
+namespace PRINELIN.Web.wap
+{
+    public class contact : BasePage
+    {
+        protected contact()
+        {
+        }
+    }
+}
