@@ -6,6 +6,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -446,7 +447,7 @@ namespace PRINELIN.Common
         /// <returns>父级的路径以/或\结束</returns>
         public static string FilePath(string path, bool map)
         {
-            string c = map ? "/" : "\\";
+            string c = map ? "/" : Path.DirectorySeparatorChar + "";
             if (path.IndexOf(c) == -1)
             {
                 return map ? "" : "./";
@@ -1169,6 +1170,72 @@ namespace PRINELIN.Common
 
         #endregion
 
+        #region 远程页面
+
+        /// <summary>
+        /// 读取远程页面，失败时返回空串
+        /// </summary>
+        /// <param name="url">地址</param>
+        /// <param name="encoding">页面编码</param>
+        /// <returns></returns>
+        public static string GetHtml(string url, string encoding)
+        {
+            try
+            {
+                using (var client = new WebClient())
+                {
+                    return Encoding.GetEncoding(encoding).GetString(client.DownloadData(url));
+                }
+            }
+            catch (WebException)
+            {
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// 正则匹配
+        /// </summary>
+        public static Match RegexMatch(string input, string pattern)
+        {
+            return Regex.Match(input, pattern, GetRegexOptions());
+        }
+
+        /// <summary>
+        /// 正则匹配全部
+        /// </summary>
+        public static MatchCollection RegexMatches(string input, string pattern)
+        {
+            return Regex.Matches(input, pattern, GetRegexOptions());
+        }
+
+        /// <summary>
+        /// 把远程图片保存到本站的/covers/目录，返回本地地址；地址为空或读取失败时返回空串
+        /// </summary>
+        public static string GetImage(string url)
+        {
+            if (string.IsNullOrEmpty(url)) return "";
+            string name = "/covers/" + Md5(url) + Path.GetExtension(url.Split('?')[0]);
+            string path = MapPath(name);
+            if (File.Exists(path)) return name;
+            try
+            {
+                using (var client = new WebClient())
+                {
+                    byte[] data = client.DownloadData(url);
+                    Directory.CreateDirectory(Path.GetDirectoryName(path));
+                    File.WriteAllBytes(path, data);
+                }
+                return name;
+            }
+            catch (WebException)
+            {
+                return "";
+            }
+        }
+
+        #endregion
+
         #region 缓存处理
 
         /// <summary>
@@ -1178,7 +1245,7 @@ namespace PRINELIN.Common
         /// <returns></returns>
         public static object CacheGet(string cacheKey)
         {
-            Cache objCache = HttpRuntime.Cache;
+            System.Web.Caching.Cache objCache = HttpRuntime.Cache;
             return objCache[cacheKey];
         }
 
@@ -1195,7 +1262,7 @@ namespace PRINELIN.Common
         /// </summary>
         public static void CacheSet(string cacheKey, object objObject, DateTime absoluteExpiration, TimeSpan slidingExpiration)
         {
-            Cache objCache = HttpRuntime.Cache;
+            System.Web.Caching.Cache objCache = HttpRuntime.Cache;
             objCache.Insert(cacheKey, objObject, null, absoluteExpiration, slidingExpiration);
         }
 
@@ -1204,7 +1271,7 @@ namespace PRINELIN.Common
         /// </summary>
         public static void CacheClear(string key)
         {
-            Cache objCache = HttpRuntime.Cache;
+            System.Web.Caching.Cache objCache = HttpRuntime.Cache;
             objCache.Remove(key);
         }
 
@@ -1213,7 +1280,7 @@ namespace PRINELIN.Common
         /// </summary>
         public static void CacheClear()
         {
-            Cache objCache = HttpRuntime.Cache;
+            System.Web.Caching.Cache objCache = HttpRuntime.Cache;
             List<string> list = new List<string>();
             IDictionaryEnumerator enumerator = objCache.GetEnumerator();
             while (enumerator.MoveNext())

@@ -15,7 +15,7 @@ namespace PRINELIN.Web.wap
             if (Action == "out")
             {
                 session.user = null;
-                session.cart.addr = new user_addr();
+                session.cart.addr = new PRINELIN.Model.user_addr();
                 MsSql.Session(session, true);
                 Session[Config.SitePrefix + "SessionID"] = session;
                 var sessionCookie = Request.Cookies[Config.SitePrefix + "SessionID"];
@@ -25,7 +25,7 @@ namespace PRINELIN.Web.wap
                     sessionCookie.Expires = System.DateTime.Now.AddDays(-1);
                     Response.AppendCookie(sessionCookie);
                 }
-                ShowMessage(0, "您已经安全退出了登录! ", new System.Collections.Hashtable { { "重新登录", "/login.aspx" }, { "返回首页", "/index.aspx" } });
+                ShowMessage(0, "您已经安全退出了登录! ", new System.Collections.Hashtable { { "重新登录", "login.aspx" }, { "返回首页", "/index.aspx" } });
             }
             else if (Action == "do")
             {

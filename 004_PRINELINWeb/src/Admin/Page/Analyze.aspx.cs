@@ -22,7 +22,7 @@ namespace PRINELIN.Web.Admin.Page
         private string _templateName = "";
 
         /// <summary>
-        /// The indent grows by one step for each folder visited and never shrinks.
+        /// The indent: one step for each folder level.
         /// </summary>
         private string _s = "";
 
@@ -43,7 +43,7 @@ namespace PRINELIN.Web.Admin.Page
                     _templateId = Convert.ToInt32(dt.Rows[i]["id"]);
                     _templateName = dt.Rows[i]["path"].ToString();
                     Result += string.Format("{0}.{1}<br />", dt.Rows[i]["id"], dt.Rows[i]["name"]);
-                    var path = Server.MapPath(string.Format("{0}templates/{1}/", Config.SitePath, dt.Rows[i]["path"]));
+                    var path = Server.MapPath(string.Format("{0}templates/{1}/", PRINELIN.Common.Config.SitePath, dt.Rows[i]["path"]));
                     Result += GetDirList(path);
                     Result += GetFileList(path, "");
                 }
@@ -61,6 +61,7 @@ namespace PRINELIN.Web.Admin.Page
                 b.AppendFormat("{1}{0}<br />", GetDirName(d), _s);
                 b.Append(GetFileList(d, _s));
                 b.Append(GetDirList(d));
+                _s = _s.Substring(12);
             }
             return b.ToString();
         }
@@ -77,9 +78,9 @@ namespace PRINELIN.Web.Admin.Page
                 // it.
                 if (split != "")
                 {
-                    _pageTemplate.GetTemplate(Config.SitePath, _templateName, Utils.FileName(f.Name), GetDirName(dirPath), 1, _templateId);
+                    _pageTemplate.GetTemplate(PRINELIN.Common.Config.SitePath, _templateName, Utils.FileName(f.Name), GetDirName(dirPath), 1, _templateId);
                 }
-                _pageTemplate.GetTemplate(Config.SitePath, _templateName, Utils.FileName(f.Name), 1, _templateId);
+                _pageTemplate.GetTemplate(PRINELIN.Common.Config.SitePath, _templateName, Utils.FileName(f.Name), 1, _templateId);
             }
             var s = b.ToString();
             return s;
@@ -87,9 +88,9 @@ namespace PRINELIN.Web.Admin.Page
 
         private static string GetDirName(string dirPath)
         {
-            // A trailing backslash is removed first, so "a\b\" gives "b".
-            dirPath = dirPath.TrimEnd('\\');
-            return dirPath.Substring(dirPath.LastIndexOf('\\') + 1);
+            // A trailing separator is removed first, so "a/b/" gives "b".
+            dirPath = dirPath.TrimEnd(Path.DirectorySeparatorChar);
+            return dirPath.Substring(dirPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
         }
     }
 }

@@ -292,7 +292,7 @@ namespace PRINELIN.Web.Admin.Shop
         {
             // The list file is keyed by the signed-in admin's id, so each administrator has a
             // separate batch-upload list. An empty file answers "null".
-            var json = Utils.FileRead(Config.FilesPath + "swfimgupload_" + Admin.id + ".txt", true);
+            var json = Utils.FileRead(PRINELIN.Common.Config.FilesPath + "swfimgupload_" + Admin.id + ".txt", true);
             Response.Write(json == "" ? "null" : json);
         }
 
@@ -302,10 +302,10 @@ namespace PRINELIN.Web.Admin.Shop
         void ClearSwfUpload()
         {
             // Overwrites the admin's list file with an empty string.
-            Utils.FileWrite(Config.FilesPath + "swfimgupload_" + Admin.id + ".txt", true, "", false);
+            Utils.FileWrite(PRINELIN.Common.Config.FilesPath + "swfimgupload_" + Admin.id + ".txt", true, "", false);
             // Reads the file back to confirm the clear. The answer is "1" only when the file is
             // now empty, otherwise "0".
-            Response.Write((Utils.FileRead(Config.FilesPath + "swfimgupload_" + Admin.id + ".txt", true) == "" ? "1" : "0"));
+            Response.Write((Utils.FileRead(PRINELIN.Common.Config.FilesPath + "swfimgupload_" + Admin.id + ".txt", true) == "" ? "1" : "0"));
         }
 
 
@@ -544,7 +544,7 @@ namespace PRINELIN.Web.Admin.Shop
             }
             // The LEFT JOIN keeps related goods that have no cover image. For those rows the path,
             // filename and fileext come back null.
-            var sql = string.Format("SELECT g.[id], g.[name], gi.[path], gi.[filename], gi.[fileext] FROM [shop_goods_rela] gr INNER JOIN [shop_goods] g ON g.[dele] = 0 AND gr.[rela_goods_id] = g.id LEFT JOIN [dbo].[shop_goods_image] gi ON g.[id] = gi.[goods_id] AND gi.[iscover] = 1 AND [g].[dele] = 0 WHERE gr.[dele] = 0 AND gr.[goods_id] = {0} ORDER BY g.[sort] ASC"
+            var sql = string.Format("SELECT g.[id], g.[name], gi.[path], gi.[filename], gi.[fileext] FROM [shop_goods_rela] gr INNER JOIN [shop_goods] g ON g.[dele] = 0 AND gr.[rela_goods_id] = g.id LEFT JOIN [dbo].[shop_goods_image] gi ON g.[id] = gi.[goods_id] AND gi.[iscover] = 1 AND gi.[dele] = 0 WHERE gr.[dele] = 0 AND gr.[goods_id] = {0} ORDER BY g.[sort] ASC"
                 , RequestHelper.QueryInt("id"));
             using (DataTable dt = SqlHelper.ExecuteDataSet(sql).Tables[0])
             {

@@ -11,7 +11,7 @@ namespace PRINELIN.Web.Admin.Tool
     /// <summary>
     /// This derives from Page, not BaseAdminPage, and Page_Load does nothing.
     /// </summary>
-    public class Default : Page
+    public class Default : System.Web.UI.Page
     {
         protected HtmlForm form1;
 

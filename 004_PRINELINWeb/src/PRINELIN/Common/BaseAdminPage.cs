@@ -55,7 +55,7 @@ namespace PRINELIN.Common
                 if (this.Admin.super == 1) return;
                 if (this.Admin.auths != null)
                 {
-                    List<auth> data = Admin.auths;
+                    List<AdminPermission> data = Admin.auths;
                     if (data.Any(auth => auth.id == authority))
                     {
                         return;
@@ -77,6 +77,8 @@ namespace PRINELIN.Common
             if (c != null) c.Expires = DateTime.Now.AddYears(-1);
 
             System.Web.HttpContext.Current.Request.Cookies.Remove("LoginInfo");
+            if (c != null) Response.Cookies.Set(c);
+            Session.Remove("Admin");
             Utils.ShowInfo("", 1, Utils.GetConfigString("adminpath") + "Login.aspx");
             GC.Collect();
         }

@@ -1,0 +1,1 @@
+<%@ Application Inherits="PRINELIN.Web.Global" Language="C#" %>

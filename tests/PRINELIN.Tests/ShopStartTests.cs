@@ -1,0 +1,98 @@
+using System.Data;
+using System.Data.SqlClient;
+using System.Net;
+using PRINELIN.Common;
+using PRINELIN.Data;
+using Xunit;
+
+namespace PRINELIN.Tests
+{
+    /// <summary>
+    /// The shop starts: sign in, permissions, sign out, and the data layer under the pages.
+    /// </summary>
+    [Collection("shop")]
+    public class ShopStartTests
+    {
+        private readonly ShopSite _site;
+
+        public ShopStartTests(ShopSite site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void Admin_signs_in_with_the_right_password_only()
+        {
+            var browser = _site.Browser();
+            var refused = browser.PostAsync("/Admin/Login.aspx", ShopSite.Form("username", "admin", "password", "wrong")).Result;
+            Assert.Equal(HttpStatusCode.OK, refused.StatusCode);
+            Assert.Contains("用户名或密码错误", refused.Content.ReadAsStringAsync().Result);
+            Assert.Contains("Login.aspx", browser.GetStringAsync("/Admin/Index.aspx").Result);
+
+            var signedIn = _site.Admin();
+            string index = signedIn.GetStringAsync("/Admin/Index.aspx").Result;
+            Assert.Contains("Config/Auth.aspx", index);
+        }
+
+        [Fact]
+        public void A_locked_administrator_is_refused()
+        {
+            _site.Scalar("INSERT INTO [shop_admin] ([username], [userpass], [super], [islock]) VALUES (@u, @p, 1, 1)",
+                new SqlParameter("@u", "locked1"), new SqlParameter("@p", Utils.Md5("pass1234")));
+            var answer = _site.Browser().PostAsync("/Admin/Login.aspx", ShopSite.Form("username", "locked1", "password", "pass1234")).Result;
+            Assert.Equal(HttpStatusCode.OK, answer.StatusCode);
+            Assert.Contains("锁定", answer.Content.ReadAsStringAsync().Result);
+        }
+
+        [Fact]
+        public void An_operator_reaches_only_the_pages_of_their_permissions()
+        {
+            int id = System.Convert.ToInt32(_site.Scalar("INSERT INTO [shop_admin] ([username], [userpass], [super]) VALUES (@u, @p, 0); SELECT @@IDENTITY",
+                new SqlParameter("@u", "member1"), new SqlParameter("@p", Utils.Md5("pass1234"))));
+            _site.Scalar("INSERT INTO [shop_admin_auth] ([admin_id], [auth_id]) VALUES (@id, 0); INSERT INTO [shop_admin_auth] ([admin_id], [auth_id]) VALUES (@id, 3)", new SqlParameter("@id", id));
+
+            var browser = _site.Admin("member1", "pass1234");
+            Assert.Equal(HttpStatusCode.OK, browser.GetAsync("/Admin/Member/Main.aspx").Result.StatusCode);
+            Assert.Equal(HttpStatusCode.Forbidden, browser.GetAsync("/Admin/Config/Auth.aspx").Result.StatusCode);
+        }
+
+        [Fact]
+        public void Logout_asks_for_a_login_again()
+        {
+            var browser = _site.Admin();
+            Assert.Contains("Config/Auth.aspx", browser.GetStringAsync("/Admin/Index.aspx").Result);
+            browser.GetStringAsync("/Admin/Index.aspx?action=logout").Wait();
+            string next = browser.GetStringAsync("/Admin/Index.aspx").Result;
+            Assert.DoesNotContain("Config/Auth.aspx", next);
+            Assert.Contains("Login.aspx", next);
+        }
+
+        [Fact]
+        public void ExecutePageProc_counts_all_rows_and_returns_one_page()
+        {
+            for (int i = 0; i < 7; i++)
+                _site.Scalar("INSERT INTO [shop_express] ([name], [website], [sort]) VALUES (@n, '', @s)", new SqlParameter("@n", "pageproc" + i), new SqlParameter("@s", i));
+            using (var conn = new SqlConnection(_site.ConnectionString))
+            {
+                var param = new PageParam { CurrPage = 2, PageSize = 3, Tables = "[shop_express] e", Fields = "e.[name], e.[sort]", Condition = "e.[dele] = 0 AND e.[name] LIKE 'pageproc%'", OrderBy = "e.[sort] DESC" };
+                DataTable page = SqlHelper.ExecutePageProc(conn, param).Tables[0];
+                Assert.Equal(7, param.RecordCount);
+                Assert.Equal(3, param.PageCount);
+                Assert.Equal(new object[] { "pageproc3", "pageproc2", "pageproc1" }, new[] { page.Rows[0]["name"], page.Rows[1]["name"], page.Rows[2]["name"] });
+                Assert.IsType<int>(page.Rows[0]["sort"]);
+            }
+        }
+
+        [Fact]
+        public void SqlDelete_hides_the_row_from_the_lists()
+        {
+            int id = System.Convert.ToInt32(_site.Scalar("INSERT INTO [shop_express] ([name], [website], [sort]) VALUES ('softdelete', '', 0); SELECT @@IDENTITY"));
+            using (var conn = new SqlConnection(_site.ConnectionString))
+            {
+                Assert.Equal(1, SqlHelper.ExecuteNonQuery(conn, CommandType.Text, GenSql.SqlDelete("[shop_express]", new[] { id.ToString() })));
+                Assert.Null(SqlHelper.ExecuteDataRow(conn, CommandType.Text, GenSql.SqlById("[shop_express]", "[name]", id)));
+                Assert.Equal(1, System.Convert.ToInt32(SqlHelper.ExecuteScalar(conn, CommandType.Text, "SELECT [dele] FROM [shop_express] WHERE [id] = " + id)));
+            }
+        }
+    }
+}
