@@ -60,7 +60,7 @@
     </ul>
     <h2>其它</h2>
     <ul>
-        <li><a href="FileManager/Default.aspx">文件管理</a></li>
+        <li><a href="FileManager/Default.aspx?target=file">文件管理</a></li>
         <li><a href="Report/Default.aspx">报表</a></li>
         <li><a href="Tool/Default.aspx">工具</a></li>
     </ul>

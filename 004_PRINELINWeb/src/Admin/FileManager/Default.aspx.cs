@@ -108,7 +108,7 @@ namespace PRINELIN.Web.Admin.FileManager
                     return;
                 }
                 string pathReal = Server.MapPath(current);
-                if (!pathReal.EndsWith("\\")) pathReal = pathReal + "\\";
+                if (!pathReal.EndsWith("\\") && !pathReal.EndsWith("/")) pathReal = pathReal + "\\";
                 Utils.FolderCreate(pathReal, false);
 
                 // Saved names are the time of day down to ten-thousandths of a second, so two
@@ -123,7 +123,7 @@ namespace PRINELIN.Web.Admin.FileManager
                 // Only uploads outside the root and outside any "upload\" folder are saved as-is;
                 // everything else goes to the dated upload folder with thumbnails.
                 if (pathReal.ToLower() != Utils.MapPath(Common.Config.FilesPath).ToLower()
-                    && pathReal.ToLower().IndexOf("upload\\") == -1)
+                    && pathReal.ToLower().IndexOf("upload" + Path.DirectorySeparatorChar) == -1)
                 {
                     // rename=0 keeps the client's file name instead of the timestamp.
                     if (RequestHelper.FormInt("rename", 0) == 0) fileName = Utils.FileName(file.FileName);
@@ -133,7 +133,7 @@ namespace PRINELIN.Web.Admin.FileManager
                 {
                     // Dated layout "upload/yyyy/MMdd/", for example "upload/2020/0315/".
                     pathReal = Utils.MapPath(Common.Config.FilesPath + "upload/" + System.DateTime.Now.ToString("yyyy/MMdd/"));
-                    if (!pathReal.EndsWith("\\")) pathReal = pathReal + "\\";
+                    if (!pathReal.EndsWith("\\") && !pathReal.EndsWith("/")) pathReal = pathReal + "\\";
                     Utils.FolderCreate(pathReal + "temp\\", false);
 
                     // The original stays in temp; each thumbnail is derived from this copy.
@@ -151,30 +151,30 @@ namespace PRINELIN.Web.Admin.FileManager
                         {
                             // Without a watermark the thumbnail goes straight to
                             // "<width>\<name>.jpg".
-                            Utils.ImageThumbnail(string.Format("{0}temp\\{1}{2}", pathReal, fileName, ext),
-                                string.Format("{0}{1}\\{2}.jpg", pathReal, size[0], fileName), int.Parse(size[0]), int.Parse(size[1]), size[2]);
+                            Utils.ImageThumbnail(string.Format("{0}temp/{1}{2}", pathReal, fileName, ext),
+                                string.Format("{0}{1}/{2}.jpg", pathReal, size[0], fileName), int.Parse(size[0]), int.Parse(size[1]), size[2]);
                         }
                         else
                         {
                             // A watermark needs an intermediate file, "<name>_<width><ext>" in
                             // temp, which is deleted after the mark is applied.
-                            Utils.ImageThumbnail(string.Format("{0}temp\\{1}{2}", pathReal, fileName, ext),
-                                string.Format("{0}temp\\{1}_{2}{3}", pathReal, fileName, size[0], ext), int.Parse(size[0]), int.Parse(size[1]), size[2]);
+                            Utils.ImageThumbnail(string.Format("{0}temp/{1}{2}", pathReal, fileName, ext),
+                                string.Format("{0}temp/{1}_{2}{3}", pathReal, fileName, size[0], ext), int.Parse(size[0]), int.Parse(size[1]), size[2]);
 
                             if (int.Parse(size[3]) == 1)
                             {
-                                Utils.ImageAddWater(string.Format("{0}temp\\{1}_{2}{3}", pathReal, fileName, size[0], ext),
-                                    string.Format("{0}{1}\\{2}.jpg", pathReal, size[0], fileName),
+                                Utils.ImageAddWater(string.Format("{0}temp/{1}_{2}{3}", pathReal, fileName, size[0], ext),
+                                    string.Format("{0}{1}/{2}.jpg", pathReal, size[0], fileName),
                                     4, Utils.GetConfigString("WaterText"), 80, "Verdana", 12);
                             }
                             else
                             {
-                                Utils.ImageAddWater(string.Format("{0}temp\\{1}_{2}{3}", pathReal, fileName, size[0], ext),
-                                    string.Format("{0}{1}\\{2}.jpg", pathReal, size[0], fileName), 4,
+                                Utils.ImageAddWater(string.Format("{0}temp/{1}_{2}{3}", pathReal, fileName, size[0], ext),
+                                    string.Format("{0}{1}/{2}.jpg", pathReal, size[0], fileName), 4,
                                     Utils.GetConfigString("WaterPath"), 80, 80);
                             }
 
-                            Utils.FileDelete(string.Format("{0}temp\\{1}_{2}{3}", pathReal, fileName, size[0], ext), false);
+                            Utils.FileDelete(string.Format("{0}temp/{1}_{2}{3}", pathReal, fileName, size[0], ext), false);
                         }
                     }
                 }
@@ -268,9 +268,9 @@ namespace PRINELIN.Web.Admin.FileManager
 
         private bool IsInFilesPath(string fullPath)
         {
-            // GetFullPath resolves "..". The trailing backslash stops a sibling such as "files2"
+            // GetFullPath resolves "..". The trailing separator stops a sibling such as "files2"
             // from matching root "files"; the root itself does not pass.
-            string basePath = Path.GetFullPath(Server.MapPath(Utils.GetConfigString("FilesPath"))).TrimEnd('\\') + "\\";
+            string basePath = Path.GetFullPath(Server.MapPath(Utils.GetConfigString("FilesPath"))).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
             string target = Path.GetFullPath(fullPath);
             return target.StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
         }

@@ -23,14 +23,14 @@ namespace PRINELIN.Web.Admin.Member
         {
             Authority((int)eyAuth.用户管理);
 
-            int groupId = RequestHelper.QueryInt("id");
+            int groupId = RequestHelper.QueryInt("id", -1);
             if (IsPostBack)
             {
                 Save(groupId);
             }
             else
             {
-                if (groupId == 0)
+                if (groupId < 0)
                     return;
 
                 using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
@@ -83,10 +83,10 @@ namespace PRINELIN.Web.Admin.Member
                 if (conn.State != ConnectionState.Open)
                     conn.Open();
 
-                // A positive groupId updates the live row and selects the id. Otherwise an insert
+                // A groupId of 0 or more updates the live row and selects the id. Otherwise an insert
                 // runs unless a live group already has this name, in which case -1 is selected.
                 // Name clashes are checked only on insert.
-                int result = Convert.ToInt32(SqlHelper.ExecuteScalar(conn, CommandType.Text, string.Format(@"IF EXISTS (SELECT 1 WHERE {0} > 0) BEGIN UPDATE [dbo].[shop_user_group] SET [name] = @name, [discount] = {1}, [score] = {2}, [isdef] = {3} WHERE [dele] = 0 AND [id] = {0}; SELECT {0}; END ELSE BEGIN IF EXISTS (SELECT 1 FROM [dbo].[shop_user_group] WHERE [dele] = 0 AND [name] = @name) BEGIN SELECT -1; END ELSE BEGIN INSERT INTO [dbo].[shop_user_group] ([name], [discount], [score], [isdef]) VALUES (@name, {1}, {2}, {3}); SELECT @@IDENTITY; SELECT @@IDENTITY; END END", groupId, num, score, def), new SqlParameter("@name", name ?? string.Empty)));
+                int result = Convert.ToInt32(SqlHelper.ExecuteScalar(conn, CommandType.Text, string.Format(@"IF EXISTS (SELECT 1 WHERE {0} > -1) BEGIN UPDATE [dbo].[shop_user_group] SET [name] = @name, [discount] = {1}, [score] = {2}, [isdef] = {3} WHERE [dele] = 0 AND [id] = {0}; SELECT {0}; END ELSE BEGIN IF EXISTS (SELECT 1 FROM [dbo].[shop_user_group] WHERE [dele] = 0 AND [name] = @name) BEGIN SELECT -1; END ELSE BEGIN INSERT INTO [dbo].[shop_user_group] ([name], [discount], [score], [isdef]) VALUES (@name, {1}, {2}, {3}); SELECT @@IDENTITY; SELECT @@IDENTITY; END END", groupId, num, score, def), new SqlParameter("@name", name ?? string.Empty)));
                 if (result == -1)
                 {
                     Utils.ShowInfo("用户分组“" + name + "”已经存在！", 1, "about:blank");
