@@ -72,7 +72,7 @@ namespace PRINELIN.Web.Admin.Order
                 {
                     if (dt.Rows.Count == 0)
                     {
-                        Utils.ShowInfo("参数错误！", 1, "Store.aspx");
+                        Utils.ShowInfo("参数错误！", 1, "Express.aspx");
                     }
                     name.Value = dt.Rows[0]["name"].ToString();
                     website.Value = dt.Rows[0]["website"].ToString();

@@ -79,7 +79,7 @@ namespace PRINELIN.Web.Admin.Order
                 {
                     if (dt.Rows.Count == 0)
                     {
-                        Utils.ShowInfo("参数错误！", 1, "Store.aspx");
+                        Utils.ShowInfo("参数错误！", 1, "Payment.aspx");
                     }
                     type.Value = dt.Rows[0]["type"].ToString();
                     name.Value = dt.Rows[0]["name"].ToString();

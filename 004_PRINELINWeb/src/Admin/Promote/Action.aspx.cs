@@ -48,7 +48,7 @@ namespace PRINELIN.Web.Admin.Promote
                 Response.Write("-1");
                 return;
             }
-            Response.Write(SqlHelper.ExecuteNonQuery(GenSql.SqlDelete("[shop_event]", id)));
+            Response.Write(SqlHelper.ExecuteNonQuery(GenSql.SqlDelete("[shop_promote]", id)));
         }
     }
 }

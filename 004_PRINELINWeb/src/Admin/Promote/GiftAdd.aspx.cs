@@ -102,7 +102,7 @@ namespace PRINELIN.Web.Admin.Promote
                         "END " +
                         "ELSE " +
                         "BEGIN " +
-                            "INSERT INTO [dbshop].[dbo].[shop_gift] ([name], [cover], [enable], [sort], [num], [store], [weight], [remarks], [istime], [starttime], [endtime]) VALUES " +
+                            "INSERT INTO [dbo].[shop_gift] ([name], [cover], [enable], [sort], [num], [store], [weight], [remarks], [istime], [starttime], [endtime]) VALUES " +
                             "(@name, @cover, @enable, @sort, @num, @store, @weight, @remarks, @istime, @starttime, @endtime);SELECT @@IDENTITY; " +
                         "END " +
                     "END", sqlCon);

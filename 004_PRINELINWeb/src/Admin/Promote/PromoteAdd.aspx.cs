@@ -31,7 +31,7 @@ namespace PRINELIN.Web.Admin.Promote
             else
             {
                 if (promoteId == 0) return;
-                using (var dt = SqlHelper.ExecuteDataSet(GenSql.SqlById("[shop_promote]", "[type], [title], [enable], [recom], [sum], [num], [istime], [starttime], [endtime]", promoteId)).Tables[0])
+                using (var dt = SqlHelper.ExecuteDataSet(GenSql.SqlById("[shop_promote]", "[type], [title], [enable], [recom], [sum], [num], [istime], [starttime], [endtime], [remarks]", promoteId)).Tables[0])
                 {
                     if (dt.Rows.Count == 0)
                     {
@@ -48,6 +48,7 @@ namespace PRINELIN.Web.Admin.Promote
                     istime.Checked = Convert.ToByte(dt.Rows[0]["istime"]) == 1;
                     starttime.Value = dt.Rows[0]["starttime"].ToString();
                     endtime.Value = dt.Rows[0]["endtime"].ToString();
+                    remarks.Value = dt.Rows[0]["remarks"].ToString();
                 }
             }
         }

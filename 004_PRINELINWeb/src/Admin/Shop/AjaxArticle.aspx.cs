@@ -50,6 +50,7 @@ namespace PRINELIN.Web.Admin.Shop
                 PageCount = 0
             };
             if (category != 0) param.Condition += string.Format("AND [category_id] = {0} ", category);
+            if (kw != "") param.Condition += string.Format("AND [title] LIKE '%{0}%' ", kw.Replace("'", "''"));
             repeater1.DataSource = SqlHelper.ExecutePageProc(param).Tables[0];
             repeater1.DataBind();
             Pager1.PageSize = param.PageSize;

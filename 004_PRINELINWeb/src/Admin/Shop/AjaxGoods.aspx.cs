@@ -56,6 +56,8 @@ namespace PRINELIN.Web.Admin.Shop
 
                 if (categoryId != 0)
                     pp.Condition += string.Format("AND [category_id] = {0} ", categoryId);
+                if (word != "")
+                    pp.Condition += string.Format("AND [name] LIKE '%{0}%' ", word.Replace("'", "''"));
 
                 switch (TagId)
                 {

@@ -58,7 +58,7 @@ namespace PRINELIN.Web.Admin.Shop
                     // the brand list.
                     if (dr == null)
                     {
-                        Utils.ShowInfo("参数错误，品牌不存在...", 1, "Brand.aspx");
+                        Utils.ShowInfo("参数错误，品牌不存在...", 1, "BrandList.aspx");
                         return;
                     }
 
@@ -162,7 +162,7 @@ namespace PRINELIN.Web.Admin.Shop
                                                                                                }));
                     }
                 }
-                Utils.ShowInfo("", 2, "Brand.aspx");
+                Utils.ShowInfo("", 2, "BrandList.aspx");
             }
         }
     }

@@ -73,7 +73,7 @@ namespace PRINELIN.Web.Admin.Shop
                                                                 categoryId));
                     if (dr == null)
                     {
-                        Utils.ShowInfo("错误，分类记录不存在! ", 2, "Category.aspx");
+                        Utils.ShowInfo("错误，分类记录不存在! ", 2, "CategoryList.aspx");
                         return;
                     }
                     else
@@ -175,19 +175,18 @@ namespace PRINELIN.Web.Admin.Shop
                 #region 添加品牌
                 // Brand links are synced. Live links whose brand is not in the submitted list get
                 // [dele] = 1, and submitted brands without a link get one.
-                if (RequestHelper.FormString("brand") != "")
                 {
                     var sb = new StringBuilder();
                     // Each entry must parse as an integer. Convert.ToInt32 throws on anything
                     // else.
                     string[] brands = RequestHelper.FormString("brand", ',');
-                    sb.AppendFormat("UPDATE [dbo].[shop_category_brand] SET [dele] = 1 WHERE [dele] = 0 AND [category_id] = {0} AND [brand_id] NOT IN ({1});",
-                                    categoryId, string.Join(",", brands.Select(s => Convert.ToInt32(s))));
+                    sb.AppendFormat("UPDATE [dbo].[shop_category_brand] SET [dele] = 1 WHERE [dele] = 0 AND [category_id] = {0} AND [brand_id] NOT IN ({1}0);",
+                                    categoryId, string.Concat(brands.Select(s => Convert.ToInt32(s) + ",")));
 
                     // A brand id of 0 is kept in the NOT IN list above but never inserted.
                     foreach (string brand in brands.Where(s => Convert.ToInt32(s) != 0))
                     {
-                        sb.AppendFormat("IF EXISTS(SELECT 1 FROM [shop_category_brand] WHERE [category_id] = {0} AND [brand_id] = {1}) " +
+                        sb.AppendFormat("IF EXISTS(SELECT 1 FROM [shop_category_brand] WHERE [dele] = 0 AND [category_id] = {0} AND [brand_id] = {1}) " +
                     "BEGIN SELECT 0; END " +
                     "ELSE " +
                     "BEGIN INSERT INTO [shop_category_brand] (category_id, brand_id) VALUES ({0}, {1}) END;",
@@ -285,7 +284,7 @@ namespace PRINELIN.Web.Admin.Shop
                     foreach (var spec in specs)
                     {
                         sb.AppendFormat(
-                            "IF EXISTS(SELECT 1 FROM [shop_category_spec] WHERE [category_id] = {0} AND [spec_id] = {1}) " +
+                            "IF EXISTS(SELECT 1 FROM [shop_category_spec] WHERE [dele] = 0 AND [category_id] = {0} AND [spec_id] = {1}) " +
                             "BEGIN SELECT -1; END " +
                             "ELSE " +
                             "BEGIN INSERT INTO [shop_category_spec] (category_id, spec_id) VALUES ({0}, {1});SELECT @@identity END;",
@@ -315,7 +314,7 @@ namespace PRINELIN.Web.Admin.Shop
                 #endregion
 
                 // This is reached only when every step above passed without returning.
-                Utils.ShowInfo("", 2, "Category.aspx");
+                Utils.ShowInfo("", 2, "CategoryList.aspx");
             }
         }
 

@@ -93,7 +93,7 @@ namespace PRINELIN.Web.Admin.Shop
                     #region 规格值插入&更新
                     // The value fields are parallel lists split on commas. texts and icons need at
                     // least as many entries as ids.
-                    string[] ids = RequestHelper.FormString("id").Split(',');
+                    string[] ids = RequestHelper.FormString("id", ',');
                     string[] texts = RequestHelper.FormString("text").Split(',');
                     string[] icons = RequestHelper.FormString("icon").Split(',');
                     StringBuilder sqls = new StringBuilder();

@@ -120,9 +120,9 @@ namespace PRINELIN.Web.Admin.Shop
                     conn.Open();
 
                 // A positive topicId updates the live topic and selects topicId. Otherwise -1 is
-                // selected when a live topic in the same model has a name equal to the submitted
-                // tag, or else the new topic is inserted and its identity selected.
-                int result = Convert.ToInt32(SqlHelper.ExecuteScalar(conn, CommandType.Text, string.Format(@"IF EXISTS (SELECT 1 WHERE {0} > 0) BEGIN UPDATE [shop_topic] SET [model_id] = {1}, [tag] = @tag, [name] = @name, [cover] = @cover, [intro] = @intro, [isrecom] = {2}, [sort] = {3} WHERE [dele] = 0 AND [id] = {0}; SELECT {0}; END ELSE BEGIN IF EXISTS (SELECT 1 FROM shop_topic WHERE dele = 0 AND [model_id] = {1} AND name = @tag) BEGIN SELECT -1; END ELSE BEGIN INSERT INTO [shop_topic] ([model_id], [tag], [name], [cover], [intro], [isrecom], [sort]) VALUES ({1}, @tag, @name, @cover, @intro, {2}, {3}); SELECT @@IDENTITY; END; END;", topicId, model_id, recom, sort),
+                // selected when a live topic in the same model has the submitted name,
+                // or else the new topic is inserted and its identity selected.
+                int result = Convert.ToInt32(SqlHelper.ExecuteScalar(conn, CommandType.Text, string.Format(@"IF EXISTS (SELECT 1 WHERE {0} > 0) BEGIN UPDATE [shop_topic] SET [model_id] = {1}, [tag] = @tag, [name] = @name, [cover] = @cover, [intro] = @intro, [isrecom] = {2}, [sort] = {3} WHERE [dele] = 0 AND [id] = {0}; SELECT {0}; END ELSE BEGIN IF EXISTS (SELECT 1 FROM shop_topic WHERE dele = 0 AND [model_id] = {1} AND name = @name) BEGIN SELECT -1; END ELSE BEGIN INSERT INTO [shop_topic] ([model_id], [tag], [name], [cover], [intro], [isrecom], [sort]) VALUES ({1}, @tag, @name, @cover, @intro, {2}, {3}); SELECT @@IDENTITY; END; END;", topicId, model_id, recom, sort),
                     new SqlParameter("@tag", tag),
                     new SqlParameter("@name", name),
                     new SqlParameter("@cover", cover),
@@ -176,7 +176,7 @@ namespace PRINELIN.Web.Admin.Shop
                 }
                 #endregion
 
-                Utils.ShowInfo("", 2, "Topic.aspx");
+                Utils.ShowInfo("", 2, "TopicList.aspx");
             }
             #endregion
         }

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="PRINELIN.Web.Admin.Promote.Action" %>

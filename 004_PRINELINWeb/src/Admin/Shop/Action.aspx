@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="PRINELIN.Web.Admin.Shop.Action" %>
