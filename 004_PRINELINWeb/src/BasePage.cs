@@ -225,7 +225,7 @@ namespace PRINELIN.Web
                 var info = Utils.CacheGet(Config.SitePrefix + "Model.category_attr_" + AttrId);
                 if (info == null)
                 {
-                    info = MsSql.CategoryAttr(AttrValueId);
+                    info = MsSql.CategoryAttr(AttrId);
                     if (info == null) return null;
 
                     Utils.CacheSet(Config.SitePrefix + "Model.category_attr_" + AttrId, info);

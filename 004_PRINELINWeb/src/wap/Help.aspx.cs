@@ -17,7 +17,7 @@ namespace PRINELIN.Web.wap
             {
                 T = MsSql.Help(id);
                 if (T == null)
-                    ShowMessage(0, "对不起，帮助主题不存在或已被删除！", new Hashtable { { "返回前页", Request.UrlReferrer }, { "返回首页", "/" } });
+                    ShowMessage(0, "对不起，帮助主题不存在或已被删除！", new Hashtable { { "返回前页", Context.Request.UrlReferrer }, { "返回首页", "/" } });
             }
         }
     }

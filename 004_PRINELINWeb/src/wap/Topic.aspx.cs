@@ -15,7 +15,7 @@ namespace PRINELIN.Web.wap
             else
             {
                 T = MsSql.Topic(id);
-                if (T == null) ShowMessage(0, "对不起，专题已过期或被删除！", new Hashtable { { "返回前页", Request.UrlReferrer }, { "返回首页", "/" } });
+                if (T == null) ShowMessage(0, "对不起，专题已过期或被删除！", new Hashtable { { "返回前页", Context.Request.UrlReferrer }, { "返回首页", "/" } });
             }
         }
     }

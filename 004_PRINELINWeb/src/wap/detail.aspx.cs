@@ -33,7 +33,7 @@ namespace PRINELIN.Web.wap
             {
                 // The cache key must match the one written at the end of this constructor, or
                 // every request would miss the cache.
-                G = Utils.CacheGet(Config.SitePrefix + "detail_" + GoodsId) as detail_info;
+                G = Utils.CacheGet(Config.SitePrefix + "detail_" + GoodsId + "_" + ItemId) as detail_info;
 
                 // On a cache hit these page fields come from the cached object, because the inline
                 // assignments in the initializer below only run on a cache miss.
@@ -174,7 +174,7 @@ namespace PRINELIN.Web.wap
 
                     // The object is stored under the same key read at the top, including any item
                     // overrides applied above.
-                    Utils.CacheSet(Config.SitePrefix + "detail_" + G.id, G);
+                    Utils.CacheSet(Config.SitePrefix + "detail_" + G.id + "_" + ItemId, G);
                 }
             }
         }

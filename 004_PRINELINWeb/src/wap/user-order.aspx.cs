@@ -95,7 +95,7 @@ namespace PRINELIN.Web.wap
             if (session.user == null)
             {
                 Hashtable hashtable = new Hashtable();
-                hashtable.Add("登录", "/login.aspx");
+                hashtable.Add("登录", "login.aspx");
 
                 ShowMessage(0, "请登录后操作...", hashtable);
                 return;

@@ -14,7 +14,7 @@ namespace PRINELIN.Web.wap
             base.OnInit(e);
             if (session.user == null)
             {
-                Utils.PageMessage("请登录后操作", "请登录后操作", new Hashtable { { "登录", "/login.aspx" } });
+                Utils.PageMessage("请登录后操作", "请登录后操作", new Hashtable { { "登录", "login.aspx" } });
             }
             else
             {

@@ -19,7 +19,7 @@ namespace PRINELIN.Web.wap
         {
             base.OnInit(e);
             if (session.user == null)
-                Utils.PageMessage("请登录后操作", "请登录后操作", new System.Collections.Hashtable { { "登录", "/login.aspx" } });
+                Utils.PageMessage("请登录后操作", "请登录后操作", new System.Collections.Hashtable { { "登录", "login.aspx" } });
             else
             {
                 var pr = new PageParam

@@ -26,7 +26,7 @@ namespace PRINELIN.Web.wap
             if (session.user == null)
             {
                 ShowMessage(0, "请登录后操作...", new Hashtable {
-                    {"登录", "/login.aspx"}
+                    {"登录", "login.aspx"}
                 });
                 return;
             }
@@ -36,7 +36,7 @@ namespace PRINELIN.Web.wap
             if (id == 0)
             {
                 ShowMessage(0, "参数错误...", new Hashtable {
-                    {"订单列表", "/user_order.aspx"}
+                    {"订单列表", "user_order.aspx"}
                 });
                 return;
             }
@@ -51,7 +51,7 @@ namespace PRINELIN.Web.wap
             if (row == null)
             {
                 ShowMessage(0, "订单不存在...", new Hashtable {
-                    {"订单列表", "/user_order.aspx"}
+                    {"订单列表", "user_order.aspx"}
                 });
                 return;
             }
@@ -73,7 +73,7 @@ namespace PRINELIN.Web.wap
             if (row == null)
             {
                 ShowMessage(0, "订单信息错误...", new Hashtable {
-                    {"订单列表", "/user_order.aspx"}
+                    {"订单列表", "user_order.aspx"}
                 });
                 return;
             }
@@ -95,7 +95,7 @@ namespace PRINELIN.Web.wap
             if(dtItems.Rows.Count == 0)
             {
                 ShowMessage(0, "订单信息错误...", new Hashtable {
-                    {"订单列表", "/user_order.aspx"}
+                    {"订单列表", "user_order.aspx"}
                 });
                 return;
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Data;
+using System.Data.SqlClient;
 using PRINELIN.Common;
 using PRINELIN.Data;
 
@@ -50,8 +51,8 @@ namespace PRINELIN.Web.Admin.Shop
                 PageCount = 0
             };
             if (category != 0) param.Condition += string.Format("AND [category_id] = {0} ", category);
-            if (kw != "") param.Condition += string.Format("AND [title] LIKE '%{0}%' ", kw.Replace("'", "''"));
-            repeater1.DataSource = SqlHelper.ExecutePageProc(param).Tables[0];
+            if (kw != "") param.Condition += "AND [title] LIKE @keyword ";
+            repeater1.DataSource = SqlHelper.ExecutePageProc(param, new SqlParameter("@keyword", "%" + kw + "%")).Tables[0];
             repeater1.DataBind();
             Pager1.PageSize = param.PageSize;
             Pager1.RecordCount = param.RecordCount;

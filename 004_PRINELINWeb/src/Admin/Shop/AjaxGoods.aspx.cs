@@ -57,7 +57,7 @@ namespace PRINELIN.Web.Admin.Shop
                 if (categoryId != 0)
                     pp.Condition += string.Format("AND [category_id] = {0} ", categoryId);
                 if (word != "")
-                    pp.Condition += string.Format("AND [name] LIKE '%{0}%' ", word.Replace("'", "''"));
+                    pp.Condition += "AND [name] LIKE @keyword ";
 
                 switch (TagId)
                 {
@@ -75,7 +75,7 @@ namespace PRINELIN.Web.Admin.Shop
                         break;
                 }
 
-                repeater1.DataSource = SqlHelper.ExecutePageProc(pp).Tables[0];
+                repeater1.DataSource = SqlHelper.ExecutePageProc(pp, new SqlParameter("@keyword", "%" + word + "%")).Tables[0];
                 repeater1.DataBind();
 
                 Pager1.PageSize = pp.PageSize;

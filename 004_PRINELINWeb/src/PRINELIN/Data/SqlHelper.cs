@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
@@ -121,24 +122,30 @@ namespace PRINELIN.Data
         /// <summary>
         /// 分页查询：用ROW_NUMBER() OVER (ORDER BY …)取出当前页，并用COUNT(*)填入RecordCount和PageCount
         /// </summary>
-        public static DataSet ExecutePageProc(PageParam param)
+        public static DataSet ExecutePageProc(PageParam param, params SqlParameter[] parms)
         {
             using (var conn = new SqlConnection(ConnectionString))
             {
-                return ExecutePageProc(conn, param);
+                return ExecutePageProc(conn, param, parms);
             }
         }
 
-        public static DataSet ExecutePageProc(SqlConnection conn, PageParam param)
+        /// <summary>
+        /// 分页查询，条件中的参数由parms给出
+        /// </summary>
+        public static DataSet ExecutePageProc(SqlConnection conn, PageParam param, params SqlParameter[] parms)
         {
             if (param.CurrPage < 1) param.CurrPage = 1;
             string where = string.IsNullOrEmpty(param.Condition) ? "" : " WHERE " + param.Condition;
             string sql = string.Format(
                 "SELECT COUNT(*) FROM {0}{1}; SELECT * FROM (SELECT ROW_NUMBER() OVER (ORDER BY {2}) AS [RowNumber], {3} FROM {0}{1}) T WHERE [RowNumber] BETWEEN @first AND @last ORDER BY [RowNumber]",
                 param.Tables, where, param.OrderBy, param.Fields);
-            DataSet ds = ExecuteDataSet(conn, CommandType.Text, sql,
+            var all = new List<SqlParameter>(parms)
+            {
                 new SqlParameter("@first", (param.CurrPage - 1) * param.PageSize + 1),
-                new SqlParameter("@last", param.CurrPage * param.PageSize));
+                new SqlParameter("@last", param.CurrPage * param.PageSize)
+            };
+            DataSet ds = ExecuteDataSet(conn, CommandType.Text, sql, all.ToArray());
             param.RecordCount = Convert.ToInt32(ds.Tables[0].Rows[0][0]);
             param.PageCount = param.PageSize > 0 ? (param.RecordCount + param.PageSize - 1) / param.PageSize : 0;
             ds.Tables.RemoveAt(0);
