@@ -33,16 +33,9 @@ namespace PRINELIN.Tests
             CopyDir(Path.Combine(Repo, "004_PRINELINWeb", "src"), Root);
 
             int dbPort = FreePort();
-            _db = Start("dotnet", string.Format("run --no-build --project \"{0}\" -- {1} \"{2}\"", Path.Combine(Repo, "stubs", "SqlServer"), dbPort, Path.Combine(_temp, "shop.db")), Repo);
-            WaitForPort(dbPort);
+            _db = StartStub("SqlServer", dbPort, " \"" + Path.Combine(_temp, "shop.db") + "\"");
             ConnectionString = string.Format("Data Source=127.0.0.1,{0};Initial Catalog=shop;User ID=sa;Password=shop;", dbPort);
-            string config = Path.Combine(Root, "web.config");
-            File.WriteAllText(config, File.ReadAllText(config).Replace("127.0.0.1,14330", "127.0.0.1," + dbPort));
-
-            int webPort = FreePort();
-            _web = Start(Xsp, string.Format("--root \"{0}\" --address 127.0.0.1 --port {1} --nonstop", Root, webPort), Root);
-            WaitForPort(webPort);
-            Url = "http://127.0.0.1:" + webPort;
+            _web = StartWeb(Root, "127.0.0.1,14330", "127.0.0.1," + dbPort, out Url);
         }
 
         /// <summary>
@@ -102,6 +95,31 @@ namespace PRINELIN.Tests
             Stop(_web);
             Stop(_db);
             try { Directory.Delete(_temp, true); } catch (IOException) { }
+        }
+
+        /// <summary>
+        /// Starts a stand-in from stubs/ the README's way and waits until it listens.
+        /// </summary>
+        internal static Process StartStub(string name, int port, string moreArgs)
+        {
+            var p = Start("dotnet", string.Format("run --no-build --project \"{0}\" -- {1}{2}", Path.Combine(Repo, "stubs", name), port, moreArgs), Repo);
+            WaitForPort(port);
+            return p;
+        }
+
+        /// <summary>
+        /// Points the copied web root's web.config at the stand-in's port, then serves the root with
+        /// the xsp4 stand-in on a free port.
+        /// </summary>
+        internal static Process StartWeb(string root, string setting, string value, out string url)
+        {
+            string config = Path.Combine(root, "web.config");
+            File.WriteAllText(config, File.ReadAllText(config).Replace(setting, value));
+            int port = FreePort();
+            var p = Start(Xsp, string.Format("--root \"{0}\" --address 127.0.0.1 --port {1} --nonstop", root, port), root);
+            WaitForPort(port);
+            url = "http://127.0.0.1:" + port;
+            return p;
         }
 
         internal static Process Start(string file, string args, string dir)
@@ -179,15 +197,8 @@ namespace PRINELIN.Tests
             ShopSite.CopyDir(Path.Combine(ShopSite.Repo, "001_BooksControllers", "src"), root);
 
             int novelPort = ShopSite.FreePort();
-            _novels = ShopSite.Start("dotnet", string.Format("run --no-build --project \"{0}\" -- {1}", Path.Combine(ShopSite.Repo, "stubs", "NovelSite"), novelPort), ShopSite.Repo);
-            ShopSite.WaitForPort(novelPort);
-            string config = Path.Combine(root, "web.config");
-            File.WriteAllText(config, File.ReadAllText(config).Replace("http://127.0.0.1:8082", "http://127.0.0.1:" + novelPort));
-
-            int webPort = ShopSite.FreePort();
-            _web = ShopSite.Start(ShopSite.Xsp, string.Format("--root \"{0}\" --address 127.0.0.1 --port {1} --nonstop", root, webPort), root);
-            ShopSite.WaitForPort(webPort);
-            Url = "http://127.0.0.1:" + webPort;
+            _novels = ShopSite.StartStub("NovelSite", novelPort, "");
+            _web = ShopSite.StartWeb(root, "http://127.0.0.1:8082", "http://127.0.0.1:" + novelPort, out Url);
         }
 
         public string Get(string path)

@@ -24,7 +24,6 @@ namespace PRINELIN.Data
             if (string.IsNullOrEmpty(username)) return null;
             using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
             {
-                if (conn.State != ConnectionState.Open) conn.Open();
                 DataRow dr = SqlHelper.ExecuteDataRow(conn, CommandType.Text,
                     "SELECT TOP 1 [id], [username], [userpass], [super], [islock] FROM [dbo].[shop_admin] WHERE [dele] = 0 AND [username] = @username ORDER BY [id] ASC",
                     new SqlParameter("@username", username));
@@ -67,14 +66,9 @@ namespace PRINELIN.Data
         public static session Session(string sessionid)
         {
             if (string.IsNullOrEmpty(sessionid)) return null;
-            object content;
-            using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
-            {
-                if (conn.State != ConnectionState.Open) conn.Open();
-                content = SqlHelper.ExecuteScalar(conn, CommandType.Text,
-                    "SELECT [content] FROM [dbo].[shop_session] WHERE [dele] = 0 AND [sessionid] = @sessionid",
-                    new SqlParameter("@sessionid", sessionid));
-            }
+            object content = SqlHelper.ExecuteScalar(
+                "SELECT [content] FROM [dbo].[shop_session] WHERE [dele] = 0 AND [sessionid] = @sessionid",
+                new SqlParameter("@sessionid", sessionid));
             if (content == null || content == DBNull.Value || content.ToString() == "") return null;
             try
             {
@@ -98,7 +92,6 @@ namespace PRINELIN.Data
             if (info == null || string.IsNullOrEmpty(info.sessionid)) return false;
             using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
             {
-                if (conn.State != ConnectionState.Open) conn.Open();
                 if (!save)
                 {
                     return SqlHelper.ExecuteNonQuery(conn, CommandType.Text,
@@ -125,7 +118,6 @@ namespace PRINELIN.Data
             if (string.IsNullOrEmpty(mobile)) return null;
             using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
             {
-                if (conn.State != ConnectionState.Open) conn.Open();
                 DataRow dr = SqlHelper.ExecuteDataRow(conn, CommandType.Text,
                     "SELECT TOP 1 [id], [group_id], [name], [mobile], [password], [score], [gold], [money] FROM [dbo].[shop_user] WHERE [dele] = 0 AND [mobile] = @mobile ORDER BY [id] ASC",
                     new SqlParameter("@mobile", mobile));
@@ -160,14 +152,10 @@ namespace PRINELIN.Data
         public static List<navi> Navis()
         {
             var list = new List<navi>();
-            using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
+            using (DataTable dt = SqlHelper.ExecuteDataTable(
+                "SELECT [id], [name], [logo], [islink], [link], [isbr], [enable], [sort] FROM [dbo].[shop_model] WHERE [dele] = 0 AND [enable] = 1 ORDER BY [sort] ASC, [id] ASC"))
             {
-                if (conn.State != ConnectionState.Open) conn.Open();
-                using (DataTable dt = SqlHelper.ExecuteDataTable(conn, CommandType.Text,
-                    "SELECT [id], [name], [logo], [islink], [link], [isbr], [enable], [sort] FROM [dbo].[shop_model] WHERE [dele] = 0 AND [enable] = 1 ORDER BY [sort] ASC, [id] ASC"))
-                {
-                    foreach (DataRow dr in dt.Rows) list.Add(ToModel(dr));
-                }
+                foreach (DataRow dr in dt.Rows) list.Add(ToModel(dr));
             }
             return list;
         }
@@ -178,14 +166,10 @@ namespace PRINELIN.Data
         public static model Model(int id)
         {
             if (id <= 0) return null;
-            using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
-            {
-                if (conn.State != ConnectionState.Open) conn.Open();
-                DataRow dr = SqlHelper.ExecuteDataRow(conn, CommandType.Text,
-                    "SELECT TOP 1 [id], [name], [logo], [islink], [link], [isbr], [enable], [sort] FROM [dbo].[shop_model] WHERE [dele] = 0 AND [id] = @id",
-                    new SqlParameter("@id", id));
-                return dr == null ? null : ToModel(dr);
-            }
+            DataRow dr = SqlHelper.ExecuteDataRow(
+                "SELECT TOP 1 [id], [name], [logo], [islink], [link], [isbr], [enable], [sort] FROM [dbo].[shop_model] WHERE [dele] = 0 AND [id] = @id",
+                new SqlParameter("@id", id));
+            return dr == null ? null : ToModel(dr);
         }
 
         /// <summary>
@@ -194,23 +178,19 @@ namespace PRINELIN.Data
         public static category Category(int id)
         {
             if (id <= 0) return null;
-            using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
+            DataRow dr = SqlHelper.ExecuteDataRow(
+                "SELECT TOP 1 c.[id], c.[model_id], c.[parent_id], c.[name], c.[sort], CASE WHEN EXISTS (SELECT 1 FROM [dbo].[shop_category_spec] cs INNER JOIN [dbo].[shop_spec] s ON s.[dele] = 0 AND s.[id] = cs.[spec_id] WHERE cs.[dele] = 0 AND cs.[category_id] IN (c.[id], c.[parent_id])) THEN 1 ELSE 0 END multi FROM [dbo].[shop_category] c WHERE c.[dele] = 0 AND c.[id] = @id",
+                new SqlParameter("@id", id));
+            if (dr == null) return null;
+            return new category
             {
-                if (conn.State != ConnectionState.Open) conn.Open();
-                DataRow dr = SqlHelper.ExecuteDataRow(conn, CommandType.Text,
-                    "SELECT TOP 1 c.[id], c.[model_id], c.[parent_id], c.[name], c.[sort], CASE WHEN EXISTS (SELECT 1 FROM [dbo].[shop_category_spec] cs INNER JOIN [dbo].[shop_spec] s ON s.[dele] = 0 AND s.[id] = cs.[spec_id] WHERE cs.[dele] = 0 AND cs.[category_id] IN (c.[id], c.[parent_id])) THEN 1 ELSE 0 END multi FROM [dbo].[shop_category] c WHERE c.[dele] = 0 AND c.[id] = @id",
-                    new SqlParameter("@id", id));
-                if (dr == null) return null;
-                return new category
-                {
-                    id = Convert.ToInt32(dr["id"]),
-                    model_id = Convert.ToInt32(dr["model_id"]),
-                    parent_id = Convert.ToInt32(dr["parent_id"]),
-                    name = dr["name"].ToString(),
-                    sort = Convert.ToInt32(dr["sort"]),
-                    multi = Convert.ToByte(dr["multi"])
-                };
-            }
+                id = Convert.ToInt32(dr["id"]),
+                model_id = Convert.ToInt32(dr["model_id"]),
+                parent_id = Convert.ToInt32(dr["parent_id"]),
+                name = dr["name"].ToString(),
+                sort = Convert.ToInt32(dr["sort"]),
+                multi = Convert.ToByte(dr["multi"])
+            };
         }
 
         /// <summary>
@@ -219,24 +199,20 @@ namespace PRINELIN.Data
         public static brand Brand(int id)
         {
             if (id <= 0) return null;
-            using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
+            DataRow dr = SqlHelper.ExecuteDataRow(
+                "SELECT TOP 1 [id], [name], [alias], [logo], [url], [description], [sort] FROM [dbo].[shop_brand] WHERE [dele] = 0 AND [id] = @id",
+                new SqlParameter("@id", id));
+            if (dr == null) return null;
+            return new brandInfo
             {
-                if (conn.State != ConnectionState.Open) conn.Open();
-                DataRow dr = SqlHelper.ExecuteDataRow(conn, CommandType.Text,
-                    "SELECT TOP 1 [id], [name], [alias], [logo], [url], [description], [sort] FROM [dbo].[shop_brand] WHERE [dele] = 0 AND [id] = @id",
-                    new SqlParameter("@id", id));
-                if (dr == null) return null;
-                return new brandInfo
-                {
-                    id = Convert.ToInt32(dr["id"]),
-                    name = dr["name"].ToString(),
-                    alias = dr["alias"].ToString(),
-                    logo = dr["logo"].ToString(),
-                    url = dr["url"].ToString(),
-                    description = dr["description"].ToString(),
-                    sort = Convert.ToInt32(dr["sort"])
-                };
-            }
+                id = Convert.ToInt32(dr["id"]),
+                name = dr["name"].ToString(),
+                alias = dr["alias"].ToString(),
+                logo = dr["logo"].ToString(),
+                url = dr["url"].ToString(),
+                description = dr["description"].ToString(),
+                sort = Convert.ToInt32(dr["sort"])
+            };
         }
 
         /// <summary>
@@ -245,24 +221,20 @@ namespace PRINELIN.Data
         public static List<brand> CategoryBrands(int categoryId)
         {
             var list = new List<brand>();
-            using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
+            using (DataTable dt = SqlHelper.ExecuteDataTable(
+                "SELECT b.[id], b.[name], b.[alias], b.[logo] FROM [dbo].[shop_category_brand] cb INNER JOIN [dbo].[shop_brand] b ON b.[dele] = 0 AND b.[id] = cb.[brand_id] WHERE cb.[dele] = 0 AND cb.[category_id] = @cid ORDER BY b.[sort] ASC, b.[id] ASC",
+                new SqlParameter("@cid", categoryId)))
             {
-                if (conn.State != ConnectionState.Open) conn.Open();
-                using (DataTable dt = SqlHelper.ExecuteDataTable(conn, CommandType.Text,
-                    "SELECT b.[id], b.[name], b.[alias], b.[logo] FROM [dbo].[shop_category_brand] cb INNER JOIN [dbo].[shop_brand] b ON b.[dele] = 0 AND b.[id] = cb.[brand_id] WHERE cb.[dele] = 0 AND cb.[category_id] = @cid ORDER BY b.[sort] ASC, b.[id] ASC",
-                    new SqlParameter("@cid", categoryId)))
+                foreach (DataRow dr in dt.Rows)
                 {
-                    foreach (DataRow dr in dt.Rows)
+                    if (list.Any(b => b.id == Convert.ToInt32(dr["id"]))) continue;
+                    list.Add(new brand
                     {
-                        if (list.Any(b => b.id == Convert.ToInt32(dr["id"]))) continue;
-                        list.Add(new brand
-                        {
-                            id = Convert.ToInt32(dr["id"]),
-                            name = dr["name"].ToString(),
-                            alias = dr["alias"].ToString(),
-                            logo = dr["logo"].ToString()
-                        });
-                    }
+                        id = Convert.ToInt32(dr["id"]),
+                        name = dr["name"].ToString(),
+                        alias = dr["alias"].ToString(),
+                        logo = dr["logo"].ToString()
+                    });
                 }
             }
             return list.Count == 0 ? null : list;
@@ -299,20 +271,16 @@ namespace PRINELIN.Data
         public static attrvalue AttrValue(int id)
         {
             if (id <= 0) return null;
-            using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
+            DataRow dr = SqlHelper.ExecuteDataRow(
+                "SELECT TOP 1 [id], [attr_id], [value] FROM [dbo].[shop_category_attrvalue] WHERE [dele] = 0 AND [id] = @id",
+                new SqlParameter("@id", id));
+            if (dr == null) return null;
+            return new attrvalue
             {
-                if (conn.State != ConnectionState.Open) conn.Open();
-                DataRow dr = SqlHelper.ExecuteDataRow(conn, CommandType.Text,
-                    "SELECT TOP 1 [id], [attr_id], [value] FROM [dbo].[shop_category_attrvalue] WHERE [dele] = 0 AND [id] = @id",
-                    new SqlParameter("@id", id));
-                if (dr == null) return null;
-                return new attrvalue
-                {
-                    id = Convert.ToInt32(dr["id"]),
-                    attr_id = Convert.ToInt32(dr["attr_id"]),
-                    value = dr["value"].ToString()
-                };
-            }
+                id = Convert.ToInt32(dr["id"]),
+                attr_id = Convert.ToInt32(dr["attr_id"]),
+                value = dr["value"].ToString()
+            };
         }
 
         private static List<attr> LoadAttrs(string condition, SqlParameter parameter)
@@ -320,7 +288,6 @@ namespace PRINELIN.Data
             var list = new List<attr>();
             using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
             {
-                if (conn.State != ConnectionState.Open) conn.Open();
                 using (DataTable dt = SqlHelper.ExecuteDataTable(conn, CommandType.Text,
                     "SELECT [id], [category_id], [name], [type], [search], [sort] FROM [dbo].[shop_category_attr] WHERE [dele] = 0 AND " + condition + " ORDER BY [sort] ASC, [id] ASC",
                     parameter))
@@ -416,14 +383,10 @@ namespace PRINELIN.Data
         public static specvalue SpecValue(int id)
         {
             if (id <= 0) return null;
-            using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
-            {
-                if (conn.State != ConnectionState.Open) conn.Open();
-                DataRow dr = SqlHelper.ExecuteDataRow(conn, CommandType.Text,
-                    "SELECT TOP 1 [id], [spec_id], [text], [icon] FROM [dbo].[shop_spec_value] WHERE [dele] = 0 AND [id] = @id",
-                    new SqlParameter("@id", id));
-                return dr == null ? null : ToSpecValue(dr);
-            }
+            DataRow dr = SqlHelper.ExecuteDataRow(
+                "SELECT TOP 1 [id], [spec_id], [text], [icon] FROM [dbo].[shop_spec_value] WHERE [dele] = 0 AND [id] = @id",
+                new SqlParameter("@id", id));
+            return dr == null ? null : ToSpecValue(dr);
         }
 
         private static List<spec> LoadSpecs(string condition, params SqlParameter[] parameters)
@@ -431,7 +394,6 @@ namespace PRINELIN.Data
             var list = new List<spec>();
             using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
             {
-                if (conn.State != ConnectionState.Open) conn.Open();
                 using (DataTable dt = SqlHelper.ExecuteDataTable(conn, CommandType.Text,
                     "SELECT s.[id], s.[name], s.[note], s.[icon], s.[color] FROM [dbo].[shop_spec] s WHERE s.[dele] = 0 AND " + condition + " ORDER BY s.[id] ASC",
                     parameters))
@@ -476,29 +438,25 @@ namespace PRINELIN.Data
         {
             var list = new List<promote>();
             var now = DateTime.Now;
-            using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
+            using (DataTable dt = SqlHelper.ExecuteDataTable(
+                "SELECT [id], [type], [title], [recom], [sum], [num], [istime], [starttime], [endtime] FROM [dbo].[shop_promote] WHERE [dele] = 0 AND [enable] = 1 ORDER BY [recom] DESC, [id] DESC"))
             {
-                if (conn.State != ConnectionState.Open) conn.Open();
-                using (DataTable dt = SqlHelper.ExecuteDataTable(conn, CommandType.Text,
-                    "SELECT [id], [type], [title], [recom], [sum], [num], [istime], [starttime], [endtime] FROM [dbo].[shop_promote] WHERE [dele] = 0 AND [enable] = 1 ORDER BY [recom] DESC, [id] DESC"))
+                foreach (DataRow dr in dt.Rows)
                 {
-                    foreach (DataRow dr in dt.Rows)
+                    var info = new promote
                     {
-                        var info = new promote
-                        {
-                            id = Convert.ToInt32(dr["id"]),
-                            type = Convert.ToInt32(dr["type"]),
-                            title = dr["title"].ToString(),
-                            recom = Convert.ToByte(dr["recom"]),
-                            sum = Convert.ToInt32(dr["sum"]),
-                            num = Convert.ToInt32(dr["num"]),
-                            istime = Convert.ToByte(dr["istime"]),
-                            starttime = Convert.ToDateTime(dr["starttime"]),
-                            endtime = Convert.ToDateTime(dr["endtime"])
-                        };
-                        if (info.istime == 1 && (now < info.starttime || now > info.endtime)) continue;
-                        list.Add(info);
-                    }
+                        id = Convert.ToInt32(dr["id"]),
+                        type = Convert.ToInt32(dr["type"]),
+                        title = dr["title"].ToString(),
+                        recom = Convert.ToByte(dr["recom"]),
+                        sum = Convert.ToInt32(dr["sum"]),
+                        num = Convert.ToInt32(dr["num"]),
+                        istime = Convert.ToByte(dr["istime"]),
+                        starttime = Convert.ToDateTime(dr["starttime"]),
+                        endtime = Convert.ToDateTime(dr["endtime"])
+                    };
+                    if (info.istime == 1 && (now < info.starttime || now > info.endtime)) continue;
+                    list.Add(info);
                 }
             }
             return list;
@@ -510,25 +468,21 @@ namespace PRINELIN.Data
         public static topic Topic(int id)
         {
             if (id <= 0) return null;
-            using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
+            DataRow dr = SqlHelper.ExecuteDataRow(
+                "SELECT TOP 1 [id], [model_id], [tag], [name], [cover], [intro], [isrecom], [sort] FROM [dbo].[shop_topic] WHERE [dele] = 0 AND [id] = @id",
+                new SqlParameter("@id", id));
+            if (dr == null) return null;
+            return new topic
             {
-                if (conn.State != ConnectionState.Open) conn.Open();
-                DataRow dr = SqlHelper.ExecuteDataRow(conn, CommandType.Text,
-                    "SELECT TOP 1 [id], [model_id], [tag], [name], [cover], [intro], [isrecom], [sort] FROM [dbo].[shop_topic] WHERE [dele] = 0 AND [id] = @id",
-                    new SqlParameter("@id", id));
-                if (dr == null) return null;
-                return new topic
-                {
-                    id = Convert.ToInt32(dr["id"]),
-                    model_id = Convert.ToInt32(dr["model_id"]),
-                    tag = dr["tag"].ToString(),
-                    name = dr["name"].ToString(),
-                    cover = dr["cover"].ToString(),
-                    intro = dr["intro"].ToString(),
-                    isrecom = Convert.ToByte(dr["isrecom"]),
-                    sort = Convert.ToInt32(dr["sort"])
-                };
-            }
+                id = Convert.ToInt32(dr["id"]),
+                model_id = Convert.ToInt32(dr["model_id"]),
+                tag = dr["tag"].ToString(),
+                name = dr["name"].ToString(),
+                cover = dr["cover"].ToString(),
+                intro = dr["intro"].ToString(),
+                isrecom = Convert.ToByte(dr["isrecom"]),
+                sort = Convert.ToInt32(dr["sort"])
+            };
         }
 
         /// <summary>
@@ -537,22 +491,18 @@ namespace PRINELIN.Data
         public static help Help(int id)
         {
             if (id <= 0) return null;
-            using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
+            DataRow dr = SqlHelper.ExecuteDataRow(
+                "SELECT TOP 1 [id], [category_id], [title], [content], [sort] FROM [dbo].[shop_help] WHERE [dele] = 0 AND [id] = @id",
+                new SqlParameter("@id", id));
+            if (dr == null) return null;
+            return new help
             {
-                if (conn.State != ConnectionState.Open) conn.Open();
-                DataRow dr = SqlHelper.ExecuteDataRow(conn, CommandType.Text,
-                    "SELECT TOP 1 [id], [category_id], [title], [content], [sort] FROM [dbo].[shop_help] WHERE [dele] = 0 AND [id] = @id",
-                    new SqlParameter("@id", id));
-                if (dr == null) return null;
-                return new help
-                {
-                    id = Convert.ToInt32(dr["id"]),
-                    category_id = Convert.ToInt32(dr["category_id"]),
-                    title = dr["title"].ToString(),
-                    content = dr["content"].ToString(),
-                    sort = Convert.ToInt32(dr["sort"])
-                };
-            }
+                id = Convert.ToInt32(dr["id"]),
+                category_id = Convert.ToInt32(dr["category_id"]),
+                title = dr["title"].ToString(),
+                content = dr["content"].ToString(),
+                sort = Convert.ToInt32(dr["sort"])
+            };
         }
 
         /// <summary>
@@ -563,7 +513,6 @@ namespace PRINELIN.Data
             var list = new List<page_area>();
             using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
             {
-                if (conn.State != ConnectionState.Open) conn.Open();
                 using (DataTable dt = SqlHelper.ExecuteDataTable(conn, CommandType.Text,
                     "SELECT [id], [page], [model_id], [name], [sort] FROM [dbo].[shop_page_area] WHERE [dele] = 0 AND [page] = @page AND [model_id] = @model ORDER BY [sort] ASC, [id] ASC",
                     new SqlParameter("@page", page ?? ""), new SqlParameter("@model", modelId)))
@@ -622,7 +571,6 @@ namespace PRINELIN.Data
             if (string.IsNullOrEmpty(no)) return null;
             using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
             {
-                if (conn.State != ConnectionState.Open) conn.Open();
                 DataRow dr = SqlHelper.ExecuteDataRow(conn, CommandType.Text,
                     "SELECT TOP 1 [id], [no], [user_id], [ispay], [state], [total], [datetime], [delivery_id] FROM [dbo].[shop_order] WHERE [dele] = 0 AND [no] = @no ORDER BY [id] DESC",
                     new SqlParameter("@no", no));
