@@ -15,7 +15,7 @@ namespace PRINELIN.Common
 
         public static string[] QueryString(string name, char split)
         {
-            return Split(QueryString(name), split);
+            return Split(HttpContext.Current.Request.QueryString[name], split);
         }
 
         public static int QueryInt(string name, int defValue = 0)
@@ -30,7 +30,7 @@ namespace PRINELIN.Common
 
         public static string[] FormString(string name, char split)
         {
-            return Split(FormString(name), split);
+            return Split(HttpContext.Current.Request.Form[name], split);
         }
 
         public static int FormInt(string name, int defValue = 0)
@@ -44,9 +44,12 @@ namespace PRINELIN.Common
             return byte.TryParse(FormString(name), out value) ? value : (byte)0;
         }
 
+        /// <summary>
+        /// 缺少的参数得到空数组；同名字段以逗号连接，空值也占一项，平行的列表按下标对齐
+        /// </summary>
         private static string[] Split(string value, char split)
         {
-            return value.Split(new[] { split }, StringSplitOptions.RemoveEmptyEntries);
+            return value == null ? new string[0] : value.Split(split);
         }
     }
 }

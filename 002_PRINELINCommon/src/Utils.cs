@@ -1173,23 +1173,16 @@ namespace PRINELIN.Common
         #region 远程页面
 
         /// <summary>
-        /// 读取远程页面，失败时返回空串
+        /// 读取远程页面，连不上或出错时抛出WebException
         /// </summary>
         /// <param name="url">地址</param>
         /// <param name="encoding">页面编码</param>
         /// <returns></returns>
         public static string GetHtml(string url, string encoding)
         {
-            try
+            using (var client = new WebClient())
             {
-                using (var client = new WebClient())
-                {
-                    return Encoding.GetEncoding(encoding).GetString(client.DownloadData(url));
-                }
-            }
-            catch (WebException)
-            {
-                return "";
+                return Encoding.GetEncoding(encoding).GetString(client.DownloadData(url));
             }
         }
 

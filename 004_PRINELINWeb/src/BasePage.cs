@@ -466,7 +466,7 @@ namespace PRINELIN.Web
 
                 Response.AppendCookie(cookieSessionID);
 
-                session = MsSql.Session(cookieSessionID.Value) ?? new session {sessionid = Session.SessionID};
+                session = MsSql.Session(cookieSessionID.Value) ?? new session {sessionid = cookieSessionID.Value};
 
                 Session[Config.SitePrefix + "SessionID"] = session;
             }

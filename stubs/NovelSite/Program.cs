@@ -103,8 +103,8 @@ namespace NovelSite
         // www.kanshu.la pages; null means 404.
         static string Page(string path)
         {
-            string[] p = path.Trim('/').Split('/', StringSplitOptions.RemoveEmptyEntries);
-            if (p.Length == 0) return Home();
+            string[] p = path.Trim('/').Split('/');
+            if (p.Length == 1 && p[0] == "") return Home();
             if (p.Length == 2 && int.TryParse(p[0], out int cid) && p[1].StartsWith("index") && p[1].EndsWith(".shtml"))
             {
                 string n = p[1].Substring(5, p[1].Length - 11);

@@ -102,7 +102,7 @@ namespace XspHost
             context.Response.StatusDescription = answer.StatusText;
             foreach (string[] h in answer.ResponseHeaders)
             {
-                if (h[0] != "Content-Length" && h[0] != "Transfer-Encoding" && h[0] != "Connection") context.Response.AddHeader(h[0], h[1]);
+                if (h[0] != "Content-Length" && h[0] != "Transfer-Encoding" && h[0] != "Connection") context.Response.AppendHeader(h[0], h[1]);
             }
             context.Response.ContentLength64 = answer.ResponseBody.Length;
             context.Response.OutputStream.Write(answer.ResponseBody, 0, answer.ResponseBody.Length);

@@ -250,9 +250,12 @@ namespace PRINELIN.Tests
             Assert.Contains("action=\"SwfImgUpload.aspx\"", test);
             Assert.Contains("name=\"Filedata\"", test);
 
+            // FileManager's upload the same day makes the dated folder first; both share it.
+            Assert.Contains("文件上传成功", Upload(_admin, "/Admin/FileManager/Default.aspx?target=img", "fileup", "photo.png", Png, "action", "upload"));
             string name = "swf" + Unique();
             Assert.Equal("1", Upload(_admin, "/Admin/FileManager/SwfImgUpload.aspx", "Filedata", name + ".png", Png));
             var row = _site.Query("SELECT [id], [path], [filename] FROM [shop_goods_image] WHERE [name] = @n", new SqlParameter("@n", name)).Rows[0];
+            Assert.Equal("/Files/upload/" + DateTime.Now.ToString("yyyy/MMdd/"), row["path"]);
             string dir = Path.Combine(_site.Root, row["path"].ToString().Trim('/'));
             Assert.True(File.Exists(Path.Combine(dir, "200", row["filename"] + ".jpg")));
             Assert.True(File.Exists(Path.Combine(dir, "60", row["filename"] + ".jpg")));

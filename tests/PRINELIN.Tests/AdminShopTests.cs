@@ -159,10 +159,17 @@ namespace PRINELIN.Tests
             string edit = Get("/Admin/Shop/TopicAdd.aspx?id=" + id);
             Assert.Contains("value=\"it" + U + "\"", edit);
             Assert.Contains("action=goodstopicdelete&amp;id=" + goods + "&amp;topic=" + id, edit);
-            Submit("/Admin/Shop/TopicAdd.aspx?id=" + id, "model_id", model.ToString(), "tag", "tag", "name", name, "cover", "/c.png", "intro", "intro2", "sort", "1",
-                "itemid", "1", "itemGid", goods.ToString(), "itemTitle", "it2", "itemCover", "/i.png", "itemIntro", "ii", "itemSort", "0");
+            // An item's intro may be empty; an empty title is refused.
+            int second = Insert("INSERT INTO [shop_goods] ([name]) VALUES (@p0)", "tg2" + U);
+            string[] topic = { "model_id", model.ToString(), "tag", "tag", "name", name, "cover", "/c.png", "intro", "intro2", "sort", "1",
+                "itemid", "1", "itemGid", goods.ToString(), "itemTitle", "it2", "itemCover", "/i.png", "itemIntro", "", "itemSort", "0",
+                "itemid", "0", "itemGid", second.ToString(), "itemTitle", "it3", "itemCover", "/i.png", "itemIntro", "ii", "itemSort", "1" };
+            Assert.Contains("TopicList.aspx", Submit("/Admin/Shop/TopicAdd.aspx?id=" + id, topic));
             Assert.Equal("intro2", _site.Scalar("SELECT [intro] FROM [shop_topic] WHERE [id] = " + id));
-            Assert.Equal(new[] { "it2" }, Column("SELECT [title] FROM [shop_topic_item] WHERE [dele] = 0 AND [topic_id] = @p0", id));
+            Assert.Equal(new[] { "it2", "it3" }, Column("SELECT [title] FROM [shop_topic_item] WHERE [dele] = 0 AND [topic_id] = @p0 ORDER BY [sort]", id));
+            Assert.Equal(new[] { "", "ii" }, Column("SELECT [intro] FROM [shop_topic_item] WHERE [dele] = 0 AND [topic_id] = @p0 ORDER BY [sort]", id));
+            topic[29] = "";
+            Assert.Contains("专题产品绑定错误", Submit("/Admin/Shop/TopicAdd.aspx?id=" + id, topic));
         }
 
         [Fact]

@@ -47,6 +47,8 @@ namespace PRINELIN.Tests
         {
             string html = _site.Get("/Home/Search/nothing/1/");
             Assert.Contains("没有搜索到您要找的内容", html);
+            // The form without script sends an empty key.
+            Assert.Contains("没有搜索到您要找的内容", _site.Get("/Home/Search/?key="));
         }
 
         [Fact]
@@ -73,8 +75,10 @@ namespace PRINELIN.Tests
         [Fact]
         public void A_category_that_does_not_exist_shows_the_error_view()
         {
+            // The remote site's failure shows, not a blank page.
             string html = _site.Get("/Home/Category/9/");
-            Assert.Contains("Input string was not in a correct format", html);
+            Assert.Contains("<p class=\"error\">", html);
+            Assert.Contains("404", html);
         }
     }
 }

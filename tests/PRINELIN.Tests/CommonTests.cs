@@ -76,7 +76,8 @@ namespace PRINELIN.Tests
             Assert.Equal(0, RequestHelper.QueryInt("none"));
             Assert.Equal("", RequestHelper.QueryString("none"));
             Assert.Equal("中", RequestHelper.QueryString("name"));
-            Assert.Equal(new[] { "1", "2" }, RequestHelper.QueryString("ids", ','));
+            // An empty entry keeps its place, so parallel lists stay aligned.
+            Assert.Equal(new[] { "1", "", "2" }, RequestHelper.QueryString("ids", ','));
             Assert.Empty(RequestHelper.QueryString("none", ','));
             Assert.Equal("", RequestHelper.FormString("name"));
             Assert.Equal(0, RequestHelper.FormByte("name"));

@@ -29,7 +29,12 @@ namespace PRINELIN.Tests
             Assert.Contains("用户名或密码错误", refused.Content.ReadAsStringAsync().Result);
             Assert.Contains("Login.aspx", browser.GetStringAsync("/Admin/Index.aspx").Result);
 
+            object logins = _site.Scalar("SELECT [logins] FROM [shop_admin] WHERE [username] = 'admin'");
             var signedIn = _site.Admin();
+            var row = _site.Query("SELECT [logins], [lastip], [lasttime] FROM [shop_admin] WHERE [username] = 'admin'").Rows[0];
+            Assert.Equal(System.Convert.ToInt32(logins) + 1, System.Convert.ToInt32(row["logins"]));
+            Assert.Equal("127.0.0.1", row["lastip"]);
+            Assert.True((System.DateTime.Now - System.Convert.ToDateTime(row["lasttime"])).TotalMinutes < 5);
             string index = signedIn.GetStringAsync("/Admin/Index.aspx").Result;
             Assert.Contains("Config/Auth.aspx", index);
         }

@@ -21,12 +21,17 @@ namespace PRINELIN.Tests
             _site = site;
         }
 
+        // The templates are built once: each rebuild rewrites the pages, and after enough
+        // recompiles ASP.NET restarts the application, which empties the caches under test.
+        private static bool _built;
+
         /// <summary>
         /// Builds the templates as an administrator, then gives an anonymous phone browser.
         /// </summary>
         private HttpClient Phone()
         {
-            Assert.Equal(HttpStatusCode.OK, _site.Admin().GetAsync("/Admin/Page/Analyze.aspx").Result.StatusCode);
+            if (!_built) Assert.Equal(HttpStatusCode.OK, _site.Admin().GetAsync("/Admin/Page/Analyze.aspx").Result.StatusCode);
+            _built = true;
             var phone = _site.Browser();
             phone.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (iPhone; CPU iPhone OS 16_0 like Mac OS X) Mobile/15E148");
             return phone;
@@ -54,12 +59,13 @@ namespace PRINELIN.Tests
         }
 
         /// <summary>
-        /// A shopper with password pass123, signed in through wap/login.
+        /// A shopper with password pass123, signed in through wap/login after a first page, as a browser does.
         /// </summary>
         private HttpClient SignedIn(string mobile, out int userId)
         {
             userId = Insert("INSERT INTO [shop_user] ([name], [mobile], [password]) VALUES (@p0, @p1, @p2)", "顾客" + mobile, mobile, Utils.Md5("pass123"));
             var phone = Phone();
+            Get(phone, "/wap/login.aspx");
             Assert.Contains("登录成功", Post(phone, "/wap/login.aspx?action=do", "mobile", mobile, "password", "pass123"));
             return phone;
         }
@@ -372,11 +378,13 @@ namespace PRINELIN.Tests
         }
 
         [Fact]
-        public void A_missing_help_or_topic_says_not_found()
+        public void A_missing_help_topic_or_product_says_not_found()
         {
             var phone = Phone();
             Assert.Contains("帮助主题不存在", Get(phone, "/wap/Help.aspx?id=999999"));
             Assert.Contains("专题已过期", Get(phone, "/wap/Topic.aspx?id=999999"));
+            Assert.Contains("产品已经卖完或是暂时下架了", Get(phone, "/wap/detail.aspx?id=999999"));
+            Assert.Contains("产品已经卖完或是暂时下架了", Get(phone, "/wap/extra.aspx?id=999999"));
         }
 
         // ---------------------------------------------------------------- caches

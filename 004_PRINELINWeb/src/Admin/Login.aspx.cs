@@ -1,4 +1,5 @@
 using System;
+using System.Data.SqlClient;
 using System.Web;
 using PRINELIN.Common;
 using PRINELIN.Data;
@@ -30,6 +31,8 @@ namespace PRINELIN.Web.Admin
                 return;
             }
 
+            SqlHelper.ExecuteNonQuery("UPDATE [dbo].[shop_admin] SET [lasttime] = GETDATE(), [lastip] = @lastip, [logins] = [logins] + 1 WHERE [id] = @id",
+                new SqlParameter("@lastip", Request.UserHostAddress), new SqlParameter("@id", a.id));
             Session["Admin"] = a;
             // BaseAdminPage.Admin读取Cookie时取第二段为用户名
             string info = string.Format("{0}|{1}|{2}", a.id, a.username, DateTime.Now.Ticks);

@@ -186,7 +186,7 @@ namespace PRINELIN.Web.wap
                     // No row means the product is deleted, missing or not on sale.
                     if (dt.Rows.Count == 0)
                     {
-                        ShowMessage(MessageType.info, "对不起，产品已经卖完或是暂时下架了，返回查看其它产品！", new Hashtable { { "返回前页", Request.UrlReferrer }, { "返回首页", "/" } });
+                        ShowMessage(MessageType.info, "对不起，产品已经卖完或是暂时下架了，返回查看其它产品！", new Hashtable { { "返回前页", Context.Request.UrlReferrer }, { "返回首页", "/" } });
                         return;
                     }
                     G = new extra_info

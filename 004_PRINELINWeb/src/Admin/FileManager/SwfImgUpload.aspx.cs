@@ -46,7 +46,7 @@ namespace PRINELIN.Web.Admin.FileManager
 
             
                  //不带文件名的路径
-                 string vpath = PRINELIN.Common.Config.FilesPath + "Upload/" + DateTime.Now.ToString("yyyy/MMdd/");
+                 string vpath = PRINELIN.Common.Config.FilesPath + "upload/" + DateTime.Now.ToString("yyyy/MMdd/");
                  if (!vpath.EndsWith("/")) vpath += "/";
                  string ppath = Utils.MapPath(vpath);
                  string newFilename = DateTime.Now.ToString("HHmmssffff");
