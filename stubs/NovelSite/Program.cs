@@ -2,7 +2,9 @@
 // txt.kanshu.la:88 (chapter text) and img.kanshu.la:88 (images). It is not the real site.
 // Books names it as its HTTP proxy, so requests arrive as "GET http://host/path HTTP/1.1" (or with a
 // Host header). Pages are generated from data.json, GB2312-encoded, in the HTML shapes that
-// HomeController's regular expressions read (../shared/inventory/models-common.md §4).
+// HomeController's regular expressions read: the home page's "hot" block and update table, category and
+// search lists with a "pages" pager, a book's "focus_book_cont" head and chapter list, a chapter's
+// position bar and prev/next bar, and the chapter text as document.writeln lines.
 // Start: dotnet run --project stubs/NovelSite -- <port>   (listens on 127.0.0.1)
 using System;
 using System.Collections.Generic;
@@ -38,8 +40,7 @@ namespace NovelSite
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             gb = Encoding.GetEncoding("GB2312");
             int port = args.Length > 0 ? int.Parse(args[0]) : 8082;
-            string file = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "data.json");
-            data = JsonSerializer.Deserialize<Data>(File.ReadAllText(file),
+            data = JsonSerializer.Deserialize<Data>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")),
                 new JsonSerializerOptions { PropertyNameCaseInsensitive = true, ReadCommentHandling = JsonCommentHandling.Skip });
             var listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
@@ -75,7 +76,7 @@ namespace NovelSite
                     var head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + (status == 200 ? " OK" : " Not Found") +
                         "\r\nContent-Type: " + type + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
                     stream.Write(head);
-                    if (!line.StartsWith("HEAD ")) stream.Write(body);
+                    stream.Write(body);
                 }
                 catch (IOException) { }
             }

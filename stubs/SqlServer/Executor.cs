@@ -8,7 +8,7 @@ using SQLitePCL;
 
 namespace SqlServerStandIn
 {
-    enum CT { Int1, Int2, Int4, Int8, Bit, Dec, Flt, DateTime, NVarChar }
+    enum CT { Int1, Int2, Int4, Int8, Dec, Flt, DateTime, NVarChar }
 
     class Column
     {
@@ -80,9 +80,8 @@ namespace SqlServerStandIn
         void RunSql(List<Tok> toks)
         {
             Tok first = toks[0];
-            // Session settings and transactions have no meaning here: each statement commits on its own.
-            if (first.Is("SET") || first.Is("USE") || first.Is("PRINT") || first.Is("BEGIN") || first.Is("COMMIT") || first.Is("ROLLBACK"))
-                return;
+            // SET IDENTITY_INSERT has no meaning here: SQLite takes explicit ids.
+            if (first.Is("SET")) return;
             string sql = tr.Statement(toks);
             ushort curCmd = 0;
             if (first.Is("SELECT")) curCmd = TokenWriter.CmdSelect;
@@ -114,7 +113,7 @@ namespace SqlServerStandIn
                     else w.Done(inProc, TokenWriter.DoneMore, 0, 0);
                 }
             }
-            if (first.Is("CREATE") || first.Is("ALTER") || first.Is("DROP")) textColumns = null;
+            if (first.Is("CREATE")) textColumns = null;
         }
 
         // sqlite3_column_decltype gives the type that CREATE TABLE declared for a column read from a table or view.
@@ -212,20 +211,14 @@ namespace SqlServerStandIn
                 case "int": case "integer": col.Type = CT.Int4; return true;
                 case "tinyint": col.Type = CT.Int1; return true;
                 case "smallint": col.Type = CT.Int2; return true;
-                case "bigint": col.Type = CT.Int8; return true;
-                case "bit": col.Type = CT.Bit; return true;
-                case "money": case "smallmoney": col.Type = CT.Dec; col.Scale = 4; return true;
-                case "decimal": case "numeric":
+                case "decimal":
                     col.Type = CT.Dec;
                     col.Scale = 0;
                     if (args != null && args.Contains(","))
                         col.Scale = Math.Min(28, int.Parse(args.Substring(args.IndexOf(',') + 1).Trim(), CultureInfo.InvariantCulture));
                     return true;
-                case "float": case "real": case "double": col.Type = CT.Flt; return true;
-                case "datetime": case "smalldatetime": case "date": case "datetime2": col.Type = CT.DateTime; return true;
-                case "char": case "varchar": case "nchar": case "nvarchar": case "text": case "ntext":
-                case "uniqueidentifier": case "xml": case "sysname":
-                    col.Type = CT.NVarChar; return true;
+                case "datetime": col.Type = CT.DateTime; return true;
+                case "varchar": case "nvarchar": col.Type = CT.NVarChar; return true;
             }
             return false;
         }
@@ -267,7 +260,6 @@ namespace SqlServerStandIn
                 case CT.Int2: return checked((short)ToLong(v));
                 case CT.Int4: return checked((int)ToLong(v));
                 case CT.Int8: return ToLong(v);
-                case CT.Bit: return ToLong(v) != 0;
                 case CT.Flt: return v is string ? double.Parse((string)v, Inv) : Convert.ToDouble(v, Inv);
                 case CT.Dec:
                     decimal d = v is string ? decimal.Parse((string)v, NumberStyles.Float, Inv) : Convert.ToDecimal(v, Inv);

@@ -71,8 +71,7 @@ namespace SqlServerStandIn
                     {
                         string file = Path.Combine(dir, name);
                         if (!File.Exists(file)) { Console.Error.WriteLine("warning: " + file + " not found"); continue; }
-                        foreach (string batch in TSql.SplitGo(File.ReadAllText(file)))
-                            new Executor(db, null, new TokenWriter(), false).RunBatch(batch);
+                        new Executor(db, null, new TokenWriter(), false).RunBatch(File.ReadAllText(file));
                         Console.WriteLine("ran " + file);
                     }
                 }

@@ -1,8 +1,9 @@
-// Stand-in for SQL Server: this file reads the project's T-SQL and turns it into SQLite.
-// It knows only the forms that the shop's code, schema and seed scripts use.
+// Stand-in for SQL Server: this file splits a T-SQL batch into tokens and statements for Executor.cs.
+// It knows only the forms that the shop's code, its schema and seed scripts and the tests send:
+// -- comments, N'...' strings, [names], @parameters, statements split at ";" or at the next statement's
+// first keyword, BEGIN ... END blocks and IF ... ELSE.
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace SqlServerStandIn
 {
@@ -24,7 +25,7 @@ namespace SqlServerStandIn
 
         public bool IsName { get { return Kind == TK.Word || Kind == TK.Quoted; } }
 
-        // The identifier without [ ] or " ".
+        // The identifier without [ ].
         public string Name
         {
             get { return Kind == TK.Quoted ? Text.Substring(1, Text.Length - 2) : Text; }
@@ -59,12 +60,6 @@ namespace SqlServerStandIn
                     while (i < n && s[i] != '\n') i++;
                     continue;
                 }
-                if (c == '/' && i + 1 < n && s[i + 1] == '*')
-                {
-                    int end = s.IndexOf("*/", i + 2, StringComparison.Ordinal);
-                    i = end < 0 ? n : end + 2;
-                    continue;
-                }
                 int start = i;
                 if (c == '\'' || ((c == 'N' || c == 'n') && i + 1 < n && s[i + 1] == '\''))
                 {
@@ -85,15 +80,14 @@ namespace SqlServerStandIn
                     list.Add(new Tok(TK.Str, s.Substring(q, i - q))); // N'..' becomes '..'
                     continue;
                 }
-                if (c == '[' || c == '"')
+                if (c == '[')
                 {
-                    char close = c == '[' ? ']' : '"';
                     i++;
                     while (i < n)
                     {
-                        if (s[i] == close)
+                        if (s[i] == ']')
                         {
-                            if (i + 1 < n && s[i + 1] == close) { i += 2; continue; }
+                            if (i + 1 < n && s[i + 1] == ']') { i += 2; continue; }
                             break;
                         }
                         i++;
@@ -113,21 +107,7 @@ namespace SqlServerStandIn
                 }
                 if (char.IsDigit(c) || (c == '.' && i + 1 < n && char.IsDigit(s[i + 1])))
                 {
-                    if (c == '0' && i + 1 < n && (s[i + 1] == 'x' || s[i + 1] == 'X'))
-                    {
-                        i += 2;
-                        while (i < n && Uri.IsHexDigit(s[i])) i++;
-                    }
-                    else
-                    {
-                        while (i < n && (char.IsDigit(s[i]) || s[i] == '.')) i++;
-                        if (i < n && (s[i] == 'e' || s[i] == 'E'))
-                        {
-                            i++;
-                            if (i < n && (s[i] == '+' || s[i] == '-')) i++;
-                            while (i < n && char.IsDigit(s[i])) i++;
-                        }
-                    }
+                    while (i < n && (char.IsDigit(s[i]) || s[i] == '.')) i++;
                     list.Add(new Tok(TK.Num, s.Substring(start, i - start)));
                     continue;
                 }
@@ -140,7 +120,7 @@ namespace SqlServerStandIn
                 if (i + 1 < n)
                 {
                     string two = s.Substring(i, 2);
-                    if (two == ">=" || two == "<=" || two == "<>" || two == "!=" || two == "!<" || two == "!>" || two == "||")
+                    if (two == ">=" || two == "<=" || two == "<>" || two == "!=")
                     {
                         list.Add(new Tok(TK.Op, two));
                         i += 2;
@@ -155,15 +135,14 @@ namespace SqlServerStandIn
 
         static bool IsWordChar(char c)
         {
-            return char.IsLetterOrDigit(c) || c == '_' || c == '#' || c == '$';
+            return char.IsLetterOrDigit(c) || c == '_';
         }
 
         // ------------------------------------------------------------ statements
 
         static readonly HashSet<string> StartWords = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
-            "SELECT", "INSERT", "UPDATE", "DELETE", "IF", "BEGIN", "CREATE", "DROP", "ALTER", "DECLARE",
-            "TRUNCATE", "SET", "PRINT", "EXEC", "EXECUTE", "WHILE", "RETURN", "COMMIT", "ROLLBACK", "USE"
+            "SELECT", "INSERT", "UPDATE", "DELETE", "IF", "BEGIN", "CREATE", "SET"
         };
 
         public static List<Stmt> Parse(List<Tok> toks)
@@ -208,7 +187,7 @@ namespace SqlServerStandIn
                 else pos = save;
                 return st;
             }
-            if (t.Is("BEGIN") && !(pos + 1 < toks.Count && (toks[pos + 1].Is("TRAN") || toks[pos + 1].Is("TRANSACTION"))))
+            if (t.Is("BEGIN"))
             {
                 pos++;
                 var block = new BlockStmt();
@@ -233,7 +212,6 @@ namespace SqlServerStandIn
         {
             var list = new List<Tok>();
             int depth = 0, caseDepth = 0;
-            bool insertWithoutValues = false, sawSelect = false;
             while (pos < toks.Count)
             {
                 Tok t = toks[pos];
@@ -243,18 +221,11 @@ namespace SqlServerStandIn
                     if (t.Is("END") || t.Is("ELSE")) break;
                     if (t.Kind == TK.Word && StartWords.Contains(t.Text) && list.Count > 0)
                     {
-                        Tok prev = list.Count > 0 ? list[list.Count - 1] : null;
+                        Tok prev = list[list.Count - 1];
                         bool split = true;
                         if (t.Is("SELECT"))
                         {
-                            if (prev != null && (prev.Is("UNION") || prev.Is("ALL") || prev.Is("EXCEPT") || prev.Is("INTERSECT") || prev.Is("AS") || prev.IsOp("(")))
-                                split = false;
-                            else if (insertWithoutValues && !sawSelect)
-                                split = false;
-                        }
-                        else if (t.Is("INSERT") || t.Is("UPDATE") || t.Is("DELETE"))
-                        {
-                            if (prev != null && (prev.Is("ON") || prev.Is("FOR") || prev.Is("OF"))) split = false;
+                            if (prev.Is("UNION") || prev.Is("AS")) split = false;
                         }
                         else if (t.Is("SET"))
                         {
@@ -267,34 +238,10 @@ namespace SqlServerStandIn
                 else if (t.IsOp(")")) depth--;
                 else if (t.Is("CASE")) caseDepth++;
                 else if (t.Is("END") && caseDepth > 0) caseDepth--;
-                if (depth == 0)
-                {
-                    if (t.Is("INSERT")) insertWithoutValues = true;
-                    if (t.Is("VALUES")) insertWithoutValues = false;
-                    if (t.Is("SELECT") && list.Count > 0) sawSelect = true;
-                }
                 list.Add(t);
                 pos++;
             }
             return list;
-        }
-
-        // Splits a script at lines that hold only GO.
-        public static List<string> SplitGo(string script)
-        {
-            var parts = new List<string>();
-            var sb = new StringBuilder();
-            foreach (string line in script.Replace("\r\n", "\n").Split('\n'))
-            {
-                if (line.Trim().Equals("GO", StringComparison.OrdinalIgnoreCase))
-                {
-                    parts.Add(sb.ToString());
-                    sb.Clear();
-                }
-                else sb.Append(line).Append('\n');
-            }
-            parts.Add(sb.ToString());
-            return parts;
         }
     }
 

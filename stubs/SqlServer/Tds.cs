@@ -127,7 +127,6 @@ namespace SqlServerStandIn
                     case CT.Int2: Byte(0x26); Byte(2); break;
                     case CT.Int4: Byte(0x26); Byte(4); break;
                     case CT.Int8: Byte(0x26); Byte(8); break;
-                    case CT.Bit: Byte(0x68); Byte(1); break;
                     case CT.Dec: Byte(0x6A); Byte(17); Byte(38); Byte(c.Scale); break;
                     case CT.Flt: Byte(0x6D); Byte(8); break;
                     case CT.DateTime: Byte(0x6F); Byte(8); break;
@@ -170,7 +169,6 @@ namespace SqlServerStandIn
                     case CT.Int2: Byte(2); UShort((short)v); break;
                     case CT.Int4: Byte(4); Int((int)v); break;
                     case CT.Int8: Byte(8); Long((long)v); break;
-                    case CT.Bit: Byte(1); Byte((bool)v ? 1 : 0); break;
                     case CT.Flt: Byte(8); Long(BitConverter.DoubleToInt64Bits((double)v)); break;
                     case CT.DateTime: Byte(8); DateTimeValue((DateTime)v); break;
                     case CT.Dec: DecimalValue((decimal)v, c.Scale); break;
@@ -403,12 +401,6 @@ namespace SqlServerStandIn
             else proc = r.Chars(nameLen);
             r.UShort(); // option flags
 
-            if (proc.Equals("sp_reset_connection", StringComparison.OrdinalIgnoreCase))
-            {
-                w.DoneProc(0);
-                Send(w.ToArray());
-                return;
-            }
             if (!proc.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
             {
                 w.Error(2812, "Could not find stored procedure '" + proc + "'.", 16);
@@ -466,42 +458,22 @@ namespace SqlServerStandIn
 
         byte[] Take(int n) { var r = new byte[n]; Array.Copy(b, pos, r, 0, n); pos += n; return r; }
 
+        // SqlClient sends each parameter as a nullable type: here int/tinyint (INTN), decimal (NUMERICN) and nvarchar.
         public object TypedValue()
         {
             int type = Byte();
             switch (type)
             {
-                case 0x1F: return null;                                         // NULL
-                case 0x30: return (long)Take(1)[0];                             // tinyint
-                case 0x32: return (long)Take(1)[0];                             // bit
-                case 0x34: return (long)BitConverter.ToInt16(Take(2), 0);       // smallint
-                case 0x38: return (long)BitConverter.ToInt32(Take(4), 0);       // int
-                case 0x7F: return BitConverter.ToInt64(Take(8), 0);             // bigint
-                case 0x3B: return (double)BitConverter.ToSingle(Take(4), 0);    // real
-                case 0x3E: return BitConverter.ToDouble(Take(8), 0);            // float
-                case 0x3C: return Money(Take(8));
-                case 0x7A: return BitConverter.ToInt32(Take(4), 0) / 10000.0;
-                case 0x3D: return DateTime8(Take(8));
-                case 0x3A: return DateTime4(Take(4));
-                case 0x26: case 0x68: case 0x6D: case 0x6E: case 0x6F: case 0x24:
+                case 0x26:
                 {
                     Byte(); // max length
                     int len = Byte();
                     if (len == 0) return null;
                     byte[] v = Take(len);
-                    switch (type)
-                    {
-                        case 0x26:
-                            if (len == 1) return (long)v[0];
-                            if (len == 2) return (long)BitConverter.ToInt16(v, 0);
-                            if (len == 4) return (long)BitConverter.ToInt32(v, 0);
-                            return BitConverter.ToInt64(v, 0);
-                        case 0x68: return v[0] != 0 ? 1L : 0L;
-                        case 0x6D: return len == 4 ? BitConverter.ToSingle(v, 0) : BitConverter.ToDouble(v, 0);
-                        case 0x6E: return len == 4 ? BitConverter.ToInt32(v, 0) / 10000.0 : Money(v);
-                        case 0x6F: return len == 4 ? DateTime4(v) : DateTime8(v);
-                        default: return new Guid(v).ToString().ToUpperInvariant();
-                    }
+                    if (len == 1) return (long)v[0];
+                    if (len == 2) return (long)BitConverter.ToInt16(v, 0);
+                    if (len == 4) return (long)BitConverter.ToInt32(v, 0);
+                    return BitConverter.ToInt64(v, 0);
                 }
                 case 0x6A: case 0x6C:
                 {
@@ -516,29 +488,10 @@ namespace SqlServerStandIn
                     for (int i = 0; i < scale; i++) d /= 10;
                     return (double)(v[0] == 1 ? d : -d);
                 }
-                case 0x28:
-                {
-                    int len = Byte();
-                    if (len == 0) return null;
-                    return Executor.FormatDate(Date3(Take(3)));
-                }
-                case 0x2A:
-                {
-                    int scale = Byte();
-                    int len = Byte();
-                    if (len == 0) return null;
-                    byte[] v = Take(len);
-                    long units = 0;
-                    for (int i = len - 4; i >= 0; i--) units = (units << 8) | v[i];
-                    for (int i = scale; i < 7; i++) units *= 10;
-                    var date = Date3(new[] { v[len - 3], v[len - 2], v[len - 1] });
-                    return Executor.FormatDate(date.AddTicks(units));
-                }
-                case 0xA7: case 0xAF: case 0xE7: case 0xEF: case 0xA5: case 0xAD:
+                case 0xE7:
                 {
                     int max = UShort();
-                    bool text = type != 0xA5 && type != 0xAD;
-                    if (text) Take(5); // collation
+                    Take(5); // collation
                     byte[] data;
                     if (max == 0xFFFF)
                     {
@@ -561,37 +514,10 @@ namespace SqlServerStandIn
                         if (len == 0xFFFF) return null;
                         data = Take(len);
                     }
-                    if (!text) return data;
-                    return type == 0xE7 || type == 0xEF ? Encoding.Unicode.GetString(data) : Encoding.Latin1.GetString(data);
+                    return Encoding.Unicode.GetString(data);
                 }
             }
             throw new NotSupportedException("The SQL Server stand-in does not take parameters of TDS type 0x" + type.ToString("X2") + ".");
-        }
-
-        static double Money(byte[] v)
-        {
-            long m = ((long)BitConverter.ToInt32(v, 0) << 32) | BitConverter.ToUInt32(v, 4);
-            return m / 10000.0;
-        }
-
-        static string DateTime8(byte[] v)
-        {
-            int days = BitConverter.ToInt32(v, 0);
-            uint ticks = BitConverter.ToUInt32(v, 4);
-            var d = new DateTime(1900, 1, 1).AddDays(days).AddMilliseconds(Math.Round(ticks / 0.3));
-            return Executor.FormatDate(d);
-        }
-
-        static string DateTime4(byte[] v)
-        {
-            var d = new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(v, 0)).AddMinutes(BitConverter.ToUInt16(v, 2));
-            return Executor.FormatDate(d);
-        }
-
-        static DateTime Date3(byte[] v)
-        {
-            int days = v[0] | (v[1] << 8) | (v[2] << 16);
-            return new DateTime(1, 1, 1).AddDays(days);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for SQL Server: this file rewrites one T-SQL statement as SQLite SQL.
-// Only the forms that the shop's code, schema and seed scripts use are rewritten;
-// everything else is passed to SQLite as it is.
+// Only the forms that the shop's code, its schema and seed scripts and the tests send are rewritten:
+// [dbo]. prefixes, TOP n, GETDATE(), RAND(), @@IDENTITY, + between text, a text parameter compared with a number,
+// and CREATE TABLE with IDENTITY(1,1). Everything else is passed to SQLite as it is.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -41,13 +42,8 @@ namespace SqlServerStandIn
             for (int i = from; i < to; i++)
             {
                 Tok k = t[i];
-                // [db].[dbo].name, [dbo].name and db..name lose their prefixes
-                if (k.IsName && i + 1 < to && t[i + 1].IsOp("."))
-                {
-                    if (i + 3 < to && IsDbo(t[i + 2]) && t[i + 3].IsOp(".")) { i += 3; continue; }
-                    if (IsDbo(k)) { i += 1; continue; }
-                    if (i + 2 < to && t[i + 2].IsOp(".")) { i += 2; continue; }
-                }
+                // [dbo].name loses its prefix
+                if (IsDbo(k) && i + 1 < to && t[i + 1].IsOp(".")) { i += 1; continue; }
                 if (k.Kind == TK.Word)
                 {
                     string u = k.Text.ToUpperInvariant();
@@ -56,44 +52,18 @@ namespace SqlServerStandIn
                     {
                         parts.Add(k.Text);
                         int j = i + 1;
-                        if (j < to && (t[j].Is("DISTINCT") || t[j].Is("ALL"))) { parts.Add(t[j].Text); j++; }
                         if (j < to && t[j].Is("TOP"))
                         {
                             j++;
                             if (j >= to) throw new TSqlException("Incorrect syntax near 'TOP'.");
-                            if (t[j].IsOp("("))
-                            {
-                                int close = MatchParen(t, j, to);
-                                lim = Render(t, j + 1, close);
-                                j = close + 1;
-                            }
-                            else
-                            {
-                                lim = Render(t, j, j + 1);
-                                j++;
-                            }
-                            bool percent = false;
-                            if (j < to && t[j].Is("PERCENT")) { percent = true; j++; }
-                            if (j + 1 < to && t[j].Is("WITH") && t[j + 1].Is("TIES")) j += 2;
-                            if (!percent) limits[depth] = lim;
+                            limits[depth] = Render(t, j, j + 1);
+                            j++;
                         }
                         i = j - 1;
                         continue;
                     }
                     if (call && u == "GETDATE") { parts.Add("datetime('now','localtime')"); i = MatchParen(t, i + 1, to); continue; }
-                    if (call && (u == "RAND" || u == "NEWID")) { parts.Add("random()"); i = MatchParen(t, i + 1, to); continue; }
-                    if (call && u == "SCOPE_IDENTITY") { parts.Add("last_insert_rowid()"); i = MatchParen(t, i + 1, to); continue; }
-                    if (call && u == "ISNULL") { parts.Add("ifnull"); continue; }
-                    if (call && u == "LEN") { parts.Add("length"); continue; }
-                    if (u == "CLUSTERED" || u == "NONCLUSTERED") continue;
-                    if (u == "ON" && i + 1 < to && t[i + 1].IsName && t[i + 1].Name.Equals("PRIMARY", StringComparison.OrdinalIgnoreCase)
-                        && !(i + 2 < to && t[i + 2].Is("KEY")))
-                    {
-                        i++;
-                        continue;
-                    }
-                    if (u == "TEXTIMAGE_ON") { i++; continue; }
-                    if (u == "WITH" && call && IsOptionGroup(t, i + 1, to)) { i = MatchParen(t, i + 1, to); continue; }
+                    if (call && u == "RAND") { parts.Add("random()"); i = MatchParen(t, i + 1, to); continue; }
                     parts.Add(k.Text);
                     continue;
                 }
@@ -101,7 +71,6 @@ namespace SqlServerStandIn
                 {
                     string u = k.Text.ToUpperInvariant();
                     if (u == "@@IDENTITY") { parts.Add("last_insert_rowid()"); continue; }
-                    if (u == "@@ROWCOUNT") { parts.Add("changes()"); continue; }
                     string name = k.Text.ToLowerInvariant();
                     if (!prms.ContainsKey(name)) throw new TSqlException("Must declare the scalar variable \"" + k.Text + "\".");
                     // SQL Server turns a text parameter compared with a number into a number; SQLite would compare text with number.
@@ -151,20 +120,6 @@ namespace SqlServerStandIn
                 else if (t[i].IsOp(")")) { depth--; if (depth == 0) return i; }
             }
             throw new TSqlException("Incorrect syntax: missing ')'.");
-        }
-
-        // WITH (NOLOCK) table hints and WITH (PAD_INDEX = OFF, ...) index options.
-        static bool IsOptionGroup(List<Tok> t, int open, int to)
-        {
-            int close = MatchParen(t, open, to);
-            if (close == open + 1) return false;
-            Tok first = t[open + 1];
-            if (first.Kind != TK.Word) return false;
-            string u = first.Text.ToUpperInvariant();
-            if (u == "NOLOCK" || u == "ROWLOCK" || u == "UPDLOCK" || u == "HOLDLOCK" || u == "READPAST" || u == "NOWAIT"
-                || u == "TABLOCK" || u == "TABLOCKX" || u == "PAGLOCK" || u == "READUNCOMMITTED" || u == "XLOCK")
-                return true;
-            return open + 2 < close && t[open + 2].IsOp("=");
         }
 
         static bool IsComparison(Tok t)
@@ -229,49 +184,20 @@ namespace SqlServerStandIn
             }
             if (cur.Count > 0) items.Add(cur);
 
-            string identity = null;
-            foreach (var item in items)
-                if (!IsTableConstraint(item))
-                    foreach (Tok k in item) if (k.Is("IDENTITY")) identity = item[0].Name;
-
             var outItems = new List<string>();
             foreach (var item in items)
             {
-                if (item.Count == 0) continue;
-                if (IsTableConstraint(item))
+                string type = item[1].Name.ToLowerInvariant();
+                int j = 2;
+                if (j < item.Count && item[j].IsOp("("))
                 {
-                    int k = item[0].Is("CONSTRAINT") ? 2 : 0;
-                    if (identity != null && k < item.Count && item[k].Is("PRIMARY"))
-                    {
-                        var cols = new List<string>();
-                        foreach (Tok c in item) if (c.IsName && !c.Is("PRIMARY") && !c.Is("KEY") && !c.Is("CLUSTERED") && !c.Is("NONCLUSTERED")
-                            && !c.Is("ASC") && !c.Is("DESC") && !c.Is("CONSTRAINT")) cols.Add(c.Name);
-                        if (k == 2) cols.RemoveAt(0); // the constraint's name
-                        if (cols.Count == 1 && cols[0].Equals(identity, StringComparison.OrdinalIgnoreCase)) continue;
-                        outItems.Add("UNIQUE (" + string.Join(", ", cols.ConvertAll(c => "[" + c + "]")) + ")");
-                        continue;
-                    }
-                    outItems.Add(Render(item, k, item.Count));
-                    continue;
+                    int c = MatchParen(item, j, item.Count);
+                    var args = new StringBuilder();
+                    for (int a = j + 1; a < c; a++) args.Append(item[a].Text);
+                    if (!args.ToString().Equals("max", StringComparison.OrdinalIgnoreCase)) type += "(" + args + ")";
+                    j = c + 1;
                 }
-                string colName = item[0].Text;
-                int j = 1;
-                string type = null;
-                if (j < item.Count && item[j].IsName && !item[j].Is("IDENTITY") && !item[j].Is("NOT") && !item[j].Is("NULL")
-                    && !item[j].Is("DEFAULT") && !item[j].Is("PRIMARY") && !item[j].Is("CONSTRAINT"))
-                {
-                    type = item[j].Name.ToLowerInvariant();
-                    j++;
-                    if (j < item.Count && item[j].IsOp("("))
-                    {
-                        int c = MatchParen(item, j, item.Count);
-                        var args = new StringBuilder();
-                        for (int a = j + 1; a < c; a++) args.Append(item[a].Text);
-                        if (!args.ToString().Equals("max", StringComparison.OrdinalIgnoreCase)) type += "(" + args + ")";
-                        j = c + 1;
-                    }
-                }
-                bool isIdentity = identity != null && item[0].Name.Equals(identity, StringComparison.OrdinalIgnoreCase);
+                bool isIdentity = item.Exists(k => k.Is("IDENTITY"));
                 var rest = new List<Tok>();
                 for (; j < item.Count; j++)
                 {
@@ -282,23 +208,13 @@ namespace SqlServerStandIn
                         continue;
                     }
                     if (isIdentity && k.Is("PRIMARY") && j + 1 < item.Count && item[j + 1].Is("KEY")) { j++; continue; }
-                    if (k.Is("COLLATE")) { j++; continue; }
-                    if (k.Is("ROWGUIDCOL")) continue;
-                    if (k.Is("NOT") && j + 2 < item.Count && item[j + 1].Is("FOR") && item[j + 2].Is("REPLICATION")) { j += 2; continue; }
                     rest.Add(k);
                 }
-                string decl = isIdentity ? "INTEGER PRIMARY KEY AUTOINCREMENT" : (type ?? "");
+                string decl = isIdentity ? "INTEGER PRIMARY KEY AUTOINCREMENT" : type;
                 string restSql = Render(rest);
-                outItems.Add(colName + " " + decl + (restSql.Length > 0 ? " " + restSql : ""));
+                outItems.Add(item[0].Text + " " + decl + (restSql.Length > 0 ? " " + restSql : ""));
             }
             return "CREATE TABLE " + name + " (" + string.Join(", ", outItems) + ")";
-        }
-
-        static bool IsTableConstraint(List<Tok> item)
-        {
-            if (item.Count == 0) return false;
-            Tok f = item[0];
-            return f.Is("CONSTRAINT") || f.Is("PRIMARY") || f.Is("UNIQUE") || f.Is("FOREIGN") || f.Is("CHECK") || f.Is("INDEX");
         }
     }
 }

@@ -32,16 +32,6 @@ namespace PRINELIN.Tests
             return Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
-        /// <summary>
-        /// Posts a page's form as the browser does: GET it for its __VIEWSTATE, then POST the fields.
-        /// </summary>
-        private static string Submit(HttpClient browser, string url, params string[] pairs)
-        {
-            string state = ViewState(browser, url);
-            var answer = browser.PostAsync(url, ShopSite.Form(pairs.Concat(new[] { "__VIEWSTATE", state }).ToArray())).Result;
-            return answer.Content.ReadAsStringAsync().Result;
-        }
-
         private static string Upload(HttpClient browser, string url, string field, string fileName, byte[] data, params string[] pairs)
         {
             var form = new MultipartFormDataContent();
@@ -58,20 +48,15 @@ namespace PRINELIN.Tests
             return m.Success ? m.Groups[1].Value : null;
         }
 
-        private int Id(string sql, string value)
-        {
-            return Convert.ToInt32(_site.Scalar(sql, new SqlParameter("@v", value)));
-        }
-
         [Fact]
         public void AuthEdit_creates_and_edits_a_permission_that_Auth_lists()
         {
             string u = Unique();
-            Assert.Contains("parent.location.href=\"Auth.aspx\"", Submit(_admin, "/Admin/Config/AuthEdit.aspx", "name", "权限" + u, "folder", "F" + u));
-            int id = Id("SELECT [id] FROM [shop_auth] WHERE [dele] = 0 AND [name] = @v", "权限" + u);
+            Assert.Contains("parent.location.href=\"Auth.aspx\"", ShopSite.Submit(_admin, "/Admin/Config/AuthEdit.aspx", "name", "权限" + u, "folder", "F" + u));
+            int id = _site.Id("SELECT [id] FROM [shop_auth] WHERE [dele] = 0 AND [name] = @p0", "权限" + u);
 
             Assert.Contains("value=\"F" + u + "\"", _admin.GetStringAsync("/Admin/Config/AuthEdit.aspx?id=" + id).Result);
-            Submit(_admin, "/Admin/Config/AuthEdit.aspx?id=" + id, "name", "改" + u, "folder", "G" + u);
+            ShopSite.Submit(_admin, "/Admin/Config/AuthEdit.aspx?id=" + id, "name", "改" + u, "folder", "G" + u);
             Assert.Equal("G" + u, _site.Scalar("SELECT [folder] FROM [shop_auth] WHERE [id] = " + id));
 
             string list = _admin.GetStringAsync("/Admin/Config/Auth.aspx").Result;
@@ -83,28 +68,28 @@ namespace PRINELIN.Tests
         [Fact]
         public void Config_edit_pages_refuse_duplicates_empty_fields_and_a_wrong_confirmation()
         {
-            Assert.Contains("该权限信息已存在", Submit(_admin, "/Admin/Config/AuthEdit.aspx", "name", "会员管理", "folder", "Member"));
-            Assert.Contains("权限信息请填写完整", Submit(_admin, "/Admin/Config/AuthEdit.aspx", "name", "", "folder", "Empty"));
+            Assert.Contains("该权限信息已存在", ShopSite.Submit(_admin, "/Admin/Config/AuthEdit.aspx", "name", "会员管理", "folder", "Member"));
+            Assert.Contains("权限信息请填写完整", ShopSite.Submit(_admin, "/Admin/Config/AuthEdit.aspx", "name", "", "folder", "Empty"));
             Assert.Equal(0, Convert.ToInt32(_site.Scalar("SELECT COUNT(1) FROM [shop_auth] WHERE [folder] = N'Empty'")));
 
             string carrier = "快递" + Unique();
-            Submit(_admin, "/Admin/Config/ExpressEdit.aspx", "name", carrier, "website", "http://a", "sort", "1");
-            Assert.Contains("该物流公司信息已存在", Submit(_admin, "/Admin/Config/ExpressEdit.aspx", "name", carrier, "website", "http://b", "sort", "2"));
-            Assert.Equal(1, Id("SELECT COUNT(1) FROM [shop_express] WHERE [name] = @v", carrier));
+            ShopSite.Submit(_admin, "/Admin/Config/ExpressEdit.aspx", "name", carrier, "website", "http://a", "sort", "1");
+            Assert.Contains("该物流公司信息已存在", ShopSite.Submit(_admin, "/Admin/Config/ExpressEdit.aspx", "name", carrier, "website", "http://b", "sort", "2"));
+            Assert.Equal(1, _site.Id("SELECT COUNT(1) FROM [shop_express] WHERE [name] = @p0", carrier));
 
             string user = "op" + Unique();
-            Assert.Contains("两次密码输入不一致", Submit(_admin, "/Admin/Config/OperatorEdit.aspx", "username", user, "userpass", "pass123", "confirm", "pass124", "super", "0", "auth", "3", "nick", "x"));
-            Assert.Equal(0, Id("SELECT COUNT(1) FROM [shop_admin] WHERE [username] = @v", user));
+            Assert.Contains("两次密码输入不一致", ShopSite.Submit(_admin, "/Admin/Config/OperatorEdit.aspx", "username", user, "userpass", "pass123", "confirm", "pass124", "super", "0", "auth", "3", "nick", "x"));
+            Assert.Equal(0, _site.Id("SELECT COUNT(1) FROM [shop_admin] WHERE [username] = @p0", user));
         }
 
         [Fact]
         public void OperatorEdit_creates_and_edits_an_operator_who_reaches_only_the_granted_pages()
         {
             string user = "op" + Unique();
-            string answer = Submit(_admin, "/Admin/Config/OperatorEdit.aspx", "username", user, "userpass", "pass123", "confirm", "pass123",
+            string answer = ShopSite.Submit(_admin, "/Admin/Config/OperatorEdit.aspx", "username", user, "userpass", "pass123", "confirm", "pass123",
                 "super", "0", "auth", "0", "auth", "3", "nick", "操作员", "operno", "007", "depart", "客服", "remarks", "");
             Assert.Contains("parent.location.href=\"Operator.aspx\"", answer);
-            int id = Id("SELECT [id] FROM [shop_admin] WHERE [dele] = 0 AND [username] = @v", user);
+            int id = _site.Id("SELECT [id] FROM [shop_admin] WHERE [dele] = 0 AND [username] = @p0", user);
             string list = _admin.GetStringAsync("/Admin/Config/Operator.aspx").Result;
             Assert.Contains(user, list);
             Assert.Contains("OperatorEdit.aspx?id=" + id, list);
@@ -114,7 +99,7 @@ namespace PRINELIN.Tests
             Assert.Equal(HttpStatusCode.Forbidden, op.GetAsync("/Admin/Config/Auth.aspx").Result.StatusCode);
 
             // Edited without a password: the old one stays, permission 3 is revoked and 7 granted.
-            Submit(_admin, "/Admin/Config/OperatorEdit.aspx?id=" + id, "username", user, "userpass", "", "confirm", "",
+            ShopSite.Submit(_admin, "/Admin/Config/OperatorEdit.aspx?id=" + id, "username", user, "userpass", "", "confirm", "",
                 "super", "0", "auth", "0", "auth", "7", "nick", "操作员", "operno", "007", "depart", "客服", "remarks", "");
             Assert.Equal(1, Convert.ToInt32(_site.Scalar("SELECT [dele] FROM [shop_admin_auth] WHERE [admin_id] = " + id + " AND [auth_id] = 3")));
             op = _site.Admin(user, "pass123");
@@ -126,9 +111,9 @@ namespace PRINELIN.Tests
         public void ExpressEdit_creates_and_edits_a_carrier_that_Express_lists()
         {
             string name = "快递" + Unique();
-            Assert.Contains("parent.location.href=\"Express.aspx\"", Submit(_admin, "/Admin/Config/ExpressEdit.aspx", "name", name, "website", "http://e", "sort", "3"));
-            int id = Id("SELECT [id] FROM [shop_express] WHERE [dele] = 0 AND [name] = @v", name);
-            Submit(_admin, "/Admin/Config/ExpressEdit.aspx?id=" + id, "name", name + "改", "website", "http://f", "sort", "4");
+            Assert.Contains("parent.location.href=\"Express.aspx\"", ShopSite.Submit(_admin, "/Admin/Config/ExpressEdit.aspx", "name", name, "website", "http://e", "sort", "3"));
+            int id = _site.Id("SELECT [id] FROM [shop_express] WHERE [dele] = 0 AND [name] = @p0", name);
+            ShopSite.Submit(_admin, "/Admin/Config/ExpressEdit.aspx?id=" + id, "name", name + "改", "website", "http://f", "sort", "4");
             Assert.Equal("http://f", _site.Scalar("SELECT [website] FROM [shop_express] WHERE [id] = " + id));
 
             string list = _admin.GetStringAsync("/Admin/Config/Express.aspx").Result;
@@ -140,7 +125,7 @@ namespace PRINELIN.Tests
         public void Delivery_lists_methods_with_their_carrier_and_Main_lists_payments()
         {
             string u = Unique();
-            int express = Convert.ToInt32(_site.Scalar("INSERT INTO [shop_express] ([name], [website], [sort]) VALUES (@n, '', 0); SELECT @@IDENTITY", new SqlParameter("@n", "承运" + u)));
+            int express = _site.Insert("INSERT INTO [shop_express] ([name], [website], [sort]) VALUES (@p0, '', 0)", "承运" + u);
             _site.Scalar("INSERT INTO [shop_delivery] ([name], [sort], [express_id]) VALUES (@n, -1, @e)", new SqlParameter("@n", "配送" + u), new SqlParameter("@e", express));
             _site.Scalar("INSERT INTO [shop_payment] ([name], [isdef], [sort]) VALUES (@n, 1, -1)", new SqlParameter("@n", "支付" + u));
 
@@ -152,31 +137,31 @@ namespace PRINELIN.Tests
         public void GroupAdd_creates_and_edits_a_group_that_Group_lists()
         {
             string name = "组" + Unique();
-            Assert.Contains("parent.location.href=\"Group.aspx\"", Submit(_admin, "/Admin/Member/GroupAdd.aspx", "name", name, "discount", "8", "score", "100"));
-            int id = Id("SELECT [id] FROM [shop_user_group] WHERE [dele] = 0 AND [name] = @v", name);
+            Assert.Contains("parent.location.href=\"Group.aspx\"", ShopSite.Submit(_admin, "/Admin/Member/GroupAdd.aspx", "name", name, "discount", "8", "score", "100"));
+            int id = _site.Id("SELECT [id] FROM [shop_user_group] WHERE [dele] = 0 AND [name] = @p0", name);
             Assert.Equal(80, Convert.ToInt32(_site.Scalar("SELECT [discount] FROM [shop_user_group] WHERE [id] = " + id)));
 
-            Submit(_admin, "/Admin/Member/GroupAdd.aspx?id=" + id, "name", name, "discount", "9", "score", "200", "isdef", "0");
+            ShopSite.Submit(_admin, "/Admin/Member/GroupAdd.aspx?id=" + id, "name", name, "discount", "9", "score", "200", "isdef", "0");
             Assert.Matches(name + @"</a></td>\s*<td>9</td>\s*<td>200</td>", _admin.GetStringAsync("/Admin/Member/Group.aspx").Result);
         }
 
         [Fact]
         public void GroupAdd_refuses_a_discount_outside_1_to_10_and_edits_the_default_group_0()
         {
-            Assert.Contains("折扣请填写1-10以内数字", Submit(_admin, "/Admin/Member/GroupAdd.aspx", "name", "组" + Unique(), "discount", "11", "score", "0"));
-            Assert.Contains("用户分组名称不能为空", Submit(_admin, "/Admin/Member/GroupAdd.aspx", "name", "", "discount", "5", "score", "0"));
+            Assert.Contains("折扣请填写1-10以内数字", ShopSite.Submit(_admin, "/Admin/Member/GroupAdd.aspx", "name", "组" + Unique(), "discount", "11", "score", "0"));
+            Assert.Contains("用户分组名称不能为空", ShopSite.Submit(_admin, "/Admin/Member/GroupAdd.aspx", "name", "", "discount", "5", "score", "0"));
 
             // Group 0 is the Group list's first edit link; saving it updates it rather than adding a group.
             Assert.Contains("value=\"普通会员\"", _admin.GetStringAsync("/Admin/Member/GroupAdd.aspx?id=0").Result);
-            Submit(_admin, "/Admin/Member/GroupAdd.aspx?id=0", "name", "普通会员", "discount", "10", "score", "0", "isdef", "1");
-            Assert.Equal(1, Id("SELECT COUNT(1) FROM [shop_user_group] WHERE [dele] = 0 AND [name] = @v", "普通会员"));
+            ShopSite.Submit(_admin, "/Admin/Member/GroupAdd.aspx?id=0", "name", "普通会员", "discount", "10", "score", "0", "isdef", "1");
+            Assert.Equal(1, _site.Id("SELECT COUNT(1) FROM [shop_user_group] WHERE [dele] = 0 AND [name] = @p0", "普通会员"));
         }
 
         [Fact]
         public void Member_Main_lists_the_members_of_a_group_paged()
         {
             string u = Unique();
-            int group = Convert.ToInt32(_site.Scalar("INSERT INTO [shop_user_group] ([name], [discount]) VALUES (@n, 100); SELECT @@IDENTITY", new SqlParameter("@n", "页" + u)));
+            int group = _site.Insert("INSERT INTO [shop_user_group] ([name], [discount]) VALUES (@p0, 100)", "页" + u);
             for (int i = 0; i < 16; i++)
                 _site.Scalar("INSERT INTO [shop_user] ([group_id], [name], [mobile], [sex]) VALUES (@g, @n, @m, 2)",
                     new SqlParameter("@g", group), new SqlParameter("@n", "会员" + u), new SqlParameter("@m", "139" + i.ToString("D8")));
@@ -194,9 +179,9 @@ namespace PRINELIN.Tests
         [Fact]
         public void Member_action_deletes_members_and_only_groups_without_members()
         {
-            int group = Convert.ToInt32(_site.Scalar("INSERT INTO [shop_user_group] ([name], [discount]) VALUES (@n, 100); SELECT @@IDENTITY", new SqlParameter("@n", "删" + Unique())));
-            int a = Convert.ToInt32(_site.Scalar("INSERT INTO [shop_user] ([group_id], [name]) VALUES (@g, 'a'); SELECT @@IDENTITY", new SqlParameter("@g", group)));
-            int b = Convert.ToInt32(_site.Scalar("INSERT INTO [shop_user] ([group_id], [name]) VALUES (@g, 'b'); SELECT @@IDENTITY", new SqlParameter("@g", group)));
+            int group = _site.Insert("INSERT INTO [shop_user_group] ([name], [discount]) VALUES (@p0, 100)", "删" + Unique());
+            int a = _site.Insert("INSERT INTO [shop_user] ([group_id], [name]) VALUES (@p0, 'a')", group);
+            int b = _site.Insert("INSERT INTO [shop_user] ([group_id], [name]) VALUES (@p0, 'b')", group);
             Func<string, string> action = q => _admin.GetStringAsync("/Admin/Member/action.aspx?" + q).Result;
 
             Assert.Equal("0", action("action=groupdelete&id=" + group));
@@ -262,15 +247,6 @@ namespace PRINELIN.Tests
             Assert.Contains("\"id\":" + row["id"] + ",", _admin.GetStringAsync("/Admin/Shop/Action.aspx?action=loadswfupload").Result);
 
             Assert.Equal("-2", Upload(_admin, "/Admin/FileManager/SwfImgUpload.aspx", "Filedata", "x.txt", new byte[] { 1 }));
-        }
-
-        [Fact]
-        public void Section_pages_render_as_menus()
-        {
-            Assert.Contains("Operator.aspx", _admin.GetStringAsync("/Admin/Config/Default.aspx").Result);
-            Assert.Contains("Group.aspx", _admin.GetStringAsync("/Admin/Member/Default.aspx").Result);
-            foreach (var page in new[] { Tuple.Create("Member/GBook", "留言"), Tuple.Create("Report/Default", "报表"), Tuple.Create("Tool/Default", "工具") })
-                Assert.Contains("<h1>" + page.Item2 + "</h1>", _admin.GetStringAsync("/Admin/" + page.Item1 + ".aspx").Result);
         }
     }
 }

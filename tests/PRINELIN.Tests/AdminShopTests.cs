@@ -35,44 +35,44 @@ namespace PRINELIN.Tests
         public void ModelAdd_creates_and_edits_a_model_and_refuses_a_duplicate_name()
         {
             string name = "model" + U;
-            Assert.Contains("parent.location.href=\"Model.aspx\"", Submit("/Admin/Shop/ModelAdd.aspx", "name", name, "logo", "/m.png", "enable", "1", "sort", "3"));
-            int id = Id("SELECT [id] FROM [shop_model] WHERE [dele] = 0 AND [name] = @p0", name);
+            Assert.Contains("parent.location.href=\"Model.aspx\"", ShopSite.Submit(_admin, "/Admin/Shop/ModelAdd.aspx", "name", name, "logo", "/m.png", "enable", "1", "sort", "3"));
+            int id = _site.Id("SELECT [id] FROM [shop_model] WHERE [dele] = 0 AND [name] = @p0", name);
             string list = Get("/Admin/Shop/Model.aspx");
             Assert.Contains(name, list);
             Assert.Contains("Action.aspx?action=modeldelete&amp;id=" + id, list);
 
             Assert.Contains("value=\"" + name + "\"", Get("/Admin/Shop/ModelAdd.aspx?id=" + id));
-            Submit("/Admin/Shop/ModelAdd.aspx?id=" + id, "name", name + "b", "logo", "/m.png", "isbr", "1", "sort", "4");
+            ShopSite.Submit(_admin, "/Admin/Shop/ModelAdd.aspx?id=" + id, "name", name + "b", "logo", "/m.png", "isbr", "1", "sort", "4");
             var row = Row("SELECT [name], [enable], [isbr], [sort] FROM [shop_model] WHERE [id] = @p0", id);
             Assert.Equal(new object[] { name + "b", 0, 1, 4 }, new object[] { row["name"], Convert.ToInt32(row["enable"]), Convert.ToInt32(row["isbr"]), row["sort"] });
 
-            Assert.Contains("模型名称已经存在", Submit("/Admin/Shop/ModelAdd.aspx", "name", name + "b", "logo", "/m.png"));
+            Assert.Contains("模型名称已经存在", ShopSite.Submit(_admin, "/Admin/Shop/ModelAdd.aspx", "name", name + "b", "logo", "/m.png"));
         }
 
         [Fact]
         public void CategoryAdd_saves_a_category_with_brands_attributes_specs_and_seo()
         {
-            int model = Insert("INSERT INTO [shop_model] ([name], [enable]) VALUES (@p0, 1)", "cm" + U);
-            int b1 = Insert("INSERT INTO [shop_brand] ([name]) VALUES (@p0)", "cb1" + U);
-            int b2 = Insert("INSERT INTO [shop_brand] ([name]) VALUES (@p0)", "cb2" + U);
-            int spec = Insert("INSERT INTO [shop_spec] ([name], [color]) VALUES (@p0, 1)", "cs" + U);
+            int model = _site.Insert("INSERT INTO [shop_model] ([name], [enable]) VALUES (@p0, 1)", "cm" + U);
+            int b1 = _site.Insert("INSERT INTO [shop_brand] ([name]) VALUES (@p0)", "cb1" + U);
+            int b2 = _site.Insert("INSERT INTO [shop_brand] ([name]) VALUES (@p0)", "cb2" + U);
+            int spec = _site.Insert("INSERT INTO [shop_spec] ([name], [color]) VALUES (@p0, 1)", "cs" + U);
             string name = "cat" + U;
 
             Assert.Contains("name=\"brand\" value=\"" + b1 + "\"", Get("/Admin/Shop/CategoryAdd.aspx"));
-            Assert.Contains("CategoryList.aspx", Submit("/Admin/Shop/CategoryAdd.aspx", "name", name, "parentid", "0", "modelid", model.ToString(), "sort", "1",
+            Assert.Contains("CategoryList.aspx", ShopSite.Submit(_admin, "/Admin/Shop/CategoryAdd.aspx", "name", name, "parentid", "0", "modelid", model.ToString(), "sort", "1",
                 "brand", b1.ToString(), "brand", b2.ToString(),
                 "attrId", "0", "attrName", "材质", "attrType", "1", "attrValue", "棉|麻", "attrSearch", "1", "attrSort", "0",
                 "spec", spec.ToString(), "title", "t" + U, "keywords", "k", "description", "d"));
-            int id = Id("SELECT [id] FROM [shop_category] WHERE [dele] = 0 AND [name] = @p0", name);
-            Assert.Equal(2, Id("SELECT COUNT(*) FROM [shop_category_brand] WHERE [dele] = 0 AND [category_id] = @p0", id));
+            int id = _site.Id("SELECT [id] FROM [shop_category] WHERE [dele] = 0 AND [name] = @p0", name);
+            Assert.Equal(2, _site.Id("SELECT COUNT(*) FROM [shop_category_brand] WHERE [dele] = 0 AND [category_id] = @p0", id));
             Assert.Equal(new[] { "棉", "麻" }, Column("SELECT v.[value] FROM [shop_category_attrvalue] v INNER JOIN [shop_category_attr] a ON a.[id] = v.[attr_id] WHERE a.[category_id] = @p0 ORDER BY v.[id]", id));
-            Assert.Equal(spec, Id("SELECT [spec_id] FROM [shop_category_spec] WHERE [dele] = 0 AND [category_id] = @p0", id));
+            Assert.Equal(spec, _site.Id("SELECT [spec_id] FROM [shop_category_spec] WHERE [dele] = 0 AND [category_id] = @p0", id));
             Assert.Equal("t" + U, _site.Scalar("SELECT [title] FROM [shop_seo] WHERE [obj_type] = 'cate' AND [obj_id] = " + id));
 
             // A child added from the list's link takes the parent's model and shows under it.
             string child = "child" + U;
             Assert.Contains("value=\"" + model + "\" selected=\"selected\"", Get("/Admin/Shop/CategoryAdd.aspx?pid=" + id));
-            Submit("/Admin/Shop/CategoryAdd.aspx?pid=" + id, "name", child, "parentid", id.ToString(), "modelid", model.ToString(), "sort", "0");
+            ShopSite.Submit(_admin, "/Admin/Shop/CategoryAdd.aspx?pid=" + id, "name", child, "parentid", id.ToString(), "modelid", model.ToString(), "sort", "0");
             string list = Get("/Admin/Shop/CategoryList.aspx");
             Assert.Matches(name + "[^<]*</td>[\\s\\S]*minus2.gif\" alt=\"\" />" + child, list);
             Assert.Contains("value=\"t" + U + "\"", Get("/Admin/Shop/CategoryAdd.aspx?id=" + id));
@@ -82,18 +82,18 @@ namespace PRINELIN.Tests
         public void BrandAdd_creates_edits_refuses_a_duplicate_and_deletes_a_brand()
         {
             string name = "brand" + U;
-            Assert.Contains("parent.location.href=\"BrandList.aspx\"", Submit("/Admin/Shop/BrandAdd.aspx", "name", name, "alias", "a" + U, "url", "http://b", "logo", "/b.png", "sort", "2",
+            Assert.Contains("parent.location.href=\"BrandList.aspx\"", ShopSite.Submit(_admin, "/Admin/Shop/BrandAdd.aspx", "name", name, "alias", "a" + U, "url", "http://b", "logo", "/b.png", "sort", "2",
                 "description", "desc", "seo_title", "st" + U, "seo_keywords", "sk", "seo_description", "sd"));
-            int id = Id("SELECT [id] FROM [shop_brand] WHERE [dele] = 0 AND [name] = @p0", name);
+            int id = _site.Id("SELECT [id] FROM [shop_brand] WHERE [dele] = 0 AND [name] = @p0", name);
             Assert.Contains(name, Get("/Admin/Shop/BrandList.aspx"));
             Assert.Contains("value=\"st" + U + "\"", Get("/Admin/Shop/BrandAdd.aspx?id=" + id));
 
-            Submit("/Admin/Shop/BrandAdd.aspx?id=" + id, "name", name, "alias", "a" + U, "description", "desc2");
+            ShopSite.Submit(_admin, "/Admin/Shop/BrandAdd.aspx?id=" + id, "name", name, "alias", "a" + U, "description", "desc2");
             Assert.Equal("desc2", _site.Scalar("SELECT [description] FROM [shop_brand] WHERE [id] = " + id));
-            Assert.Contains("已经存在", Submit("/Admin/Shop/BrandAdd.aspx", "name", name, "alias", "a" + U, "description", "x"));
+            Assert.Contains("已经存在", ShopSite.Submit(_admin, "/Admin/Shop/BrandAdd.aspx", "name", name, "alias", "a" + U, "description", "x"));
 
             Assert.Contains("parent.location.reload()", Get("/Admin/Shop/BrandAdd.aspx?action=dele&id=" + id));
-            Assert.Equal(1, Id("SELECT [dele] FROM [shop_brand] WHERE [id] = @p0", id));
+            Assert.Equal(1, _site.Id("SELECT [dele] FROM [shop_brand] WHERE [id] = @p0", id));
             Assert.DoesNotContain(name, Get("/Admin/Shop/BrandList.aspx"));
         }
 
@@ -101,37 +101,37 @@ namespace PRINELIN.Tests
         public void SpecAdd_creates_and_edits_a_spec_with_its_values()
         {
             string name = "spec" + U;
-            Assert.Contains("parent.location.href=\"Spec.aspx\"", Submit("/Admin/Shop/SpecAdd.aspx", "name", name, "note", "n", "show", "1", "type", "1",
+            Assert.Contains("parent.location.href=\"Spec.aspx\"", ShopSite.Submit(_admin, "/Admin/Shop/SpecAdd.aspx", "name", name, "note", "n", "show", "1", "type", "1",
                 "id", "0", "id", "0", "text", "红", "text", "蓝", "icon", "/r.png", "icon", "/b.png"));
-            int id = Id("SELECT [id] FROM [shop_spec] WHERE [dele] = 0 AND [name] = @p0", name);
+            int id = _site.Id("SELECT [id] FROM [shop_spec] WHERE [dele] = 0 AND [name] = @p0", name);
             Assert.Equal(new object[] { 1, 1 }, Row("SELECT [icon], [color] FROM [shop_spec] WHERE [id] = @p0", id).ItemArray.Select(Convert.ToInt32).Cast<object>().ToArray());
             Assert.Contains("SpecAdd.aspx?id=" + id, Get("/Admin/Shop/Spec.aspx"));
 
             string edit = Get("/Admin/Shop/SpecAdd.aspx?id=" + id);
             Assert.Matches("id=\"image\"[^>]*checked", edit);
-            int red = Id("SELECT [id] FROM [shop_spec_value] WHERE [spec_id] = @p0 AND [text] = '红'", id);
+            int red = _site.Id("SELECT [id] FROM [shop_spec_value] WHERE [spec_id] = @p0 AND [text] = '红'", id);
             Assert.Contains("\"id\":" + red + ",", edit);
 
-            Submit("/Admin/Shop/SpecAdd.aspx?id=" + id, "name", name, "note", "n", "show", "0", "type", "0",
+            ShopSite.Submit(_admin, "/Admin/Shop/SpecAdd.aspx?id=" + id, "name", name, "note", "n", "show", "0", "type", "0",
                 "id", red.ToString(), "id", "0", "text", "朱红", "text", "绿", "icon", "", "icon", "");
             Assert.Equal(new[] { "朱红", "蓝", "绿" }, Column("SELECT [text] FROM [shop_spec_value] WHERE [dele] = 0 AND [spec_id] = @p0 ORDER BY [id]", id));
-            Assert.Equal(0, Id("SELECT [icon] FROM [shop_spec] WHERE [id] = @p0", id));
+            Assert.Equal(0, _site.Id("SELECT [icon] FROM [shop_spec] WHERE [id] = @p0", id));
         }
 
         [Fact]
         public void Article_categories_and_articles_are_listed_created_and_edited()
         {
             string cname = "acat" + U;
-            Assert.Contains("ArticleCategory.aspx", Submit("/Admin/Shop/ArticleCategoryAdd.aspx", "name", cname, "sort", "1"));
-            int cid = Id("SELECT [id] FROM [shop_article_category] WHERE [dele] = 0 AND [name] = @p0", cname);
+            Assert.Contains("ArticleCategory.aspx", ShopSite.Submit(_admin, "/Admin/Shop/ArticleCategoryAdd.aspx", "name", cname, "sort", "1"));
+            int cid = _site.Id("SELECT [id] FROM [shop_article_category] WHERE [dele] = 0 AND [name] = @p0", cname);
             Assert.Contains("ArticleCategoryAdd.aspx?id=" + cid, Get("/Admin/Shop/ArticleCategory.aspx"));
-            Submit("/Admin/Shop/ArticleCategoryAdd.aspx?id=" + cid, "name", cname, "sort", "5");
-            Assert.Equal(5, Id("SELECT [sort] FROM [shop_article_category] WHERE [id] = @p0", cid));
+            ShopSite.Submit(_admin, "/Admin/Shop/ArticleCategoryAdd.aspx?id=" + cid, "name", cname, "sort", "5");
+            Assert.Equal(5, _site.Id("SELECT [sort] FROM [shop_article_category] WHERE [id] = @p0", cid));
 
             string title = "art" + U;
-            Assert.Contains("parent.location.href=\"Article.aspx\"", Submit("/Admin/Shop/ArticleAdd.aspx", "Category", cid.ToString(), "title", title, "alias", "al",
+            Assert.Contains("parent.location.href=\"Article.aspx\"", ShopSite.Submit(_admin, "/Admin/Shop/ArticleAdd.aspx", "Category", cid.ToString(), "title", title, "alias", "al",
                 "color", "red", "sort", "2", "recom", "1", "content", "<p>body</p>", "seoTitle", "st" + U, "seoKeywords", "sk", "seoDesc", "sd"));
-            int id = Id("SELECT [id] FROM [shop_article] WHERE [dele] = 0 AND [title] = @p0", title);
+            int id = _site.Id("SELECT [id] FROM [shop_article] WHERE [dele] = 0 AND [title] = @p0", title);
             string list = Get("/Admin/Shop/Article.aspx?category=" + cid);
             Assert.Contains(title, list);
             Assert.Contains("共1条", list);
@@ -139,65 +139,65 @@ namespace PRINELIN.Tests
             string edit = Get("/Admin/Shop/ArticleAdd.aspx?id=" + id);
             Assert.Contains("<option selected=\"selected\" value=\"red\">", edit);
             Assert.Contains("value=\"st" + U + "\"", edit);
-            Submit("/Admin/Shop/ArticleAdd.aspx?id=" + id, "Category", cid.ToString(), "title", title + "b", "alias", "al", "color", "", "sort", "2", "content", "c2");
+            ShopSite.Submit(_admin, "/Admin/Shop/ArticleAdd.aspx?id=" + id, "Category", cid.ToString(), "title", title + "b", "alias", "al", "color", "", "sort", "2", "content", "c2");
             Assert.Equal(new object[] { title + "b", "", "c2", 0 }, Row("SELECT [title], [color], [content], [isrecom] FROM [shop_article] WHERE [id] = @p0", id).ItemArray.Select(v => v is byte ? (object)Convert.ToInt32(v) : v).ToArray());
         }
 
         [Fact]
         public void TopicAdd_creates_and_edits_a_topic_with_its_goods()
         {
-            int model = Insert("INSERT INTO [shop_model] ([name], [enable]) VALUES (@p0, 1)", "tm" + U);
-            int goods = Insert("INSERT INTO [shop_goods] ([name]) VALUES (@p0)", "tg" + U);
+            int model = _site.Insert("INSERT INTO [shop_model] ([name], [enable]) VALUES (@p0, 1)", "tm" + U);
+            int goods = _site.Insert("INSERT INTO [shop_goods] ([name]) VALUES (@p0)", "tg" + U);
             string name = "topic" + U;
-            Assert.Contains("parent.location.href=\"TopicList.aspx\"", Submit("/Admin/Shop/TopicAdd.aspx", "model_id", model.ToString(), "tag", "tag", "name", name,
+            Assert.Contains("parent.location.href=\"TopicList.aspx\"", ShopSite.Submit(_admin, "/Admin/Shop/TopicAdd.aspx", "model_id", model.ToString(), "tag", "tag", "name", name,
                 "cover", "/c.png", "intro", "intro", "sort", "1", "recom", "1",
                 "itemid", "0", "itemGid", goods.ToString(), "itemTitle", "it" + U, "itemCover", "/i.png", "itemIntro", "ii", "itemSort", "0"));
-            int id = Id("SELECT [id] FROM [shop_topic] WHERE [dele] = 0 AND [name] = @p0", name);
-            Assert.Equal(goods, Id("SELECT [goods_id] FROM [shop_topic_item] WHERE [dele] = 0 AND [topic_id] = @p0", id));
+            int id = _site.Id("SELECT [id] FROM [shop_topic] WHERE [dele] = 0 AND [name] = @p0", name);
+            Assert.Equal(goods, _site.Id("SELECT [goods_id] FROM [shop_topic_item] WHERE [dele] = 0 AND [topic_id] = @p0", id));
             Assert.Contains("TopicAdd.aspx?id=" + id, Get("/Admin/Shop/TopicList.aspx"));
 
             string edit = Get("/Admin/Shop/TopicAdd.aspx?id=" + id);
             Assert.Contains("value=\"it" + U + "\"", edit);
             Assert.Contains("action=goodstopicdelete&amp;id=" + goods + "&amp;topic=" + id, edit);
             // An item's intro may be empty; an empty title is refused.
-            int second = Insert("INSERT INTO [shop_goods] ([name]) VALUES (@p0)", "tg2" + U);
+            int second = _site.Insert("INSERT INTO [shop_goods] ([name]) VALUES (@p0)", "tg2" + U);
             string[] topic = { "model_id", model.ToString(), "tag", "tag", "name", name, "cover", "/c.png", "intro", "intro2", "sort", "1",
                 "itemid", "1", "itemGid", goods.ToString(), "itemTitle", "it2", "itemCover", "/i.png", "itemIntro", "", "itemSort", "0",
                 "itemid", "0", "itemGid", second.ToString(), "itemTitle", "it3", "itemCover", "/i.png", "itemIntro", "ii", "itemSort", "1" };
-            Assert.Contains("TopicList.aspx", Submit("/Admin/Shop/TopicAdd.aspx?id=" + id, topic));
+            Assert.Contains("TopicList.aspx", ShopSite.Submit(_admin, "/Admin/Shop/TopicAdd.aspx?id=" + id, topic));
             Assert.Equal("intro2", _site.Scalar("SELECT [intro] FROM [shop_topic] WHERE [id] = " + id));
             Assert.Equal(new[] { "it2", "it3" }, Column("SELECT [title] FROM [shop_topic_item] WHERE [dele] = 0 AND [topic_id] = @p0 ORDER BY [sort]", id));
             Assert.Equal(new[] { "", "ii" }, Column("SELECT [intro] FROM [shop_topic_item] WHERE [dele] = 0 AND [topic_id] = @p0 ORDER BY [sort]", id));
             topic[29] = "";
-            Assert.Contains("专题产品绑定错误", Submit("/Admin/Shop/TopicAdd.aspx?id=" + id, topic));
+            Assert.Contains("专题产品绑定错误", ShopSite.Submit(_admin, "/Admin/Shop/TopicAdd.aspx?id=" + id, topic));
         }
 
         [Fact]
         public void Pickers_list_goods_articles_and_gifts_filtered_by_keyword_category_and_tag()
         {
-            int cat = Insert("INSERT INTO [shop_category] ([name]) VALUES (@p0)", "pc" + U);
-            Insert("INSERT INTO [shop_goods] ([name], [category_id], [ishot]) VALUES (@p0, @p1, 1)", "hot" + U, cat);
-            Insert("INSERT INTO [shop_goods] ([name], [category_id]) VALUES (@p0, @p1)", "cold" + U, cat);
-            string goods = Submit("/Admin/Shop/AjaxGoods.aspx", "category", cat.ToString(), "tag", "0", "keyword", "cold" + U);
+            int cat = _site.Insert("INSERT INTO [shop_category] ([name]) VALUES (@p0)", "pc" + U);
+            _site.Insert("INSERT INTO [shop_goods] ([name], [category_id], [ishot]) VALUES (@p0, @p1, 1)", "hot" + U, cat);
+            _site.Insert("INSERT INTO [shop_goods] ([name], [category_id]) VALUES (@p0, @p1)", "cold" + U, cat);
+            string goods = ShopSite.Submit(_admin, "/Admin/Shop/AjaxGoods.aspx", "category", cat.ToString(), "tag", "0", "keyword", "cold" + U);
             Assert.Contains("cold" + U, goods);
             Assert.DoesNotContain("hot" + U, goods);
-            goods = Submit("/Admin/Shop/AjaxGoods.aspx", "category", cat.ToString(), "tag", "1", "keyword", "");
+            goods = ShopSite.Submit(_admin, "/Admin/Shop/AjaxGoods.aspx", "category", cat.ToString(), "tag", "1", "keyword", "");
             Assert.Contains("hot" + U, goods);
             Assert.DoesNotContain("cold" + U, goods);
 
-            int acat = Insert("INSERT INTO [shop_article_category] ([name]) VALUES (@p0)", "pa" + U);
-            Insert("INSERT INTO [shop_article] ([category_id], [title]) VALUES (@p0, @p1)", acat, "one" + U);
-            Insert("INSERT INTO [shop_article] ([category_id], [title]) VALUES (@p0, @p1)", acat, "two" + U);
-            string articles = Submit("/Admin/Shop/AjaxArticle.aspx", "category", acat.ToString(), "keyword", "two" + U);
+            int acat = _site.Insert("INSERT INTO [shop_article_category] ([name]) VALUES (@p0)", "pa" + U);
+            _site.Insert("INSERT INTO [shop_article] ([category_id], [title]) VALUES (@p0, @p1)", acat, "one" + U);
+            _site.Insert("INSERT INTO [shop_article] ([category_id], [title]) VALUES (@p0, @p1)", acat, "two" + U);
+            string articles = ShopSite.Submit(_admin, "/Admin/Shop/AjaxArticle.aspx", "category", acat.ToString(), "keyword", "two" + U);
             Assert.Contains("two" + U, articles);
             Assert.DoesNotContain("one" + U, articles);
-            Assert.Contains("共2条", Submit("/Admin/Shop/AjaxArticle.aspx", "category", acat.ToString(), "keyword", ""));
+            Assert.Contains("共2条", ShopSite.Submit(_admin, "/Admin/Shop/AjaxArticle.aspx", "category", acat.ToString(), "keyword", ""));
 
-            Insert("INSERT INTO [shop_gift] ([name], [remarks]) VALUES (@p0, 'r')", "gift" + U);
-            Insert("INSERT INTO [shop_gift] ([name], [remarks], [enable]) VALUES (@p0, 'r', 0)", "off" + U);
+            _site.Insert("INSERT INTO [shop_gift] ([name], [remarks]) VALUES (@p0, 'r')", "gift" + U);
+            _site.Insert("INSERT INTO [shop_gift] ([name], [remarks], [enable]) VALUES (@p0, 'r', 0)", "off" + U);
             foreach (string page in new[] { "AjaxGift", "AjaxEvent" })
             {
-                string gifts = Submit("/Admin/Shop/" + page + ".aspx", "keyword", U);
+                string gifts = ShopSite.Submit(_admin, "/Admin/Shop/" + page + ".aspx", "keyword", U);
                 Assert.Contains("gift" + U, gifts);
                 Assert.DoesNotContain("off" + U, gifts);
             }
@@ -208,52 +208,52 @@ namespace PRINELIN.Tests
         [Fact]
         public void CategoryAdd_brand_spec_and_attribute_links_follow_the_form()
         {
-            int model = Insert("INSERT INTO [shop_model] ([name], [enable]) VALUES (@p0, 1)", "rm" + U);
-            int brand = Insert("INSERT INTO [shop_brand] ([name]) VALUES (@p0)", "rb" + U);
-            int spec = Insert("INSERT INTO [shop_spec] ([name]) VALUES (@p0)", "rs" + U);
-            int id = Insert("INSERT INTO [shop_category] ([name], [model_id]) VALUES (@p0, @p1)", "rc" + U, model);
-            Insert("INSERT INTO [shop_category_brand] ([category_id], [brand_id]) VALUES (@p0, @p1)", id, brand);
-            Insert("INSERT INTO [shop_category_spec] ([category_id], [spec_id]) VALUES (@p0, @p1)", id, spec);
-            int attr = Insert("INSERT INTO [shop_category_attr] ([category_id], [name], [type]) VALUES (@p0, 'a', 1)", id);
-            Insert("INSERT INTO [shop_category_attrvalue] ([attr_id], [value]) VALUES (@p0, '棉')", attr);
-            Insert("INSERT INTO [shop_category_attrvalue] ([attr_id], [value]) VALUES (@p0, '麻')", attr);
+            int model = _site.Insert("INSERT INTO [shop_model] ([name], [enable]) VALUES (@p0, 1)", "rm" + U);
+            int brand = _site.Insert("INSERT INTO [shop_brand] ([name]) VALUES (@p0)", "rb" + U);
+            int spec = _site.Insert("INSERT INTO [shop_spec] ([name]) VALUES (@p0)", "rs" + U);
+            int id = _site.Insert("INSERT INTO [shop_category] ([name], [model_id]) VALUES (@p0, @p1)", "rc" + U, model);
+            _site.Insert("INSERT INTO [shop_category_brand] ([category_id], [brand_id]) VALUES (@p0, @p1)", id, brand);
+            _site.Insert("INSERT INTO [shop_category_spec] ([category_id], [spec_id]) VALUES (@p0, @p1)", id, spec);
+            int attr = _site.Insert("INSERT INTO [shop_category_attr] ([category_id], [name], [type]) VALUES (@p0, 'a', 1)", id);
+            _site.Insert("INSERT INTO [shop_category_attrvalue] ([attr_id], [value]) VALUES (@p0, '棉')", attr);
+            _site.Insert("INSERT INTO [shop_category_attrvalue] ([attr_id], [value]) VALUES (@p0, '麻')", attr);
             string url = "/Admin/Shop/CategoryAdd.aspx?id=" + id;
             string links = "SELECT COUNT(*) FROM [shop_category_brand] WHERE [dele] = 0 AND [category_id] = @p0";
 
             // Every brand unchecked: the link goes. The values missing from the list go too.
-            Submit(url, "name", "rc" + U, "parentid", "0", "modelid", model.ToString(),
+            ShopSite.Submit(_admin, url, "name", "rc" + U, "parentid", "0", "modelid", model.ToString(),
                 "attrId", attr.ToString(), "attrName", "a", "attrType", "1", "attrValue", "棉|丝", "attrSearch", "1", "attrSort", "0");
-            Assert.Equal(0, Id(links, id));
+            Assert.Equal(0, _site.Id(links, id));
             Assert.Equal(new[] { "棉", "丝" }, Column("SELECT [value] FROM [shop_category_attrvalue] WHERE [attr_id] = @p0 ORDER BY [id]", attr));
 
             // Checked again, and a spec unlinked by the editor and added again: both are live again.
             Assert.Equal("1", Get("/Admin/Shop/Action.aspx?action=categoryspecdelete&id=" + id + "&sid=" + spec));
-            Submit(url, "name", "rc" + U, "parentid", "0", "modelid", model.ToString(), "brand", brand.ToString(), "spec", spec.ToString());
-            Assert.Equal(1, Id(links, id));
-            Assert.Equal(1, Id("SELECT COUNT(*) FROM [shop_category_spec] WHERE [dele] = 0 AND [category_id] = @p0", id));
+            ShopSite.Submit(_admin, url, "name", "rc" + U, "parentid", "0", "modelid", model.ToString(), "brand", brand.ToString(), "spec", spec.ToString());
+            Assert.Equal(1, _site.Id(links, id));
+            Assert.Equal(1, _site.Id("SELECT COUNT(*) FROM [shop_category_spec] WHERE [dele] = 0 AND [category_id] = @p0", id));
 
-            Assert.Contains("已经存在", Submit("/Admin/Shop/CategoryAdd.aspx", "name", "rc" + U, "parentid", "0", "modelid", model.ToString()));
-            Assert.Contains("请选择模型", Submit("/Admin/Shop/CategoryAdd.aspx", "name", "rc2" + U, "parentid", "0", "modelid", "0"));
+            Assert.Contains("已经存在", ShopSite.Submit(_admin, "/Admin/Shop/CategoryAdd.aspx", "name", "rc" + U, "parentid", "0", "modelid", model.ToString()));
+            Assert.Contains("请选择模型", ShopSite.Submit(_admin, "/Admin/Shop/CategoryAdd.aspx", "name", "rc2" + U, "parentid", "0", "modelid", "0"));
         }
 
         [Fact]
         public void A_spec_saved_without_values_goes_to_the_list()
         {
-            Assert.Contains("parent.location.href=\"Spec.aspx\"", Submit("/Admin/Shop/SpecAdd.aspx", "name", "bare" + U, "note", "", "show", "0", "type", "0"));
-            Assert.Equal(1, Id("SELECT COUNT(*) FROM [shop_spec] WHERE [dele] = 0 AND [name] = @p0", "bare" + U));
-            Assert.Contains("已经存在", Submit("/Admin/Shop/SpecAdd.aspx", "name", "bare" + U, "note", "", "show", "0", "type", "0"));
+            Assert.Contains("parent.location.href=\"Spec.aspx\"", ShopSite.Submit(_admin, "/Admin/Shop/SpecAdd.aspx", "name", "bare" + U, "note", "", "show", "0", "type", "0"));
+            Assert.Equal(1, _site.Id("SELECT COUNT(*) FROM [shop_spec] WHERE [dele] = 0 AND [name] = @p0", "bare" + U));
+            Assert.Contains("已经存在", ShopSite.Submit(_admin, "/Admin/Shop/SpecAdd.aspx", "name", "bare" + U, "note", "", "show", "0", "type", "0"));
         }
 
         [Fact]
         public void TopicAdd_refuses_a_second_topic_of_the_same_name_only()
         {
-            int model = Insert("INSERT INTO [shop_model] ([name], [enable]) VALUES (@p0, 1)", "dm" + U);
+            int model = _site.Insert("INSERT INTO [shop_model] ([name], [enable]) VALUES (@p0, 1)", "dm" + U);
             string[] topic = { "model_id", model.ToString(), "tag", "same", "name", "first" + U, "cover", "/c.png", "intro", "i" };
-            Assert.Contains("TopicList.aspx", Submit("/Admin/Shop/TopicAdd.aspx", topic));
-            Assert.Contains("专题已经存在", Submit("/Admin/Shop/TopicAdd.aspx", topic));
+            Assert.Contains("TopicList.aspx", ShopSite.Submit(_admin, "/Admin/Shop/TopicAdd.aspx", topic));
+            Assert.Contains("专题已经存在", ShopSite.Submit(_admin, "/Admin/Shop/TopicAdd.aspx", topic));
             topic[5] = "second" + U;
-            Assert.Contains("TopicList.aspx", Submit("/Admin/Shop/TopicAdd.aspx", topic));
-            Assert.Contains("请选择专题所属频道", Submit("/Admin/Shop/TopicAdd.aspx", "model_id", "0", "name", "x"));
+            Assert.Contains("TopicList.aspx", ShopSite.Submit(_admin, "/Admin/Shop/TopicAdd.aspx", topic));
+            Assert.Contains("请选择专题所属频道", ShopSite.Submit(_admin, "/Admin/Shop/TopicAdd.aspx", "model_id", "0", "name", "x"));
         }
 
         // ---------------------------------------------------------------- Shop/Action.aspx
@@ -261,16 +261,16 @@ namespace PRINELIN.Tests
         [Fact]
         public void Action_loads_a_goods_images_items_extras_values_and_specs()
         {
-            int goods = Insert("INSERT INTO [shop_goods] ([name]) VALUES (@p0)", "lg" + U);
-            int image = Insert("INSERT INTO [shop_goods_image] ([goods_id], [iscover], [name], [path], [filename], [fileext]) VALUES (@p0, 1, 'front', '/up/', 'f1', '.jpg')", goods);
-            Insert("INSERT INTO [shop_goods_image] ([goods_id], [name], [dele]) VALUES (@p0, 'gone', 1)", goods);
-            int spec = Insert("INSERT INTO [shop_spec] ([name], [color]) VALUES (@p0, 1)", "ls" + U);
-            int red = Insert("INSERT INTO [shop_spec_value] ([spec_id], [text]) VALUES (@p0, '红')", spec);
-            Insert("INSERT INTO [shop_goods_item] ([goods_id], [color_id], [color], [itemno], [price]) VALUES (@p0, @p1, '红', @p2, 9.5)", goods, red, "no" + U);
-            Insert("INSERT INTO [shop_goods_extra] ([goods_id], [title], [content]) VALUES (@p0, 'ex', 'body')", goods);
-            int attr = Insert("INSERT INTO [shop_category_attr] ([name], [type]) VALUES ('la', 2)");
-            Insert("INSERT INTO [shop_goods_attr] ([goods_id], [attr_id], [value_id]) VALUES (@p0, @p1, 7)", goods, attr);
-            Insert("INSERT INTO [shop_goods_valueimage] ([goods_id], [value_id], [image_id], [iswap]) VALUES (@p0, @p1, @p2, 1)", goods, red, image);
+            int goods = _site.Insert("INSERT INTO [shop_goods] ([name]) VALUES (@p0)", "lg" + U);
+            int image = _site.Insert("INSERT INTO [shop_goods_image] ([goods_id], [iscover], [name], [path], [filename], [fileext]) VALUES (@p0, 1, 'front', '/up/', 'f1', '.jpg')", goods);
+            _site.Insert("INSERT INTO [shop_goods_image] ([goods_id], [name], [dele]) VALUES (@p0, 'gone', 1)", goods);
+            int spec = _site.Insert("INSERT INTO [shop_spec] ([name], [color]) VALUES (@p0, 1)", "ls" + U);
+            int red = _site.Insert("INSERT INTO [shop_spec_value] ([spec_id], [text]) VALUES (@p0, '红')", spec);
+            _site.Insert("INSERT INTO [shop_goods_item] ([goods_id], [color_id], [color], [itemno], [price]) VALUES (@p0, @p1, '红', @p2, 9.5)", goods, red, "no" + U);
+            _site.Insert("INSERT INTO [shop_goods_extra] ([goods_id], [title], [content]) VALUES (@p0, 'ex', 'body')", goods);
+            int attr = _site.Insert("INSERT INTO [shop_category_attr] ([name], [type]) VALUES ('la', 2)");
+            _site.Insert("INSERT INTO [shop_goods_attr] ([goods_id], [attr_id], [value_id]) VALUES (@p0, @p1, 7)", goods, attr);
+            _site.Insert("INSERT INTO [shop_goods_valueimage] ([goods_id], [value_id], [image_id], [iswap]) VALUES (@p0, @p1, @p2, 1)", goods, red, image);
 
             Assert.Equal("[{'id':" + image + ",'iscover':1,'name':'front','path':'/up/','filename':'f1','fileext':'.jpg'}]", Action("loadimages&id=" + goods));
             var item = (JObject)JArray.Parse(Action("loaditems&id=" + goods))[0];
@@ -289,14 +289,14 @@ namespace PRINELIN.Tests
         [Fact]
         public void Action_answers_a_categorys_model_brands_attributes_and_specs()
         {
-            int parent = Insert("INSERT INTO [shop_category] ([name], [model_id]) VALUES (@p0, 42)", "ap" + U);
-            int child = Insert("INSERT INTO [shop_category] ([name], [model_id], [parent_id]) VALUES (@p0, 42, @p1)", "ac" + U, parent);
-            int spec = Insert("INSERT INTO [shop_spec] ([name]) VALUES (@p0)", "as" + U);
-            Insert("INSERT INTO [shop_category_spec] ([category_id], [spec_id]) VALUES (@p0, @p1)", parent, spec);
-            int brand = Insert("INSERT INTO [shop_brand] ([name], [alias]) VALUES (@p0, 'al')", "ab" + U);
-            Insert("INSERT INTO [shop_category_brand] ([category_id], [brand_id]) VALUES (@p0, @p1)", child, brand);
-            int attr = Insert("INSERT INTO [shop_category_attr] ([category_id], [name], [type]) VALUES (@p0, 'size', 1)", child);
-            Insert("INSERT INTO [shop_category_attrvalue] ([attr_id], [value]) VALUES (@p0, 'L')", attr);
+            int parent = _site.Insert("INSERT INTO [shop_category] ([name], [model_id]) VALUES (@p0, 42)", "ap" + U);
+            int child = _site.Insert("INSERT INTO [shop_category] ([name], [model_id], [parent_id]) VALUES (@p0, 42, @p1)", "ac" + U, parent);
+            int spec = _site.Insert("INSERT INTO [shop_spec] ([name]) VALUES (@p0)", "as" + U);
+            _site.Insert("INSERT INTO [shop_category_spec] ([category_id], [spec_id]) VALUES (@p0, @p1)", parent, spec);
+            int brand = _site.Insert("INSERT INTO [shop_brand] ([name], [alias]) VALUES (@p0, 'al')", "ab" + U);
+            _site.Insert("INSERT INTO [shop_category_brand] ([category_id], [brand_id]) VALUES (@p0, @p1)", child, brand);
+            int attr = _site.Insert("INSERT INTO [shop_category_attr] ([category_id], [name], [type]) VALUES (@p0, 'size', 1)", child);
+            _site.Insert("INSERT INTO [shop_category_attrvalue] ([attr_id], [value]) VALUES (@p0, 'L')", attr);
 
             Assert.Equal("42", Action("getmodelidbycategoryid&id=" + child));
             Assert.Equal("[{\"id\":" + brand + ",\"name\":\"ab" + U + "\",\"alias\":\"al\"}]", Action("getbrandsbycategoryid&id=" + child));
@@ -318,17 +318,17 @@ namespace PRINELIN.Tests
         [Fact]
         public void Action_lists_and_unlinks_a_goods_related_goods_articles_topics_and_gifts()
         {
-            int goods = Insert("INSERT INTO [shop_goods] ([name], [intro]) VALUES (@p0, 'in')", "kg" + U);
-            int rela = Insert("INSERT INTO [shop_goods] ([name]) VALUES (@p0)", "kr" + U);
-            Insert("INSERT INTO [shop_goods_image] ([goods_id], [iscover], [path], [dele]) VALUES (@p0, 1, '/old/', 1)", rela);
-            Insert("INSERT INTO [shop_goods_image] ([goods_id], [iscover], [path]) VALUES (@p0, 1, '/new/')", rela);
-            Insert("INSERT INTO [shop_goods_rela] ([goods_id], [rela_goods_id]) VALUES (@p0, @p1)", goods, rela);
-            int article = Insert("INSERT INTO [shop_article] ([title], [alias]) VALUES (@p0, 'al')", "ka" + U);
-            Insert("INSERT INTO [shop_goods_article] ([goods_id], [article_id]) VALUES (@p0, @p1)", goods, article);
-            int topic = Insert("INSERT INTO [shop_topic] ([name]) VALUES (@p0)", "kt" + U);
-            Insert("INSERT INTO [shop_topic_item] ([topic_id], [goods_id], [title]) VALUES (@p0, @p1, 'ti')", topic, goods);
-            int gift = Insert("INSERT INTO [shop_gift] ([name]) VALUES (@p0)", "kf" + U);
-            Insert("INSERT INTO [shop_goods_gift] ([goods_id], [gift_id]) VALUES (@p0, @p1)", goods, gift);
+            int goods = _site.Insert("INSERT INTO [shop_goods] ([name], [intro]) VALUES (@p0, 'in')", "kg" + U);
+            int rela = _site.Insert("INSERT INTO [shop_goods] ([name]) VALUES (@p0)", "kr" + U);
+            _site.Insert("INSERT INTO [shop_goods_image] ([goods_id], [iscover], [path], [dele]) VALUES (@p0, 1, '/old/', 1)", rela);
+            _site.Insert("INSERT INTO [shop_goods_image] ([goods_id], [iscover], [path]) VALUES (@p0, 1, '/new/')", rela);
+            _site.Insert("INSERT INTO [shop_goods_rela] ([goods_id], [rela_goods_id]) VALUES (@p0, @p1)", goods, rela);
+            int article = _site.Insert("INSERT INTO [shop_article] ([title], [alias]) VALUES (@p0, 'al')", "ka" + U);
+            _site.Insert("INSERT INTO [shop_goods_article] ([goods_id], [article_id]) VALUES (@p0, @p1)", goods, article);
+            int topic = _site.Insert("INSERT INTO [shop_topic] ([name]) VALUES (@p0)", "kt" + U);
+            _site.Insert("INSERT INTO [shop_topic_item] ([topic_id], [goods_id], [title]) VALUES (@p0, @p1, 'ti')", topic, goods);
+            int gift = _site.Insert("INSERT INTO [shop_gift] ([name]) VALUES (@p0)", "kf" + U);
+            _site.Insert("INSERT INTO [shop_goods_gift] ([goods_id], [gift_id]) VALUES (@p0, @p1)", goods, gift);
 
             // The related goods come with their live cover only.
             var prod = JArray.Parse(Action("goodsprod&id=" + goods));
@@ -365,11 +365,11 @@ namespace PRINELIN.Tests
             };
             foreach (var d in deletes)
             {
-                int a = Insert("INSERT INTO " + d.Value + " ([dele]) VALUES (0)");
-                int b = Insert("INSERT INTO " + d.Value + " ([dele]) VALUES (0)");
+                int a = _site.Insert("INSERT INTO " + d.Value + " ([dele]) VALUES (0)");
+                int b = _site.Insert("INSERT INTO " + d.Value + " ([dele]) VALUES (0)");
                 bool single = d.Key == "attrdelete" || d.Key == "specvaluedelete";
                 Assert.Equal(single ? "1" : "2", Action(d.Key + "&id=" + a + (single ? "" : "," + b)));
-                Assert.Equal(single ? 1 : 2, Id("SELECT SUM([dele]) FROM " + d.Value + " WHERE [id] IN (@p0, @p1)", a, b));
+                Assert.Equal(single ? 1 : 2, _site.Id("SELECT SUM([dele]) FROM " + d.Value + " WHERE [id] IN (@p0, @p1)", a, b));
                 Assert.Equal("-1", Action(d.Key + "&id=0"));
             }
 
@@ -385,10 +385,10 @@ namespace PRINELIN.Tests
             };
             foreach (var c in children)
             {
-                int parent = Insert("INSERT INTO " + c[1] + " ([dele]) VALUES (0)");
-                int child = Insert("INSERT INTO " + c[2] + " (" + c[3] + ") VALUES (@p0)", parent);
+                int parent = _site.Insert("INSERT INTO " + c[1] + " ([dele]) VALUES (0)");
+                int child = _site.Insert("INSERT INTO " + c[2] + " (" + c[3] + ") VALUES (@p0)", parent);
                 Assert.Equal("2", Action(c[0] + "&id=" + parent));
-                Assert.Equal(1, Id("SELECT [dele] FROM " + c[2] + " WHERE [id] = @p0", child));
+                Assert.Equal(1, _site.Id("SELECT [dele] FROM " + c[2] + " WHERE [id] = @p0", child));
             }
             Assert.Equal("-1", Action("categoryspecdelete&id=1&sid=0"));
         }
@@ -396,8 +396,8 @@ namespace PRINELIN.Tests
         [Fact]
         public void Action_answers_the_upload_list_the_spec_table_and_unknown_actions()
         {
-            int spec = Insert("INSERT INTO [shop_spec] ([name], [note], [color]) VALUES (@p0, 'n', 1)", "us" + U);
-            Insert("INSERT INTO [shop_spec_value] ([spec_id], [text]) VALUES (@p0, @p1)", spec, "uv" + U);
+            int spec = _site.Insert("INSERT INTO [shop_spec] ([name], [note], [color]) VALUES (@p0, 'n', 1)", "us" + U);
+            _site.Insert("INSERT INTO [shop_spec_value] ([spec_id], [text]) VALUES (@p0, @p1)", spec, "uv" + U);
             string table = Action("loadspec");
             Assert.Contains("name=\"color\" icon=\"0\" value=\"" + spec + "\"", table);
             Assert.Contains("<span>uv" + U + "</span>", table);
@@ -421,48 +421,14 @@ namespace PRINELIN.Tests
             return Get("/Admin/Shop/Action.aspx?action=" + query);
         }
 
-        /// <summary>
-        /// Posts the page's form as a browser does: it opens the page and sends its hidden ASP.NET
-        /// fields along with the given ones. Answers the script that Utils.ShowInfo writes.
-        /// </summary>
-        private string Submit(string url, params string[] fields)
-        {
-            string page = Get(url);
-            var pairs = new List<string>();
-            foreach (Match m in Regex.Matches(page, "<input type=\"hidden\" name=\"(__\\w+)\"[^>]*value=\"([^\"]*)\""))
-            {
-                pairs.Add(m.Groups[1].Value);
-                pairs.Add(WebUtility.HtmlDecode(m.Groups[2].Value));
-            }
-            pairs.AddRange(fields);
-            var answer = _admin.PostAsync(url, ShopSite.Form(pairs.ToArray())).Result;
-            Assert.Equal(HttpStatusCode.OK, answer.StatusCode);
-            return answer.Content.ReadAsStringAsync().Result;
-        }
-
-        private static SqlParameter[] Params(object[] values)
-        {
-            return values.Select((v, i) => new SqlParameter("@p" + i, v)).ToArray();
-        }
-
-        private int Insert(string sql, params object[] values)
-        {
-            return Convert.ToInt32(_site.Scalar(sql + "; SELECT @@IDENTITY", Params(values)));
-        }
-
-        private int Id(string sql, params object[] values)
-        {
-            return Convert.ToInt32(_site.Scalar(sql, Params(values)));
-        }
-
         private DataRow Row(string sql, params object[] values)
         {
-            return _site.Query(sql, Params(values)).Rows[0];
+            return _site.Query(sql, ShopSite.Params(values)).Rows[0];
         }
 
         private string[] Column(string sql, params object[] values)
         {
-            return _site.Query(sql, Params(values)).Rows.Cast<DataRow>().Select(r => r[0].ToString()).ToArray();
+            return _site.Query(sql, ShopSite.Params(values)).Rows.Cast<DataRow>().Select(r => r[0].ToString()).ToArray();
         }
     }
 }

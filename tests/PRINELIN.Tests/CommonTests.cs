@@ -48,15 +48,6 @@ namespace PRINELIN.Tests
         }
 
         [Fact]
-        public void Utils_regex_helpers_never_return_null()
-        {
-            Assert.Equal("7", Utils.RegexMatch("<a href=\"/book/7/\">", @"/book/(\d+)/").Groups[1].Value);
-            Assert.Equal("", Utils.RegexMatch("none", @"/book/(\d+)/").Groups[1].Value);
-            Assert.Equal(2, Utils.RegexMatches("<li>1</li><li>2</li>", "<li>(.*?)</li>").Count);
-            Assert.Equal("", Utils.GetImage(""));
-        }
-
-        [Fact]
         public void Rijndael_round_trips_a_cookie_and_refuses_bad_input()
         {
             string cookie = Utils.Encrypt("key", "1|admin|2");

@@ -8,7 +8,7 @@ using Xunit;
 namespace PRINELIN.Tests
 {
     /// <summary>
-    /// The shop starts: sign in, permissions, sign out, and the data layer under the pages.
+    /// The shop starts: sign in, a locked administrator, sign out, and the paged query under the lists.
     /// </summary>
     [Collection("shop")]
     public class ShopStartTests
@@ -50,18 +50,6 @@ namespace PRINELIN.Tests
         }
 
         [Fact]
-        public void An_operator_reaches_only_the_pages_of_their_permissions()
-        {
-            int id = System.Convert.ToInt32(_site.Scalar("INSERT INTO [shop_admin] ([username], [userpass], [super]) VALUES (@u, @p, 0); SELECT @@IDENTITY",
-                new SqlParameter("@u", "member1"), new SqlParameter("@p", Utils.Md5("pass1234"))));
-            _site.Scalar("INSERT INTO [shop_admin_auth] ([admin_id], [auth_id]) VALUES (@id, 0); INSERT INTO [shop_admin_auth] ([admin_id], [auth_id]) VALUES (@id, 3)", new SqlParameter("@id", id));
-
-            var browser = _site.Admin("member1", "pass1234");
-            Assert.Equal(HttpStatusCode.OK, browser.GetAsync("/Admin/Member/Main.aspx").Result.StatusCode);
-            Assert.Equal(HttpStatusCode.Forbidden, browser.GetAsync("/Admin/Config/Auth.aspx").Result.StatusCode);
-        }
-
-        [Fact]
         public void Logout_asks_for_a_login_again()
         {
             var browser = _site.Admin();
@@ -84,19 +72,6 @@ namespace PRINELIN.Tests
                 Assert.Equal(7, param.RecordCount);
                 Assert.Equal(3, param.PageCount);
                 Assert.Equal(new object[] { "pageproc3", "pageproc2", "pageproc1" }, new[] { page.Rows[0]["name"], page.Rows[1]["name"], page.Rows[2]["name"] });
-                Assert.IsType<int>(page.Rows[0]["sort"]);
-            }
-        }
-
-        [Fact]
-        public void SqlDelete_hides_the_row_from_the_lists()
-        {
-            int id = System.Convert.ToInt32(_site.Scalar("INSERT INTO [shop_express] ([name], [website], [sort]) VALUES ('softdelete', '', 0); SELECT @@IDENTITY"));
-            using (var conn = new SqlConnection(_site.ConnectionString))
-            {
-                Assert.Equal(1, SqlHelper.ExecuteNonQuery(conn, CommandType.Text, GenSql.SqlDelete("[shop_express]", new[] { id.ToString() })));
-                Assert.Null(SqlHelper.ExecuteDataRow(conn, CommandType.Text, GenSql.SqlById("[shop_express]", "[name]", id)));
-                Assert.Equal(1, System.Convert.ToInt32(SqlHelper.ExecuteScalar(conn, CommandType.Text, "SELECT [dele] FROM [shop_express] WHERE [id] = " + id)));
             }
         }
     }

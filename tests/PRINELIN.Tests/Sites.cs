@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -64,6 +67,48 @@ namespace PRINELIN.Tests
             for (int i = 0; i < pairs.Length; i += 2)
                 values.Add(new System.Collections.Generic.KeyValuePair<string, string>(pairs[i], pairs[i + 1]));
             return new FormUrlEncodedContent(values);
+        }
+
+        /// <summary>
+        /// Posts a page's form as a browser does: it opens the page and sends its hidden ASP.NET
+        /// fields along with the given ones. Answers the page, often the script that Utils.ShowInfo writes.
+        /// </summary>
+        public static string Submit(HttpClient browser, string url, params string[] fields)
+        {
+            var pairs = new List<string>();
+            foreach (Match m in Regex.Matches(browser.GetStringAsync(url).Result, "<input type=\"hidden\" name=\"(__\\w+)\"[^>]*value=\"([^\"]*)\""))
+            {
+                pairs.Add(m.Groups[1].Value);
+                pairs.Add(WebUtility.HtmlDecode(m.Groups[2].Value));
+            }
+            pairs.AddRange(fields);
+            var answer = browser.PostAsync(url, Form(pairs.ToArray())).Result;
+            Assert.Equal(HttpStatusCode.OK, answer.StatusCode);
+            return answer.Content.ReadAsStringAsync().Result;
+        }
+
+        /// <summary>
+        /// The values as the parameters @p0, @p1, ...
+        /// </summary>
+        public static SqlParameter[] Params(object[] values)
+        {
+            return values.Select((v, i) => new SqlParameter("@p" + i, v)).ToArray();
+        }
+
+        /// <summary>
+        /// Runs an INSERT whose values are @p0, @p1, ... and answers the new row's id.
+        /// </summary>
+        public int Insert(string sql, params object[] values)
+        {
+            return Id(sql + "; SELECT @@IDENTITY", values);
+        }
+
+        /// <summary>
+        /// The query's first value as a number; its values are @p0, @p1, ...
+        /// </summary>
+        public int Id(string sql, params object[] values)
+        {
+            return Convert.ToInt32(Scalar(sql, Params(values)));
         }
 
         public DataTable Query(string sql, params SqlParameter[] parms)

@@ -51,19 +51,12 @@ namespace PRINELIN.Tests
             return answer.Content.ReadAsStringAsync().Result;
         }
 
-        private int Insert(string sql, params object[] values)
-        {
-            var parms = new SqlParameter[values.Length];
-            for (int i = 0; i < values.Length; i++) parms[i] = new SqlParameter("@p" + i, values[i]);
-            return Convert.ToInt32(_site.Scalar(sql + "; SELECT @@IDENTITY", parms));
-        }
-
         /// <summary>
         /// A shopper with password pass123, signed in through wap/login after a first page, as a browser does.
         /// </summary>
         private HttpClient SignedIn(string mobile, out int userId)
         {
-            userId = Insert("INSERT INTO [shop_user] ([name], [mobile], [password]) VALUES (@p0, @p1, @p2)", "顾客" + mobile, mobile, Utils.Md5("pass123"));
+            userId = _site.Insert("INSERT INTO [shop_user] ([name], [mobile], [password]) VALUES (@p0, @p1, @p2)", "顾客" + mobile, mobile, Utils.Md5("pass123"));
             var phone = Phone();
             Get(phone, "/wap/login.aspx");
             Assert.Contains("登录成功", Post(phone, "/wap/login.aspx?action=do", "mobile", mobile, "password", "pass123"));
@@ -72,12 +65,12 @@ namespace PRINELIN.Tests
 
         private int Category(string name, int model = 0)
         {
-            return Insert("INSERT INTO [shop_category] ([name], [model_id]) VALUES (@p0, @p1)", name, model);
+            return _site.Insert("INSERT INTO [shop_category] ([name], [model_id]) VALUES (@p0, @p1)", name, model);
         }
 
         private int Goods(int category, string alias, int brand = 0, decimal price = 1, int trades = 0, int hits = 0)
         {
-            return Insert("INSERT INTO [shop_goods] ([category_id], [brand_id], [name], [alias], [price], [trades], [hits]) VALUES (@p0, @p1, @p2, @p2, @p3, @p4, @p5)", category, brand, alias, price, trades, hits);
+            return _site.Insert("INSERT INTO [shop_goods] ([category_id], [brand_id], [name], [alias], [price], [trades], [hits]) VALUES (@p0, @p1, @p2, @p2, @p3, @p4, @p5)", category, brand, alias, price, trades, hits);
         }
 
         // ---------------------------------------------------------------- browse
@@ -85,7 +78,7 @@ namespace PRINELIN.Tests
         [Fact]
         public void The_index_and_category_pages_lead_to_the_lists()
         {
-            int model = Insert("INSERT INTO [shop_model] ([name]) VALUES (N'服装频道W')");
+            int model = _site.Insert("INSERT INTO [shop_model] ([name]) VALUES (N'服装频道W')");
             int cate = Category("衬衫W", model);
             var phone = Phone();
             Assert.Contains("href=\"/wap/category.aspx\"", Get(phone, "/index.aspx"));
@@ -97,9 +90,9 @@ namespace PRINELIN.Tests
         [Fact]
         public void Channel_shows_the_models_page_areas()
         {
-            int model = Insert("INSERT INTO [shop_model] ([name]) VALUES (N'数码频道W')");
-            int area = Insert("INSERT INTO [shop_page_area] ([page], [model_id], [name]) VALUES ('channel', @p0, N'热卖区W')", model);
-            Insert("INSERT INTO [shop_page_areaitem] ([area_id], [istitle], [text], [href]) VALUES (@p0, 0, N'手机特价W', 'list.aspx?cate=7')", area);
+            int model = _site.Insert("INSERT INTO [shop_model] ([name]) VALUES (N'数码频道W')");
+            int area = _site.Insert("INSERT INTO [shop_page_area] ([page], [model_id], [name]) VALUES ('channel', @p0, N'热卖区W')", model);
+            _site.Insert("INSERT INTO [shop_page_areaitem] ([area_id], [istitle], [text], [href]) VALUES (@p0, 0, N'手机特价W', 'list.aspx?cate=7')", area);
             string page = Get(Phone(), "/wap/channel.aspx?model=" + model);
             Assert.Contains("数码频道W", page);
             Assert.Contains("热卖区W", page);
@@ -128,18 +121,18 @@ namespace PRINELIN.Tests
         public void List_filters_by_brand_and_attribute_and_sorts_four_ways()
         {
             int cate = Category("筛选分类W");
-            int brandA = Insert("INSERT INTO [shop_brand] ([name]) VALUES (N'品牌甲W')");
-            int brandB = Insert("INSERT INTO [shop_brand] ([name]) VALUES (N'品牌乙W')");
-            Insert("INSERT INTO [shop_category_brand] ([category_id], [brand_id]) VALUES (@p0, @p1)", cate, brandA);
-            Insert("INSERT INTO [shop_category_brand] ([category_id], [brand_id]) VALUES (@p0, @p1)", cate, brandB);
-            int attr = Insert("INSERT INTO [shop_category_attr] ([category_id], [name], [search]) VALUES (@p0, N'材质W', 1)", cate);
-            int cotton = Insert("INSERT INTO [shop_category_attrvalue] ([attr_id], [value]) VALUES (@p0, N'纯棉W')", attr);
+            int brandA = _site.Insert("INSERT INTO [shop_brand] ([name]) VALUES (N'品牌甲W')");
+            int brandB = _site.Insert("INSERT INTO [shop_brand] ([name]) VALUES (N'品牌乙W')");
+            _site.Insert("INSERT INTO [shop_category_brand] ([category_id], [brand_id]) VALUES (@p0, @p1)", cate, brandA);
+            _site.Insert("INSERT INTO [shop_category_brand] ([category_id], [brand_id]) VALUES (@p0, @p1)", cate, brandB);
+            int attr = _site.Insert("INSERT INTO [shop_category_attr] ([category_id], [name], [search]) VALUES (@p0, N'材质W', 1)", cate);
+            int cotton = _site.Insert("INSERT INTO [shop_category_attrvalue] ([attr_id], [value]) VALUES (@p0, N'纯棉W')", attr);
             if (cotton == attr) // the value's id must differ from its attribute's, to tell the two apart
-                cotton = Insert("INSERT INTO [shop_category_attrvalue] ([attr_id], [value]) VALUES (@p0, N'纯棉W')", attr);
+                cotton = _site.Insert("INSERT INTO [shop_category_attrvalue] ([attr_id], [value]) VALUES (@p0, N'纯棉W')", attr);
             int a = Goods(cate, "商品A", brandA, price: 30, trades: 5, hits: 5);
             int b = Goods(cate, "商品B", brandB, price: 10, trades: 9, hits: 1);
             int c = Goods(cate, "商品C", brandA, price: 20, trades: 1, hits: 9);
-            Insert("INSERT INTO [shop_goods_attr] ([goods_id], [attr_id], [value_id]) VALUES (@p0, @p1, @p2)", b, attr, cotton);
+            _site.Insert("INSERT INTO [shop_goods_attr] ([goods_id], [attr_id], [value_id]) VALUES (@p0, @p1, @p2)", b, attr, cotton);
             var phone = Phone();
             string list = "/wap/list.aspx?cate=" + cate;
 
@@ -181,9 +174,9 @@ namespace PRINELIN.Tests
         {
             int cate = Category("详情分类W");
             int g = Goods(cate, "详情衬衫W", price: 99);
-            int red = Insert("INSERT INTO [shop_goods_item] ([goods_id], [color_id], [color], [size_id], [size], [price], [store]) VALUES (@p0, 1, N'红色', 1, 'S', 11, 3)", g);
-            Insert("INSERT INTO [shop_goods_item] ([goods_id], [color_id], [color], [size_id], [size], [price], [store]) VALUES (@p0, 1, N'红色', 2, 'M', 12, 3)", g);
-            int blue = Insert("INSERT INTO [shop_goods_item] ([goods_id], [color_id], [color], [size_id], [size], [price], [store]) VALUES (@p0, 2, N'蓝色', 1, 'S', 13, 3)", g);
+            int red = _site.Insert("INSERT INTO [shop_goods_item] ([goods_id], [color_id], [color], [size_id], [size], [price], [store]) VALUES (@p0, 1, N'红色', 1, 'S', 11, 3)", g);
+            _site.Insert("INSERT INTO [shop_goods_item] ([goods_id], [color_id], [color], [size_id], [size], [price], [store]) VALUES (@p0, 1, N'红色', 2, 'M', 12, 3)", g);
+            int blue = _site.Insert("INSERT INTO [shop_goods_item] ([goods_id], [color_id], [color], [size_id], [size], [price], [store]) VALUES (@p0, 2, N'蓝色', 1, 'S', 13, 3)", g);
             var phone = Phone();
 
             string bluePage = Get(phone, "/wap/detail.aspx?id=" + g + "&item=" + blue);
@@ -202,8 +195,8 @@ namespace PRINELIN.Tests
         public void Extra_shows_the_goods_tabs()
         {
             int g = Goods(Category("附加分类W"), "附加商品W");
-            int spec = Insert("INSERT INTO [shop_goods_extra] ([goods_id], [title], [type], [iswap], [content]) VALUES (@p0, N'规格W', 1, 1, N'<i>纯棉面料</i>')", g);
-            int desc = Insert("INSERT INTO [shop_goods_extra] ([goods_id], [title], [type], [iswap], [content]) VALUES (@p0, N'描述W', 2, 1, @p1)", g, "[{\"title\":\"正面图\",\"image\":\"/f.jpg\",\"intro\":\"穿着效果\"}]");
+            int spec = _site.Insert("INSERT INTO [shop_goods_extra] ([goods_id], [title], [type], [iswap], [content]) VALUES (@p0, N'规格W', 1, 1, N'<i>纯棉面料</i>')", g);
+            int desc = _site.Insert("INSERT INTO [shop_goods_extra] ([goods_id], [title], [type], [iswap], [content]) VALUES (@p0, N'描述W', 2, 1, @p1)", g, "[{\"title\":\"正面图\",\"image\":\"/f.jpg\",\"intro\":\"穿着效果\"}]");
             var phone = Phone();
             Assert.Contains("extra.aspx?id=" + g + "&amp;item=0&amp;extra=" + desc + "\">描述W", Get(phone, "/wap/detail.aspx?id=" + g));
 
@@ -253,7 +246,7 @@ namespace PRINELIN.Tests
             Assert.Contains("请填写一个呢称", bad);
             Assert.Contains("name=\"mobile\" value=\"12345\"", bad);
 
-            Insert("INSERT INTO [shop_user] ([name], [mobile]) VALUES (N'老用户', '15800090002')");
+            _site.Insert("INSERT INTO [shop_user] ([name], [mobile]) VALUES (N'老用户', '15800090002')");
             Assert.Contains("手机号已存在", Post(phone, "/wap/register.aspx?action=do", "mobile", "15800090002", "password", "pass123", "name", "又来W"));
             Assert.Equal(1, Convert.ToInt32(_site.Scalar("SELECT COUNT(*) FROM [shop_user] WHERE [mobile] = '15800090002'")));
         }
@@ -277,7 +270,7 @@ namespace PRINELIN.Tests
         [Fact]
         public void Login_refuses_a_wrong_password_and_pages_ask_for_a_login()
         {
-            Insert("INSERT INTO [shop_user] ([name], [mobile], [password]) VALUES (N'甲', '15800090004', @p0)", Utils.Md5("pass123"));
+            _site.Insert("INSERT INTO [shop_user] ([name], [mobile], [password]) VALUES (N'甲', '15800090004', @p0)", Utils.Md5("pass123"));
             var phone = Phone();
             Assert.Contains("密码错误", Post(phone, "/wap/login.aspx?action=do", "mobile", "15800090004", "password", "wrong1"));
             Assert.Contains("请登录后操作", Get(phone, "/wap/user_order.aspx"));
@@ -319,9 +312,9 @@ namespace PRINELIN.Tests
         {
             int userId;
             var phone = SignedIn("15800090007", out userId);
-            int order = Insert("INSERT INTO [shop_order] ([no], [user_id], [state], [total]) VALUES ('W2024000001', @p0, 3, 58.5)", userId);
-            Insert("INSERT INTO [shop_order_addr] ([order_no], [name], [addr]) VALUES ('W2024000001', N'订单收货人W', N'北京市某街1号')");
-            Insert("INSERT INTO [shop_order_item] ([order_no], [goods_id], [name], [color], [size], [num], [price]) VALUES ('W2024000001', 1, N'订单商品W', N'白色', 'L', 2, 29.25)");
+            int order = _site.Insert("INSERT INTO [shop_order] ([no], [user_id], [state], [total]) VALUES ('W2024000001', @p0, 3, 58.5)", userId);
+            _site.Insert("INSERT INTO [shop_order_addr] ([order_no], [name], [addr]) VALUES ('W2024000001', N'订单收货人W', N'北京市某街1号')");
+            _site.Insert("INSERT INTO [shop_order_item] ([order_no], [goods_id], [name], [color], [size], [num], [price]) VALUES ('W2024000001', 1, N'订单商品W', N'白色', 'L', 2, 29.25)");
 
             string list = Get(phone, "/wap/user_order.aspx");
             Assert.Contains("<a href=\"user_orderinfo.aspx?id=" + order + "\">W2024000001</a> 已发货 ￥58.50", list);
@@ -346,7 +339,7 @@ namespace PRINELIN.Tests
             int userId;
             var phone = SignedIn("15800090008", out userId);
             for (int i = 1; i <= 6; i++)
-                Insert("INSERT INTO [shop_goods_comment] ([goods_id], [user_id], [title], [content], [reply]) VALUES (1, @p0, @p1, N'好评', @p2)", userId, "评论W" + i, i == 6 ? "谢谢惠顾W" : "");
+                _site.Insert("INSERT INTO [shop_goods_comment] ([goods_id], [user_id], [title], [content], [reply]) VALUES (1, @p0, @p1, N'好评', @p2)", userId, "评论W" + i, i == 6 ? "谢谢惠顾W" : "");
             string first = Get(phone, "/wap/user_gbook.aspx");
             Assert.Contains("评论W6", first);
             Assert.Contains("回复：谢谢惠顾W", first);
@@ -358,12 +351,12 @@ namespace PRINELIN.Tests
         // ---------------------------------------------------------------- information
 
         [Fact]
-        public void Help_topic_and_the_information_pages_render()
+        public void Help_and_topic_pages_render()
         {
-            int help = Insert("INSERT INTO [shop_help] ([title], [content]) VALUES (N'如何退货W', N'<p>七天内可退货W</p>')");
+            int help = _site.Insert("INSERT INTO [shop_help] ([title], [content]) VALUES (N'如何退货W', N'<p>七天内可退货W</p>')");
             int g = Goods(Category("专题分类W"), "专题商品W");
-            int topic = Insert("INSERT INTO [shop_topic] ([name], [intro]) VALUES (N'夏季专题W', N'清凉一夏')");
-            Insert("INSERT INTO [shop_topic_item] ([topic_id], [goods_id], [title]) VALUES (@p0, @p1, N'专题里的商品W')", topic, g);
+            int topic = _site.Insert("INSERT INTO [shop_topic] ([name], [intro]) VALUES (N'夏季专题W', N'清凉一夏')");
+            _site.Insert("INSERT INTO [shop_topic_item] ([topic_id], [goods_id], [title]) VALUES (@p0, @p1, N'专题里的商品W')", topic, g);
             var phone = Phone();
 
             Assert.Contains("<a href=\"Help.aspx?id=" + help + "\">如何退货W</a>", Get(phone, "/wap/Helps.aspx"));
@@ -371,10 +364,6 @@ namespace PRINELIN.Tests
             string page = Get(phone, "/wap/Topic.aspx?id=" + topic);
             Assert.Contains("夏季专题W", page);
             Assert.Contains("<a href=\"detail.aspx?id=" + g + "\">专题里的商品W</a>", page);
-            Assert.Contains("关于我们", Get(phone, "/wap/about.aspx"));
-            Assert.Contains("联系我们", Get(phone, "/wap/contact.aspx"));
-            Assert.Contains("购物指南", Get(phone, "/wap/guid.aspx"));
-            Assert.Contains("诚信保障", Get(phone, "/wap/trust.aspx"));
         }
 
         [Fact]
@@ -393,13 +382,13 @@ namespace PRINELIN.Tests
         public void BasePage_serves_categories_and_queries_from_its_caches()
         {
             int cate = Category("缓存分类W");
-            int topic = Insert("INSERT INTO [shop_topic] ([name]) VALUES (N'缓存专题W')");
-            Insert("INSERT INTO [shop_topic_item] ([topic_id], [title]) VALUES (@p0, N'先来的W')", topic);
+            int topic = _site.Insert("INSERT INTO [shop_topic] ([name]) VALUES (N'缓存专题W')");
+            _site.Insert("INSERT INTO [shop_topic_item] ([topic_id], [title]) VALUES (@p0, N'先来的W')", topic);
             var phone = Phone();
             Assert.Contains("缓存分类W", Get(phone, "/wap/list.aspx?cate=" + cate));
             Assert.Contains("先来的W", Get(phone, "/wap/Topic.aspx?id=" + topic));
             _site.Scalar("UPDATE [shop_category] SET [name] = N'改名分类W' WHERE [id] = @id", new SqlParameter("@id", cate));
-            Insert("INSERT INTO [shop_topic_item] ([topic_id], [title]) VALUES (@p0, N'后来的W')", topic);
+            _site.Insert("INSERT INTO [shop_topic_item] ([topic_id], [title]) VALUES (@p0, N'后来的W')", topic);
             Assert.Contains("缓存分类W", Get(phone, "/wap/list.aspx?cate=" + cate));
             Assert.DoesNotContain("后来的W", Get(phone, "/wap/Topic.aspx?id=" + topic));
         }

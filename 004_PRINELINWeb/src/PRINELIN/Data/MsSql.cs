@@ -10,14 +10,14 @@ namespace PRINELIN.Data
 {
     /// <summary>
     /// 模型数据读取：每个方法从数据库读出一个模型（或模型列表），找不到时返回null。
-    /// Every value goes into the SQL as a parameter. Only live rows ([dele] = 0) are read.
+    /// 所有的值都以参数传入SQL，只读取未删除的记录（[dele] = 0）。
     /// </summary>
     public class MsSql
     {
         #region 管理员
 
         /// <summary>
-        /// 按账户读取管理员及其权限集合（locked administrators are returned too: the login page refuses them）
+        /// 按账户读取管理员及其权限集合（已锁定的管理员也会返回，由登录页拒绝）
         /// </summary>
         public static admin Admin(string username)
         {
@@ -85,7 +85,7 @@ namespace PRINELIN.Data
         }
 
         /// <summary>
-        /// 保存会话（save为true）或删除已保存的会话（save为false）。Returns true when a row was written.
+        /// 保存会话（save为true）或删除已保存的会话（save为false），写入了记录时返回true
         /// </summary>
         public static bool Session(session info, bool save)
         {
@@ -147,7 +147,7 @@ namespace PRINELIN.Data
         #region 导航、模型、分类、品牌
 
         /// <summary>
-        /// 导航：启用的模型，按排序值（an empty list when there is none; null only tells the caller that loading failed）
+        /// 导航：启用的模型，按排序值（没有时返回空列表，不返回null）
         /// </summary>
         public static List<navi> Navis()
         {
@@ -173,7 +173,7 @@ namespace PRINELIN.Data
         }
 
         /// <summary>
-        /// 分类。multi is 1 when the category or its parent has live specs, so its goods have colour items.
+        /// 分类。分类或其上级有规格时multi为1，其商品带有颜色条目
         /// </summary>
         public static category Category(int id)
         {
@@ -194,7 +194,7 @@ namespace PRINELIN.Data
         }
 
         /// <summary>
-        /// 品牌（with url, description and sort, as brandInfo）
+        /// 品牌（与brandInfo一样带网址、描述和排序值）
         /// </summary>
         public static brand Brand(int id)
         {
@@ -216,7 +216,7 @@ namespace PRINELIN.Data
         }
 
         /// <summary>
-        /// 分类品牌（null when the category has no live brand）
+        /// 分类品牌（分类没有品牌时返回null）
         /// </summary>
         public static List<brand> CategoryBrands(int categoryId)
         {
@@ -255,8 +255,8 @@ namespace PRINELIN.Data
         }
 
         /// <summary>
-        /// 分类的属性及其可选值。flag 1 gives only the searchable ones (the filters of the list page); 0 gives all.
-        /// Null when there is none.
+        /// 分类的属性及其可选值。flag为1时只读可搜索的属性（列表页的筛选项），为0时读全部。
+        /// 没有时返回null
         /// </summary>
         public static List<attr> CategoryAttrs(int categoryId, int flag)
         {
@@ -342,7 +342,7 @@ namespace PRINELIN.Data
         }
 
         /// <summary>
-        /// 全部规格及其规格值（an empty list when there is none）
+        /// 全部规格及其规格值（没有时返回空列表）
         /// </summary>
         public static List<spec> Spec()
         {
@@ -350,7 +350,7 @@ namespace PRINELIN.Data
         }
 
         /// <summary>
-        /// 按编号读取规格及其规格值（null when none is found; ids that are not numbers are skipped）
+        /// 按编号读取规格及其规格值（不是数字的编号跳过，一个也找不到时返回null）
         /// </summary>
         public static List<spec> SpecByIds(string[] ids)
         {
@@ -368,7 +368,7 @@ namespace PRINELIN.Data
         }
 
         /// <summary>
-        /// 分类的规格及其规格值（null when the category has none: Shop/Action then asks the parent）
+        /// 分类的规格及其规格值（分类没有规格时返回null，Shop/Action再读上级分类）
         /// </summary>
         public static List<spec> CategorySpecs(int categoryId)
         {
@@ -432,7 +432,7 @@ namespace PRINELIN.Data
         #region 促销、专题、帮助、页面区域
 
         /// <summary>
-        /// 进行中的促销活动：启用，且不限时或在活动时间内（an empty list when there is none）
+        /// 进行中的促销活动：启用，且不限时或在活动时间内（没有时返回空列表）
         /// </summary>
         public static List<promote> Promotes()
         {
@@ -506,7 +506,7 @@ namespace PRINELIN.Data
         }
 
         /// <summary>
-        /// 页面区域及其标题条目、内容条目，按排序值（an empty list when the page has no area, because the callers loop over it）
+        /// 页面区域及其标题条目、内容条目，按排序值（页面没有区域时返回空列表，因为调用者要遍历它）
         /// </summary>
         public static List<page_area> PageAreas(string page, int modelId)
         {
