@@ -20,9 +20,6 @@ namespace SqlServerStandIn
 
     class Executor
     {
-        // Lower-case names of the columns that some table declares as text (for + as concatenation).
-        static HashSet<string> textColumns;
-
         readonly SqliteConnection db;
         readonly Dictionary<string, object> prms;   // lower-case name with @ -> SQLite value
         readonly TokenWriter w;
@@ -39,8 +36,7 @@ namespace SqlServerStandIn
 
         public void RunBatch(string text)
         {
-            if (textColumns == null) LoadTextColumns();
-            tr = new Translator(prms, textColumns);
+            tr = new Translator(prms);
             foreach (Stmt s in TSql.Parse(TSql.Lex(text))) Run(s);
         }
 
@@ -113,7 +109,6 @@ namespace SqlServerStandIn
                     else w.Done(inProc, TokenWriter.DoneMore, 0, 0);
                 }
             }
-            if (first.Is("CREATE")) textColumns = null;
         }
 
         // sqlite3_column_decltype gives the type that CREATE TABLE declared for a column read from a table or view.
@@ -135,30 +130,6 @@ namespace SqlServerStandIn
                 if (stmt != null) stmt.Dispose();
             }
             return result;
-        }
-
-        void LoadTextColumns()
-        {
-            var set = new HashSet<string>();
-            var tables = new List<string>();
-            using (var cmd = db.CreateCommand())
-            {
-                cmd.CommandText = "SELECT name FROM sqlite_master WHERE type = 'table'";
-                using (var r = cmd.ExecuteReader()) while (r.Read()) tables.Add(r.GetString(0));
-            }
-            foreach (string t in tables)
-                using (var cmd = db.CreateCommand())
-                {
-                    cmd.CommandText = "SELECT name, type FROM pragma_table_info(@t)";
-                    cmd.Parameters.AddWithValue("@t", t);
-                    using (var r = cmd.ExecuteReader())
-                        while (r.Read())
-                        {
-                            string type = r.GetString(1).ToLowerInvariant();
-                            if (type.Contains("char") || type.Contains("text")) set.Add(r.GetString(0).ToLowerInvariant());
-                        }
-                }
-            textColumns = set;
         }
 
         // ------------------------------------------------------------ result types

@@ -1,6 +1,6 @@
 // Stand-in for SQL Server: this file rewrites one T-SQL statement as SQLite SQL.
 // Only the forms that the shop's code, its schema and seed scripts and the tests send are rewritten:
-// [dbo]. prefixes, TOP n, GETDATE(), RAND(), @@IDENTITY, + between text, a text parameter compared with a number,
+// [dbo]. prefixes, TOP n, GETDATE(), RAND(), @@IDENTITY, a text parameter compared with a number,
 // and CREATE TABLE with IDENTITY(1,1). Everything else is passed to SQLite as it is.
 using System;
 using System.Collections.Generic;
@@ -11,12 +11,10 @@ namespace SqlServerStandIn
     class Translator
     {
         readonly Dictionary<string, object> prms;  // lower-case names, with @, of the request's parameters
-        readonly HashSet<string> textColumns;       // lower-case names of columns declared as text in some table
 
-        public Translator(Dictionary<string, object> prms, HashSet<string> textColumns)
+        public Translator(Dictionary<string, object> prms)
         {
             this.prms = prms;
-            this.textColumns = textColumns;
         }
 
         bool IsStringParam(string name)
@@ -86,7 +84,6 @@ namespace SqlServerStandIn
                     parts.Add(")");
                     continue;
                 }
-                if (k.IsOp("+") && IsConcat(t, i, from, to)) { parts.Add("||"); continue; }
                 parts.Add(k.Text);
             }
             if (limits.TryGetValue(depth, out lim)) { parts.Add("LIMIT"); parts.Add(lim); }
@@ -137,26 +134,6 @@ namespace SqlServerStandIn
                 if (t[i + 2].Kind == TK.Num) return true;
                 if (t[i + 2].IsOp("-") && i + 3 < to && t[i + 3].Kind == TK.Num) return true;
             }
-            return false;
-        }
-
-        // A + between text operands is SQL Server's string concatenation, || in SQLite.
-        bool IsConcat(List<Tok> t, int i, int from, int to)
-        {
-            if (i - 1 < from || i + 1 >= to) return false;
-            Tok left = t[i - 1];
-            int j = i + 1;
-            while (j + 2 < to && t[j].IsName && t[j + 1].IsOp(".")) j += 2;
-            Tok right = t[j];
-            if (left.Kind == TK.Num || right.Kind == TK.Num) return false;
-            return IsText(left) || IsText(right);
-        }
-
-        bool IsText(Tok t)
-        {
-            if (t.Kind == TK.Str) return true;
-            if (t.Kind == TK.Param) return IsStringParam(t.Text.ToLowerInvariant());
-            if (t.IsName) return textColumns.Contains(t.Name.ToLowerInvariant());
             return false;
         }
 
