@@ -265,16 +265,11 @@ namespace SqlServerStandIn
             "yyyy-MM-ddTHH:mm:ss", "yyyy-MM-ddTHH:mm:ss.FFFFFFF"
         };
 
-        public static DateTime ParseDate(string s)
+        static DateTime ParseDate(string s)
         {
             DateTime d;
             if (DateTime.TryParseExact(s.Trim(), DateFormats, Inv, DateTimeStyles.None, out d)) return d;
             return DateTime.Parse(s, Inv);
-        }
-
-        public static string FormatDate(DateTime d)
-        {
-            return d.ToString(d.Millisecond == 0 ? "yyyy-MM-dd HH:mm:ss" : "yyyy-MM-dd HH:mm:ss.fff", Inv);
         }
     }
 }
