@@ -218,7 +218,7 @@ namespace PRINELIN.Tests
 
         private static string FindRepo()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            string dir = Path.GetDirectoryName(typeof(ShopSite).Assembly.Location);
             while (!File.Exists(Path.Combine(dir, "PRINELIN.sln"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
             return dir;
         }
