@@ -73,10 +73,10 @@ namespace Books.Controllers
             Match html2 =
                 Utils.RegexMatch(html,
                                  @"<DIV class=pages>此类共(?<record>\d+)部小说，每页(?<size>\d+)部，当前第(?<curr>\d+)/(?<page>\d+)页 <br>");
-            int RecordCount = Convert.ToInt32(html2.Groups["record"].Value);
-            int PageSize = Convert.ToInt32(html2.Groups["size"].Value);
-            int PageCurr = Convert.ToInt32(html2.Groups["curr"].Value);
-            int PageCount = Convert.ToInt32(html2.Groups["page"].Value);
+            int RecordCount = Utils.ToInt32(html2.Groups["record"].Value);
+            int PageSize = Utils.ToInt32(html2.Groups["size"].Value);
+            int PageCurr = Utils.ToInt32(html2.Groups["curr"].Value);
+            int PageCount = Utils.ToInt32(html2.Groups["page"].Value);
             ViewBag.Page = ""+"<span>" + ViewBag.Title + " 共有" + RecordCount + "部小说，每页" + PageSize + "部，当前第" + PageCurr + "/" + PageCount + "页</span> ";
             string idPath = PathSegment(id);
             if (page > 1)
@@ -132,10 +132,10 @@ namespace Books.Controllers
                 }
                 //翻页
                 Match html2 = Utils.RegexMatch(html,@"<DIV class=pages>此类共(?<record>\d+)部小说，每页(?<size>\d+)部，当前第(?<curr>\d+)/(?<page>\d+)页 <br>");
-                int RecordCount = Convert.ToInt32(html2.Groups["record"].Value);
-                int PageSize = Convert.ToInt32(html2.Groups["size"].Value);
-                int PageCurr = Convert.ToInt32(html2.Groups["curr"].Value);
-                int PageCount = Convert.ToInt32(html2.Groups["page"].Value);
+                int RecordCount = Utils.ToInt32(html2.Groups["record"].Value);
+                int PageSize = Utils.ToInt32(html2.Groups["size"].Value);
+                int PageCurr = Utils.ToInt32(html2.Groups["curr"].Value);
+                int PageCount = Utils.ToInt32(html2.Groups["page"].Value);
                 ViewBag.Page = "" + "<span>" + HttpUtility.HtmlEncode((string)ViewBag.Title) + " 共有" + RecordCount + "部小说，每页" + PageSize + "部，当前第" + PageCurr + "/" + PageCount + "页</span> ";
                 string keyPath = PathSegment(key);
                 if (page > 1)

@@ -79,7 +79,7 @@ namespace PRINELIN.Common
         /// <returns></returns>
         public static bool IsBase64String(string str)
         {
-            return Regex.IsMatch(str, @"[A-Za-z0-9\+\/\=]");
+            return Regex.IsMatch(str, @"^[A-Za-z0-9\+\/\=]+$");
         }
 
         /// <summary>
@@ -315,7 +315,7 @@ namespace PRINELIN.Common
         {
             if (string.IsNullOrEmpty(url))
                 url = HttpContext.Current.Request.Url.ToString();
-            Match match = new Regex(@"http://(?<domain>[^\/]*)", RegexOptions.IgnoreCase).Match(url);
+            Match match = new Regex(@"https?://(?<domain>[^\/]*)", RegexOptions.IgnoreCase).Match(url);
             return match.Groups["domain"].Value;
         }
 
@@ -358,7 +358,7 @@ namespace PRINELIN.Common
                 strPath = strPath.Replace("/", @"\");
                 if (strPath.StartsWith(@"\"))
                 {
-                    strPath = strPath.Substring(strPath.IndexOf(@"\", 1)).TrimStart(@"\".ToCharArray());
+                    strPath = strPath.Substring(Math.Max(strPath.IndexOf(@"\", 1), 0)).TrimStart(@"\".ToCharArray());
                 }
                 return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, strPath);
             }
@@ -536,7 +536,7 @@ namespace PRINELIN.Common
                 path = MapPath(path);
             }
             FolderCreate(FilePath(path, false), false);
-            StreamWriter objStream = new StreamWriter(path, append, Encoding.Default);
+            StreamWriter objStream = new StreamWriter(path, append, Encoding.UTF8);
             try
             {
                 objStream.Write(content);
@@ -663,6 +663,7 @@ namespace PRINELIN.Common
             }
             else
             {
+                originalImage.Dispose();
                 File.Copy(originalImagePath, thumbnailPath, true);
             }
         }
@@ -817,6 +818,7 @@ namespace PRINELIN.Common
             }
             finally
             {
+                graphics.Dispose();
                 waterImage.Dispose();
                 attributes.Dispose();
                 image.Dispose();
@@ -910,6 +912,9 @@ namespace PRINELIN.Common
             }
             finally
             {
+                graphics.Dispose();
+                drawFont.Dispose();
+                format.Dispose();
                 semiTransBrush.Dispose();
                 image.Dispose();
                 backgroundBitmap.Dispose();
@@ -1295,8 +1300,8 @@ namespace PRINELIN.Common
         {
             string userAgent = HttpContext.Current.Request.UserAgent;
             if (userAgent == null)
-                return true;
-            if (userAgent.ToLower().IndexOf("mozilla") != -1) return false;
+                return false;
+            userAgent = userAgent.ToLower();
             bool brow = HttpContext.Current.Request.Browser.IsMobileDevice && (userAgent.Contains("iphone") || userAgent.Contains("blackberry") || userAgent.Contains("mobile") || userAgent.Contains("windows ce") || userAgent.Contains("opera mini") || userAgent.Contains("palm"));
             if (brow)
                 return true;

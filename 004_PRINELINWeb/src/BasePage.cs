@@ -397,7 +397,7 @@ namespace PRINELIN.Web
             // Sql语句
             string sql = GenSql.SqlList("[shop_goods]", num,
                 "[id], [name], [alias], [cover], [price]",
-                condition.ToString(), "Rand()");
+                condition.ToString(), "NEWID()");
             return GetCache(sql);
         }
 

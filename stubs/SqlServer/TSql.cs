@@ -181,6 +181,8 @@ namespace SqlServerStandIn
                 SkipSemicolons(toks, ref pos);
                 if (pos < toks.Count && toks[pos].Is("ELSE"))
                 {
+                    // A ";" ends an IF whose branch is a BEGIN ... END block, so no ELSE may follow it.
+                    if (st.Then is BlockStmt && pos > save) throw new TSqlException("Incorrect syntax near the keyword 'ELSE'.");
                     pos++;
                     st.Else = ParseStatement(toks, ref pos);
                 }

@@ -1,6 +1,6 @@
 // Stand-in for SQL Server: this file rewrites one T-SQL statement as SQLite SQL.
 // Only the forms that the shop's code, its schema and seed scripts and the tests send are rewritten:
-// [dbo]. prefixes, TOP n, GETDATE(), RAND(), @@IDENTITY, a text parameter compared with a number,
+// [dbo]. prefixes, TOP n, GETDATE(), NEWID(), @@IDENTITY, a text parameter compared with a number,
 // and CREATE TABLE with IDENTITY(1,1). Everything else is passed to SQLite as it is.
 using System;
 using System.Collections.Generic;
@@ -61,7 +61,7 @@ namespace SqlServerStandIn
                         continue;
                     }
                     if (call && u == "GETDATE") { parts.Add("datetime('now','localtime')"); i = MatchParen(t, i + 1, to); continue; }
-                    if (call && u == "RAND") { parts.Add("random()"); i = MatchParen(t, i + 1, to); continue; }
+                    if (call && u == "NEWID") { parts.Add("random()"); i = MatchParen(t, i + 1, to); continue; }
                     parts.Add(k.Text);
                     continue;
                 }

@@ -226,6 +226,22 @@ namespace PRINELIN.Tests
             Assert.True(File.Exists(Path.Combine(day, "60", name + ".jpg")));
 
             Assert.Contains("不支持的文件类型", Upload(_admin, page, "fileup", "tool.exe", new byte[] { 77, 90 }, "action", "upload"));
+            // ".jp" is only a piece of ".jpg" in the allowed list.
+            Assert.Contains("不支持的文件类型", Upload(_admin, page, "fileup", "photo.jp", Png, "action", "upload"));
+        }
+
+        [Fact]
+        public void FileManager_stays_inside_the_files_root()
+        {
+            const string page = "/Admin/FileManager/Default.aspx?target=img";
+            // The application root and a sibling folder whose name starts with the root's show the root.
+            string sibling = "Files" + Unique();
+            Directory.CreateDirectory(Path.Combine(_site.Root, sibling));
+            File.WriteAllText(Path.Combine(_site.Root, sibling, "secret.txt"), "s");
+            Assert.DoesNotContain("value=\"Admin\"", _admin.GetStringAsync(page + "&path=%2f").Result);
+            Assert.DoesNotContain("secret.txt", _admin.GetStringAsync(page + "&path=%2f" + sibling + "%2f").Result);
+
+            Assert.Contains("删除失败", Upload(_admin, page, "fileup", null, null, "action", "delete", "folder", "gone" + Unique()));
         }
 
         [Fact]

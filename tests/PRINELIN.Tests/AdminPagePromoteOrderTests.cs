@@ -122,7 +122,13 @@ namespace PRINELIN.Tests
         [Fact]
         public void Caches_lists_the_cache_the_session_and_the_application()
         {
-            Assert.Contains("<h2>Session</h2>", Get("/Admin/Page/Caches.aspx"));
+            Get("/Admin/Page/Analyze.aspx");
+            var phone = _site.Browser();
+            phone.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (iPhone; CPU iPhone OS 16_0 like Mac OS X) Mobile/15E148");
+            phone.GetStringAsync("/wap/Helps.aspx").Wait();
+            Assert.DoesNotContain("<h2>Caches</h2><p></p>", Get("/Admin/Page/Caches.aspx"));
+            Assert.Contains("<h2>Caches</h2><p></p><h2>Session</h2>", Get("/Admin/Page/Caches.aspx?action=clearcache"));
+            Assert.DoesNotContain("<h2>Session</h2>", _site.Browser().GetStringAsync("/Admin/Page/Caches.aspx").Result);
         }
 
         // ---------------------------------------------------------------- Promote
@@ -137,6 +143,8 @@ namespace PRINELIN.Tests
             ShopSite.Submit(_admin, "/Admin/Promote/GiftAdd.aspx?id=" + id, "name", "ppo-gift", "cover", "/g.jpg", "sort", "1", "num", "3", "store", "10", "weight", "5", "remarks", "r");
             Assert.Equal(3, _site.Id("SELECT [num] FROM [shop_gift] WHERE [enable] = 0 AND [id] = " + id + " AND [name] = @p0", "ppo-gift"));
             Assert.Contains("GiftAdd.aspx?id=" + id, Get("/Admin/Promote/Gift.aspx"));
+            Assert.Contains("活动时间段输入错误", ShopSite.Submit(_admin, "/Admin/Promote/GiftAdd.aspx?id=" + id, "name", "ppo-gift", "cover", "/g.jpg", "num", "3",
+                "istime", "1", "starttime", "2024-13-45", "endtime", "2024-12-31"));
 
             Assert.Equal("1", Get("/Admin/Promote/Action.aspx?action=giftdelete&id=" + id));
             Assert.DoesNotContain("GiftAdd.aspx?id=" + id + "\"", Get("/Admin/Promote/Gift.aspx"));

@@ -47,6 +47,14 @@ namespace PRINELIN.Tests
             Assert.Equal(new object[] { name + "b", 0, 1, 4 }, new object[] { row["name"], Convert.ToInt32(row["enable"]), Convert.ToInt32(row["isbr"]), row["sort"] });
 
             Assert.Contains("模型名称已经存在", ShopSite.Submit(_admin, "/Admin/Shop/ModelAdd.aspx", "name", name + "b", "logo", "/m.png"));
+            // An edit may not take another model's name, nor save a model that is gone.
+            int other = _site.Insert("INSERT INTO [shop_model] ([name], [enable]) VALUES (@p0, 1)", "other" + U);
+            Assert.Contains("模型名称已经存在", ShopSite.Submit(_admin, "/Admin/Shop/ModelAdd.aspx?id=" + other, "name", name + "b", "logo", "/m.png"));
+            string form = Get("/Admin/Shop/ModelAdd.aspx?id=" + other);
+            _site.Scalar("UPDATE [shop_model] SET [dele] = 1 WHERE [id] = " + other);
+            string state = WebUtility.HtmlDecode(Regex.Match(form, "name=\"__VIEWSTATE\"[^>]*value=\"([^\"]*)\"").Groups[1].Value);
+            var answer = _admin.PostAsync("/Admin/Shop/ModelAdd.aspx?id=" + other, ShopSite.Form("__VIEWSTATE", state, "name", "gone" + U, "logo", "/m.png")).Result;
+            Assert.Contains("操作失败", answer.Content.ReadAsStringAsync().Result);
         }
 
         [Fact]
@@ -127,6 +135,7 @@ namespace PRINELIN.Tests
             Assert.Contains("ArticleCategoryAdd.aspx?id=" + cid, Get("/Admin/Shop/ArticleCategory.aspx"));
             ShopSite.Submit(_admin, "/Admin/Shop/ArticleCategoryAdd.aspx?id=" + cid, "name", cname, "sort", "5");
             Assert.Equal(5, _site.Id("SELECT [sort] FROM [shop_article_category] WHERE [id] = @p0", cid));
+            Assert.StartsWith("<script type=\"text/javascript\">alert(\"参数错误，文章分类不存在...\");location.href=", Get("/Admin/Shop/ArticleCategoryAdd.aspx?id=999999"));
 
             string title = "art" + U;
             Assert.Contains("parent.location.href=\"Article.aspx\"", ShopSite.Submit(_admin, "/Admin/Shop/ArticleAdd.aspx", "Category", cid.ToString(), "title", title, "alias", "al",
@@ -168,7 +177,14 @@ namespace PRINELIN.Tests
             Assert.Equal("intro2", _site.Scalar("SELECT [intro] FROM [shop_topic] WHERE [id] = " + id));
             Assert.Equal(new[] { "it2", "it3" }, Column("SELECT [title] FROM [shop_topic_item] WHERE [dele] = 0 AND [topic_id] = @p0 ORDER BY [sort]", id));
             Assert.Equal(new[] { "", "ii" }, Column("SELECT [intro] FROM [shop_topic_item] WHERE [dele] = 0 AND [topic_id] = @p0 ORDER BY [sort]", id));
+            // An empty sort counts as 0; an empty title or goods id is refused.
+            topic[35] = "";
+            Assert.Contains("TopicList.aspx", ShopSite.Submit(_admin, "/Admin/Shop/TopicAdd.aspx?id=" + id, topic));
+            Assert.Equal(0, _site.Id("SELECT [sort] FROM [shop_topic_item] WHERE [dele] = 0 AND [topic_id] = @p0 AND [goods_id] = @p1", id, second));
             topic[29] = "";
+            Assert.Contains("专题产品绑定错误", ShopSite.Submit(_admin, "/Admin/Shop/TopicAdd.aspx?id=" + id, topic));
+            topic[29] = "it3";
+            topic[27] = "";
             Assert.Contains("专题产品绑定错误", ShopSite.Submit(_admin, "/Admin/Shop/TopicAdd.aspx?id=" + id, topic));
         }
 
@@ -189,6 +205,7 @@ namespace PRINELIN.Tests
             _site.Insert("INSERT INTO [shop_article] ([category_id], [title]) VALUES (@p0, @p1)", acat, "one" + U);
             _site.Insert("INSERT INTO [shop_article] ([category_id], [title]) VALUES (@p0, @p1)", acat, "two" + U);
             string articles = ShopSite.Submit(_admin, "/Admin/Shop/AjaxArticle.aspx", "category", acat.ToString(), "keyword", "two" + U);
+            Assert.Contains(">pa" + U + "</option>", articles);
             Assert.Contains("two" + U, articles);
             Assert.DoesNotContain("one" + U, articles);
             Assert.Contains("共2条", ShopSite.Submit(_admin, "/Admin/Shop/AjaxArticle.aspx", "category", acat.ToString(), "keyword", ""));

@@ -35,8 +35,9 @@ namespace PRINELIN.Tests
             Assert.Equal(System.Convert.ToInt32(logins) + 1, System.Convert.ToInt32(row["logins"]));
             Assert.Equal("127.0.0.1", row["lastip"]);
             Assert.True((System.DateTime.Now - System.Convert.ToDateTime(row["lasttime"])).TotalMinutes < 5);
-            string index = signedIn.GetStringAsync("/Admin/Index.aspx").Result;
+            string index = signedIn.GetStringAsync("/Admin/Index.aspx?action=a<b").Result;
             Assert.Contains("Config/Auth.aspx", index);
+            Assert.StartsWith("a&lt;b", index);
         }
 
         [Fact]

@@ -206,6 +206,10 @@ namespace PRINELIN.Tests
             string second = Get(phone, "/wap/extra.aspx?id=" + g + "&extra=" + desc);
             Assert.Contains("穿着效果", second);
             Assert.Contains("extra=" + spec + "\">规格W</a>", second);
+            // Another item of the same goods is loaded, and counted, on its own.
+            int item = _site.Insert("INSERT INTO [shop_goods_item] ([goods_id], [color_id], [color], [size_id], [size], [price], [store]) VALUES (@p0, 1, N'红色', 1, 'S', 11, 3)", g);
+            Get(phone, "/wap/extra.aspx?id=" + g + "&item=" + item);
+            Assert.Equal(1, _site.Id("SELECT [hits] FROM [shop_goods_item] WHERE [id] = @p0", item));
         }
 
         // ---------------------------------------------------------------- search

@@ -23,9 +23,8 @@ namespace PRINELIN.Common.Cache
         /// </summary>
         public void SetApplication(string key, object obj)
         {
-            // Add on HttpApplicationState overwrites nothing: it keeps earlier entries, so setting
-            // an existing key adds a second value under the same name.
-            HttpContext.Current.Application.Add(key, obj);
+            // Set replaces any value already stored under the key.
+            HttpContext.Current.Application.Set(key, obj);
         }
 
         /// <summary>

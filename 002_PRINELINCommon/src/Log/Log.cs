@@ -46,9 +46,10 @@ namespace PRINELIN.Common.Log
             }
             catch (Exception ex)
             {
-                // A failed write is shown in the response instead of thrown, which needs a current
+                // A failed write is shown in the response instead of thrown, when there is a current
                 // request.
-                HttpContext.Current.Response.Write("Err: " + ex.Message + ";" + "<br />" + ex);
+                if (HttpContext.Current != null)
+                    HttpContext.Current.Response.Write("Err: " + ex.Message + ";" + "<br />" + ex);
 
             }
         }

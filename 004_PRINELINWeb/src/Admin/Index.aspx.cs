@@ -12,7 +12,7 @@ namespace PRINELIN.Web.Admin
         {
             Authority(0);
 
-            Response.Write(RequestHelper.QueryString("action"));
+            Response.Write(HttpUtility.HtmlEncode(RequestHelper.QueryString("action")));
             if (RequestHelper.QueryString("action") == "logout")
             {
                 ExitSystem();

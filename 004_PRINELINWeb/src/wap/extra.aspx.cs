@@ -158,7 +158,7 @@ namespace PRINELIN.Web.wap
 
         /// <summary>
         /// Loads everything in the constructor, before page events, and caches it under the product
-        /// id alone.
+        /// and item ids.
         /// </summary>
         protected extra()
         {
@@ -170,9 +170,9 @@ namespace PRINELIN.Web.wap
                 return;
             }
             ExtraId = RequestHelper.QueryInt("extra");
-            // A cache hit returns early, so views are only counted and the item choice only
-            // applied on a miss.
-            G = Utils.CacheGet(Config.SitePrefix + "extra_" + GoodsId) as extra_info;
+            // A cache hit returns early, so views are only counted on a miss; each item has its
+            // own entry.
+            G = Utils.CacheGet(Config.SitePrefix + "extra_" + GoodsId + "_" + ItemId) as extra_info;
             if (G != null) return;
             using (var conn = new SqlConnection(SqlHelper.ConnectionString))
             {
@@ -285,9 +285,7 @@ namespace PRINELIN.Web.wap
                     if (dt != null) dt.Dispose();
                 }
             }
-            // Whatever item was chosen on the first load is cached, so later visits get those same
-            // color and size values.
-            Utils.CacheSet(Config.SitePrefix + "extra_" + G.id, G);
+            Utils.CacheSet(Config.SitePrefix + "extra_" + G.id + "_" + ItemId, G);
         }
     }
 }

@@ -157,7 +157,7 @@ namespace PRINELIN.Web.Admin.Config {
                     StringBuilder sb = new StringBuilder();
                     string[] ids = RequestHelper.FormString("auth", ',');
                     foreach (string item in ids)
-                        sb.AppendFormat("IF EXISTS(SELECT 1 FROM [shop_admin_auth] WHERE [dele] = 0 AND [admin_id] = {0} AND [auth_id] = {1}) BEGIN SELECT -1; END; ELSE BEGIN INSERT INTO [shop_admin_auth] ([admin_id], [auth_id]) VALUES ({0}, {1}); END;",
+                        sb.AppendFormat("IF EXISTS(SELECT 1 FROM [shop_admin_auth] WHERE [dele] = 0 AND [admin_id] = {0} AND [auth_id] = {1}) BEGIN SELECT -1; END ELSE BEGIN INSERT INTO [shop_admin_auth] ([admin_id], [auth_id]) VALUES ({0}, {1}); END;",
                             x, Convert.ToInt32(item));
                     sb.AppendFormat(@"UPDATE [dbo].[shop_admin_auth] SET [dele] = 1 WHERE [dele] = 0 AND [admin_id] = {0} AND NOT [auth_id] IN ({1})", x, String.Join(",", ids));
                     if (sb.Length != 0)

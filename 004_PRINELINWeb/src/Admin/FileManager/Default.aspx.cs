@@ -46,10 +46,13 @@ namespace PRINELIN.Web.Admin.FileManager
                 // An empty path falls back to the FilesPath root.
                 if (string.IsNullOrEmpty(current)) current = Utils.GetConfigString("FilesPath");
                 string CurrentPath = Server.MapPath(current);
-                // A mapped path that does not contain the mapped root resets current to the root,
-                // but CurrentPath and dir keep the requested location.
-                if (CurrentPath.IndexOf(Server.MapPath(Utils.GetConfigString("FilesPath"))) == -1) 
+                // A mapped path outside the mapped root resets current, CurrentPath and dir to the
+                // root.
+                if (!IsInFilesPath(CurrentPath + Path.DirectorySeparatorChar))
+                {
                     current = Utils.GetConfigString("FilesPath");
+                    CurrentPath = Server.MapPath(current);
+                }
                 // Paths are built by appending names to current, so it must end with a slash;
                 // "files/a" becomes "files/a/".
                 if (!current.EndsWith("/")) current += "/";
@@ -57,8 +60,7 @@ namespace PRINELIN.Web.Admin.FileManager
                 DirectoryInfo dir = new DirectoryInfo(CurrentPath);
                 if (dir.Parent != null)
                 {
-                    // The comparison is case-insensitive here, unlike the check above; a parent
-                    // outside the root links back to the root.
+                    // A parent outside the root links back to the root.
                     if (dir.Parent.FullName.ToLower().IndexOf(Server.MapPath(Utils.GetConfigString("FilesPath")).ToLower()) == -1)
                         parent = Utils.GetConfigString("FilesPath");
                     else
@@ -83,7 +85,6 @@ namespace PRINELIN.Web.Admin.FileManager
                             break;
                     }
                 }
-                // dir is still the requested location, even when current was reset to the root.
                 xBind(dir);
             }
         }
@@ -100,9 +101,8 @@ namespace PRINELIN.Web.Admin.FileManager
             if ((filelength > 0) && (filelength <= Utils.GetConfigInt("UploadLimit")))
             {
                 string ext = Utils.FileExt(file.FileName);
-                // This is a substring test against the configured list, so any extension text
-                // found anywhere in that string passes.
-                if (Utils.GetConfigString("FileAllowed").IndexOf(ext) == -1)
+                // The extension must be one whole entry of the "|"-separated list.
+                if (Array.IndexOf(Utils.GetConfigString("FileAllowed").Split('|'), ext) == -1)
                 {
                     Utils.ShowInfo("不支持的文件类型！", 1, "about:blank");
                     return;
@@ -218,7 +218,7 @@ namespace PRINELIN.Web.Admin.FileManager
                 foreach (string file in rows)
                 {
                     string folderPath = Server.MapPath(current + file);
-                    if (!IsInFilesPath(folderPath))
+                    if (!IsInFilesPath(folderPath) || !Directory.Exists(folderPath))
                     {
                         result += "文件夹“" + file + "”删除失败！\\n";
                     }

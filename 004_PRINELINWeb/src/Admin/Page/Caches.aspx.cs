@@ -11,13 +11,15 @@ namespace PRINELIN.Web.Admin.Page
     /// 说明：缓存管理
     /// 时间：2013-06-07 13:58
     /// </summary>
-    public partial class Caches : System.Web.UI.Page
+    public partial class Caches : Common.BaseAdminPage
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            Authority(5);
             if (Common.RequestHelper.QueryString("action") == "clearcache")
             {
                 Session.Abandon();
+                Common.Utils.CacheClear();
             }
 
             StringBuilder sb = new StringBuilder("<h2>Caches</h2><p>");

@@ -57,10 +57,10 @@ namespace PRINELIN.Web.Admin.Page
                                             string.Format(@"IF EXISTS (SELECT 1 WHERE {0} > 0) 
                                             BEGIN UPDATE [shop_help_category] 
                                                 SET [name] = @name, [sort] = {1} WHERE [dele] = 0 AND [id] = {0};SELECT {0}; END 
-                                            ; ELSE 
+                                            ELSE 
                                             BEGIN IF EXISTS (SELECT 1 FROM [shop_help_category] WHERE [dele] = 0 AND [name] = @name) 
                                                 BEGIN SELECT -1 ; END 
-                                            ; ELSE 
+                                            ELSE 
                                             BEGIN INSERT INTO [shop_help_category] ([name], [sort]) 
                                                 VALUES (@name, {1}); SELECT @@IDENTITY ; END ; END ;",
                                                 categoryId, sort),

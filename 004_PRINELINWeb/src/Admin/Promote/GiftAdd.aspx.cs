@@ -85,6 +85,11 @@ namespace PRINELIN.Web.Admin.Promote
                 Utils.ShowInfo("赠送数量不能为0！", 1, "about:blank");
                 return;
             }
+            if (istime == 1 && (!Utils.IsDateTime(startTime) || !Utils.IsDateTime(endTime)))
+            {
+                Utils.ShowInfo("活动时间段输入错误！", 1, "about:blank");
+                return;
+            }
 
             object result;
             using (var sqlCon = new SqlConnection(SqlHelper.ConnectionString))

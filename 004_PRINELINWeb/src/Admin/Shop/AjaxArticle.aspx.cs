@@ -28,7 +28,7 @@ namespace PRINELIN.Web.Admin.Shop
 
                 foreach (DataRow dr in dt.Rows)
                 {
-                    sb.AppendFormat("<option value=\"{0}\"{2}>{1}</otpion>", dr["id"], dr["name"], Convert.ToInt32(dr["id"]) == category ? " selected=\"selected\"" : "");
+                    sb.AppendFormat("<option value=\"{0}\"{2}>{1}</option>", dr["id"], dr["name"], Convert.ToInt32(dr["id"]) == category ? " selected=\"selected\"" : "");
 
                 }
             }

@@ -33,7 +33,7 @@ namespace PRINELIN.Web.Admin.Shop
                     // A missing or deleted category sends the user back to the list.
                     if (dr == null)
                     {
-                        Utils.ShowInfo("参数错误，文章分类不存在...", (int)InfoType.Success, "ArticleCategory.aspx");
+                        Utils.ShowInfo("参数错误，文章分类不存在...", (int)InfoType.Fail, "ArticleCategory.aspx");
                         return;
                     }
                     name.Value = dr["name"].ToString();
@@ -60,7 +60,7 @@ namespace PRINELIN.Web.Admin.Shop
                 // identity. The name goes in as a parameter.
                 var ret = Convert.ToInt32(SqlHelper.ExecuteScalar(conn,CommandType.Text,
                                                                   string.Format(
-                                                                      "IF EXISTS (SELECT 1 WHERE {0} > 0) BEGIN UPDATE [shop_article_category] SET [name] = @name, [sort] = {1} WHERE [dele] = 0 AND [id] = {0};SELECT {0}; END ; ELSE BEGIN IF EXISTS (SELECT 1 FROM [shop_article_category] WHERE [dele] = 0 AND [name] = @name) BEGIN SELECT -1 ; END ; ELSE BEGIN INSERT INTO [shop_article_category] ([name], [sort]) VALUES (@name, {1}); SELECT @@IDENTITY ; END ; END ;",
+                                                                      "IF EXISTS (SELECT 1 WHERE {0} > 0) BEGIN UPDATE [shop_article_category] SET [name] = @name, [sort] = {1} WHERE [dele] = 0 AND [id] = {0};SELECT {0}; END ELSE BEGIN IF EXISTS (SELECT 1 FROM [shop_article_category] WHERE [dele] = 0 AND [name] = @name) BEGIN SELECT -1 ; END ELSE BEGIN INSERT INTO [shop_article_category] ([name], [sort]) VALUES (@name, {1}); SELECT @@IDENTITY ; END ; END ;",
                                                                       categoryId, sort),
                                                                   new SqlParameter("@name", name ?? "")));
                 // -1 only comes back from the insert branch, so renaming to a name already in use
@@ -69,7 +69,7 @@ namespace PRINELIN.Web.Admin.Shop
                 {
                     Utils.ShowInfo("文章分类“" + name + "”已经存在！", (int)InfoType.Fail, "about:blank");
                 }
-                Utils.ShowInfo("", (int)InfoType.Success, "ArticleCategory.aspx");
+                Utils.ShowInfo("", (int)InfoType.Fail, "ArticleCategory.aspx");
             }
         }
     }

@@ -70,7 +70,14 @@ namespace PRINELIN.Web.Admin.Shop
                 var cmd = new SqlCommand(
                     "IF EXISTS (SELECT 1 WHERE @id > 0) " +
                     "BEGIN " +
-                        "UPDATE [dbo].[shop_model] SET [name] = @name, [logo] = @logo, [islink] = @islink, [link] = @link, [enable] = @enable, [isbr] = @isbr, [sort] = @sort WHERE [dele] = 0 AND [id] = @id; SELECT @id; " +
+                        "IF EXISTS (SELECT 1 FROM [dbo].[shop_model] WHERE [dele] = 0 AND [name] = @name AND [id] <> @id) " +
+                        "BEGIN " +
+                        "SELECT -1; " +
+                        "END " +
+                        "ELSE " +
+                        "BEGIN " +
+                            "UPDATE [dbo].[shop_model] SET [name] = @name, [logo] = @logo, [islink] = @islink, [link] = @link, [enable] = @enable, [isbr] = @isbr, [sort] = @sort WHERE [dele] = 0 AND [id] = @id; SELECT [id] FROM [dbo].[shop_model] WHERE [dele] = 0 AND [id] = @id; " +
+                        "END " +
                     "END " +
                     "ELSE " +
                     "BEGIN " +

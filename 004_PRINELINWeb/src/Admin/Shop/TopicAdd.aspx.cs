@@ -150,9 +150,10 @@ namespace PRINELIN.Web.Admin.Shop
                     string[] itemIntros = RequestHelper.FormString("itemIntro", ',');
                     string[] itemSorts = RequestHelper.FormString("itemSort", ',');
 
-                    // Each item needs a non-zero goods id, a title and a cover. Any failure stops
-                    // before items are written, but the topic row itself has already been saved.
-                    if (itemIds.Where((t, i) => Convert.ToInt32(itemGids[i]) == 0 || itemTitles[i] == "" || itemCovers[i] == "").Any())
+                    // Each item needs a non-zero goods id, a title and a cover; an empty sort is 0.
+                    // Any failure stops before items are written, but the topic row itself has
+                    // already been saved.
+                    if (itemIds.Where((t, i) => Utils.ToInt32(itemGids[i]) == 0 || itemTitles[i] == "" || itemCovers[i] == "").Any())
                     {
                         Utils.ShowInfo("专题产品绑定错误！", 1, "about:blank");
                         return;
@@ -165,7 +166,7 @@ namespace PRINELIN.Web.Admin.Shop
                         // Items are matched by topic and goods id, so a repeated goods id updates
                         // the existing row. Numbers go into the text; strings use index-suffixed
                         // parameters such as @title0 and @title1.
-                        sb.AppendFormat("IF EXISTS (SELECT 1 FROM [shop_topic_item] WHERE [dele] = 0 AND [topic_id] = {0} AND [goods_id] = {1}) BEGIN UPDATE [shop_topic_item] SET  [title] = @title{2}, [cover] = @cover{2}, [intro] = @intro{2}, [sort] = {3} WHERE [dele] = 0 AND [topic_id] = {0} AND [goods_id] = {1}; SELECT 1; END ELSE BEGIN INSERT INTO [shop_topic_item] ([topic_id], [goods_id], [title], [cover], [intro], [sort]) VALUES ({0}, {1}, @title{2}, @cover{2}, @intro{2}, {3}); SELECT 1; END;", topicId, Convert.ToInt32(itemGids[i]), i, Convert.ToInt32(itemSorts[i]));
+                        sb.AppendFormat("IF EXISTS (SELECT 1 FROM [shop_topic_item] WHERE [dele] = 0 AND [topic_id] = {0} AND [goods_id] = {1}) BEGIN UPDATE [shop_topic_item] SET  [title] = @title{2}, [cover] = @cover{2}, [intro] = @intro{2}, [sort] = {3} WHERE [dele] = 0 AND [topic_id] = {0} AND [goods_id] = {1}; SELECT 1; END ELSE BEGIN INSERT INTO [shop_topic_item] ([topic_id], [goods_id], [title], [cover], [intro], [sort]) VALUES ({0}, {1}, @title{2}, @cover{2}, @intro{2}, {3}); SELECT 1; END;", topicId, Convert.ToInt32(itemGids[i]), i, Utils.ToInt32(itemSorts[i]));
                         itemParams.Add(new SqlParameter("@title" + i, itemTitles[i]));
                         itemParams.Add(new SqlParameter("@cover" + i, itemCovers[i]));
                         itemParams.Add(new SqlParameter("@intro" + i, itemIntros[i]));

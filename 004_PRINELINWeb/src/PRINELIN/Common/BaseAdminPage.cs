@@ -39,6 +39,7 @@ namespace PRINELIN.Common
             {
                 Session["Admin"] = Admin;
             }
+            base.OnInit(e);
         }
 
 
