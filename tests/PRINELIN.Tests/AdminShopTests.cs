@@ -76,6 +76,9 @@ namespace PRINELIN.Tests
             Assert.Equal(new[] { "棉", "麻" }, Column("SELECT v.[value] FROM [shop_category_attrvalue] v INNER JOIN [shop_category_attr] a ON a.[id] = v.[attr_id] WHERE a.[category_id] = @p0 ORDER BY v.[id]", id));
             Assert.Equal(spec, _site.Id("SELECT [spec_id] FROM [shop_category_spec] WHERE [dele] = 0 AND [category_id] = @p0", id));
             Assert.Equal("t" + U, _site.Scalar("SELECT [title] FROM [shop_seo] WHERE [obj_type] = 'cate' AND [obj_id] = " + id));
+            // Saved again with no brand ticked, it keeps none.
+            ShopSite.Submit(_admin, "/Admin/Shop/CategoryAdd.aspx?id=" + id, "name", name, "parentid", "0", "modelid", model.ToString(), "sort", "1");
+            Assert.Equal(0, _site.Id("SELECT COUNT(*) FROM [shop_category_brand] WHERE [dele] = 0 AND [category_id] = @p0", id));
 
             // A child added from the list's link takes the parent's model and shows under it.
             string child = "child" + U;
