@@ -35,17 +35,11 @@ namespace PRINELIN.Tests
         private static string Upload(HttpClient browser, string url, string field, string fileName, byte[] data, params string[] pairs)
         {
             var form = new MultipartFormDataContent();
-            string state = ViewState(browser, url);
+            string state = ShopSite.ViewState(browser, url);
             if (state != null) form.Add(new StringContent(state), "__VIEWSTATE");
             for (int i = 0; i < pairs.Length; i += 2) form.Add(new StringContent(pairs[i + 1]), pairs[i]);
             if (fileName != null) form.Add(new ByteArrayContent(data), field, fileName);
             return browser.PostAsync(url, form).Result.Content.ReadAsStringAsync().Result;
-        }
-
-        private static string ViewState(HttpClient browser, string url)
-        {
-            Match m = Regex.Match(browser.GetStringAsync(url).Result, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"");
-            return m.Success ? m.Groups[1].Value : null;
         }
 
         [Fact]

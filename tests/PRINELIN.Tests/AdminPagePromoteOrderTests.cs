@@ -122,10 +122,7 @@ namespace PRINELIN.Tests
         [Fact]
         public void Caches_lists_the_cache_the_session_and_the_application()
         {
-            Get("/Admin/Page/Analyze.aspx");
-            var phone = _site.Browser();
-            phone.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (iPhone; CPU iPhone OS 16_0 like Mac OS X) Mobile/15E148");
-            phone.GetStringAsync("/wap/Helps.aspx").Wait();
+            _site.Phone().GetStringAsync("/wap/Helps.aspx").Wait();
             Assert.DoesNotContain("<h2>Caches</h2><p></p>", Get("/Admin/Page/Caches.aspx"));
             Assert.Contains("<h2>Caches</h2><p></p><h2>Session</h2>", Get("/Admin/Page/Caches.aspx?action=clearcache"));
             Assert.DoesNotContain("<h2>Session</h2>", _site.Browser().GetStringAsync("/Admin/Page/Caches.aspx").Result);

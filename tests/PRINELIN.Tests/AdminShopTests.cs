@@ -50,9 +50,8 @@ namespace PRINELIN.Tests
             // An edit may not take another model's name, nor save a model that is gone.
             int other = _site.Insert("INSERT INTO [shop_model] ([name], [enable]) VALUES (@p0, 1)", "other" + U);
             Assert.Contains("模型名称已经存在", ShopSite.Submit(_admin, "/Admin/Shop/ModelAdd.aspx?id=" + other, "name", name + "b", "logo", "/m.png"));
-            string form = Get("/Admin/Shop/ModelAdd.aspx?id=" + other);
+            string state = ShopSite.ViewState(_admin, "/Admin/Shop/ModelAdd.aspx?id=" + other);
             _site.Scalar("UPDATE [shop_model] SET [dele] = 1 WHERE [id] = " + other);
-            string state = WebUtility.HtmlDecode(Regex.Match(form, "name=\"__VIEWSTATE\"[^>]*value=\"([^\"]*)\"").Groups[1].Value);
             var answer = _admin.PostAsync("/Admin/Shop/ModelAdd.aspx?id=" + other, ShopSite.Form("__VIEWSTATE", state, "name", "gone" + U, "logo", "/m.png")).Result;
             Assert.Contains("操作失败", answer.Content.ReadAsStringAsync().Result);
         }

@@ -61,6 +61,31 @@ namespace PRINELIN.Tests
             return browser;
         }
 
+        // The templates are built once: each rebuild rewrites the pages, and after enough
+        // recompiles ASP.NET restarts the application, which empties the caches under test.
+        private bool _built;
+
+        /// <summary>
+        /// Builds the templates as an administrator, then gives an anonymous phone browser.
+        /// </summary>
+        public HttpClient Phone()
+        {
+            if (!_built) Assert.Equal(HttpStatusCode.OK, Admin().GetAsync("/Admin/Page/Analyze.aspx").Result.StatusCode);
+            _built = true;
+            var phone = Browser();
+            phone.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (iPhone; CPU iPhone OS 16_0 like Mac OS X) Mobile/15E148");
+            return phone;
+        }
+
+        /// <summary>
+        /// The page's __VIEWSTATE, or null when it has none.
+        /// </summary>
+        public static string ViewState(HttpClient browser, string url)
+        {
+            Match m = Regex.Match(browser.GetStringAsync(url).Result, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"");
+            return m.Success ? m.Groups[1].Value : null;
+        }
+
         public static FormUrlEncodedContent Form(params string[] pairs)
         {
             var values = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>();

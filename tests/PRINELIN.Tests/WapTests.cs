@@ -21,22 +21,6 @@ namespace PRINELIN.Tests
             _site = site;
         }
 
-        // The templates are built once: each rebuild rewrites the pages, and after enough
-        // recompiles ASP.NET restarts the application, which empties the caches under test.
-        private static bool _built;
-
-        /// <summary>
-        /// Builds the templates as an administrator, then gives an anonymous phone browser.
-        /// </summary>
-        private HttpClient Phone()
-        {
-            if (!_built) Assert.Equal(HttpStatusCode.OK, _site.Admin().GetAsync("/Admin/Page/Analyze.aspx").Result.StatusCode);
-            _built = true;
-            var phone = _site.Browser();
-            phone.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (iPhone; CPU iPhone OS 16_0 like Mac OS X) Mobile/15E148");
-            return phone;
-        }
-
         private static string Get(HttpClient browser, string url)
         {
             var answer = browser.GetAsync(url).Result;
@@ -57,7 +41,7 @@ namespace PRINELIN.Tests
         private HttpClient SignedIn(string mobile, out int userId)
         {
             userId = _site.Insert("INSERT INTO [shop_user] ([name], [mobile], [password]) VALUES (@p0, @p1, @p2)", "顾客" + mobile, mobile, Utils.Md5("pass123"));
-            var phone = Phone();
+            var phone = _site.Phone();
             Get(phone, "/wap/login.aspx");
             Assert.Contains("登录成功", Post(phone, "/wap/login.aspx?action=do", "mobile", mobile, "password", "pass123"));
             return phone;
@@ -80,7 +64,7 @@ namespace PRINELIN.Tests
         {
             int model = _site.Insert("INSERT INTO [shop_model] ([name]) VALUES (N'服装频道W')");
             int cate = Category("衬衫W", model);
-            var phone = Phone();
+            var phone = _site.Phone();
             Assert.Contains("href=\"/wap/category.aspx\"", Get(phone, "/index.aspx"));
             string page = Get(phone, "/wap/category.aspx");
             Assert.Contains("<a href=\"channel.aspx?model=" + model + "\">服装频道W</a>", page);
@@ -93,7 +77,7 @@ namespace PRINELIN.Tests
             int model = _site.Insert("INSERT INTO [shop_model] ([name]) VALUES (N'数码频道W')");
             int area = _site.Insert("INSERT INTO [shop_page_area] ([page], [model_id], [name]) VALUES ('channel', @p0, N'热卖区W')", model);
             _site.Insert("INSERT INTO [shop_page_areaitem] ([area_id], [istitle], [text], [href]) VALUES (@p0, 0, N'手机特价W', 'list.aspx?cate=7')", area);
-            string page = Get(Phone(), "/wap/channel.aspx?model=" + model);
+            string page = Get(_site.Phone(), "/wap/channel.aspx?model=" + model);
             Assert.Contains("数码频道W", page);
             Assert.Contains("热卖区W", page);
             Assert.Contains("<a href=\"list.aspx?cate=7\">手机特价W</a>", page);
@@ -105,7 +89,7 @@ namespace PRINELIN.Tests
             int cate = Category("列表分类W");
             var goods = new int[6];
             for (int i = 0; i < 6; i++) goods[i] = Goods(cate, "列表商品W" + i);
-            var phone = Phone();
+            var phone = _site.Phone();
             string first = Get(phone, "/wap/list.aspx?cate=" + cate);
             Assert.Contains("列表分类W", first);
             Assert.Contains("列表商品W5", first);
@@ -133,7 +117,7 @@ namespace PRINELIN.Tests
             int b = Goods(cate, "商品B", brandB, price: 10, trades: 9, hits: 1);
             int c = Goods(cate, "商品C", brandA, price: 20, trades: 1, hits: 9);
             _site.Insert("INSERT INTO [shop_goods_attr] ([goods_id], [attr_id], [value_id]) VALUES (@p0, @p1, @p2)", b, attr, cotton);
-            var phone = Phone();
+            var phone = _site.Phone();
             string list = "/wap/list.aspx?cate=" + cate;
 
             string all = Get(phone, list);
@@ -177,7 +161,7 @@ namespace PRINELIN.Tests
             int red = _site.Insert("INSERT INTO [shop_goods_item] ([goods_id], [color_id], [color], [size_id], [size], [price], [store]) VALUES (@p0, 1, N'红色', 1, 'S', 11, 3)", g);
             _site.Insert("INSERT INTO [shop_goods_item] ([goods_id], [color_id], [color], [size_id], [size], [price], [store]) VALUES (@p0, 1, N'红色', 2, 'M', 12, 3)", g);
             int blue = _site.Insert("INSERT INTO [shop_goods_item] ([goods_id], [color_id], [color], [size_id], [size], [price], [store]) VALUES (@p0, 2, N'蓝色', 1, 'S', 13, 3)", g);
-            var phone = Phone();
+            var phone = _site.Phone();
 
             string bluePage = Get(phone, "/wap/detail.aspx?id=" + g + "&item=" + blue);
             Assert.Contains("详情衬衫W", bluePage);
@@ -197,7 +181,7 @@ namespace PRINELIN.Tests
             int g = Goods(Category("附加分类W"), "附加商品W");
             int spec = _site.Insert("INSERT INTO [shop_goods_extra] ([goods_id], [title], [type], [iswap], [content]) VALUES (@p0, N'规格W', 1, 1, N'<i>纯棉面料</i>')", g);
             int desc = _site.Insert("INSERT INTO [shop_goods_extra] ([goods_id], [title], [type], [iswap], [content]) VALUES (@p0, N'描述W', 2, 1, @p1)", g, "[{\"title\":\"正面图\",\"image\":\"/f.jpg\",\"intro\":\"穿着效果\"}]");
-            var phone = Phone();
+            var phone = _site.Phone();
             Assert.Contains("extra.aspx?id=" + g + "&amp;item=0&amp;extra=" + desc + "\">描述W", Get(phone, "/wap/detail.aspx?id=" + g));
 
             string first = Get(phone, "/wap/extra.aspx?id=" + g);
@@ -218,7 +202,7 @@ namespace PRINELIN.Tests
         public void Search_finds_goods_by_keyword_or_says_nothing_was_found()
         {
             int g = Goods(Category("搜索分类W"), "搜索球鞋W");
-            var phone = Phone();
+            var phone = _site.Phone();
             string found = Get(phone, "/wap/search.aspx?key=" + Uri.EscapeDataString("球鞋W"));
             Assert.Contains("detail.aspx?id=" + g + "\"", found);
             Assert.Contains("共1件", found);
@@ -230,7 +214,7 @@ namespace PRINELIN.Tests
         [Fact]
         public void Register_creates_a_shopper()
         {
-            string page = Post(Phone(), "/wap/register.aspx?action=do", "mobile", "15800090001", "password", "pass123", "name", "新用户W");
+            string page = Post(_site.Phone(), "/wap/register.aspx?action=do", "mobile", "15800090001", "password", "pass123", "name", "新用户W");
             Assert.Contains("注册成功", page);
             Assert.Contains("user.aspx?uc=", page);
             var row = _site.Query("SELECT [name], [password], [score] FROM [shop_user] WHERE [mobile] = '15800090001'").Rows;
@@ -243,7 +227,7 @@ namespace PRINELIN.Tests
         [Fact]
         public void Register_refuses_bad_fields_and_a_used_mobile()
         {
-            var phone = Phone();
+            var phone = _site.Phone();
             string bad = Post(phone, "/wap/register.aspx?action=do", "mobile", "12345", "password", "ab", "name", "");
             Assert.Contains("手机号码不正确", bad);
             Assert.Contains("密码错误，最少3位", bad);
@@ -275,7 +259,7 @@ namespace PRINELIN.Tests
         public void Login_refuses_a_wrong_password_and_pages_ask_for_a_login()
         {
             _site.Insert("INSERT INTO [shop_user] ([name], [mobile], [password]) VALUES (N'甲', '15800090004', @p0)", Utils.Md5("pass123"));
-            var phone = Phone();
+            var phone = _site.Phone();
             Assert.Contains("密码错误", Post(phone, "/wap/login.aspx?action=do", "mobile", "15800090004", "password", "wrong1"));
             Assert.Contains("请登录后操作", Get(phone, "/wap/user_order.aspx"));
             Assert.Contains("请登录后操作", Get(phone, "/wap/user_addr.aspx"));
@@ -330,7 +314,7 @@ namespace PRINELIN.Tests
             Assert.Contains("订单不存在", missing);
             Assert.Contains("href=\"user_order.aspx\"", missing);
 
-            var anyone = Phone();
+            var anyone = _site.Phone();
             Assert.Contains("订单商品W 白色 L ￥29.25 ×2", Get(anyone, "/wap/MyOrder.aspx?no=W2024000001"));
             Assert.Contains("订单号码有误", Get(anyone, "/wap/MyOrder.aspx?no=W000"));
         }
@@ -361,7 +345,7 @@ namespace PRINELIN.Tests
             int g = Goods(Category("专题分类W"), "专题商品W");
             int topic = _site.Insert("INSERT INTO [shop_topic] ([name], [intro]) VALUES (N'夏季专题W', N'清凉一夏')");
             _site.Insert("INSERT INTO [shop_topic_item] ([topic_id], [goods_id], [title]) VALUES (@p0, @p1, N'专题里的商品W')", topic, g);
-            var phone = Phone();
+            var phone = _site.Phone();
 
             Assert.Contains("<a href=\"Help.aspx?id=" + help + "\">如何退货W</a>", Get(phone, "/wap/Helps.aspx"));
             Assert.Contains("<p>七天内可退货W</p>", Get(phone, "/wap/Help.aspx?id=" + help));
@@ -373,7 +357,7 @@ namespace PRINELIN.Tests
         [Fact]
         public void A_missing_help_topic_or_product_says_not_found()
         {
-            var phone = Phone();
+            var phone = _site.Phone();
             Assert.Contains("帮助主题不存在", Get(phone, "/wap/Help.aspx?id=999999"));
             Assert.Contains("专题已过期", Get(phone, "/wap/Topic.aspx?id=999999"));
             Assert.Contains("产品已经卖完或是暂时下架了", Get(phone, "/wap/detail.aspx?id=999999"));
@@ -388,7 +372,7 @@ namespace PRINELIN.Tests
             int cate = Category("缓存分类W");
             int topic = _site.Insert("INSERT INTO [shop_topic] ([name]) VALUES (N'缓存专题W')");
             _site.Insert("INSERT INTO [shop_topic_item] ([topic_id], [title]) VALUES (@p0, N'先来的W')", topic);
-            var phone = Phone();
+            var phone = _site.Phone();
             Assert.Contains("缓存分类W", Get(phone, "/wap/list.aspx?cate=" + cate));
             Assert.Contains("先来的W", Get(phone, "/wap/Topic.aspx?id=" + topic));
             _site.Scalar("UPDATE [shop_category] SET [name] = N'改名分类W' WHERE [id] = @id", new SqlParameter("@id", cate));
