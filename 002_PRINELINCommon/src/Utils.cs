@@ -460,7 +460,7 @@ namespace PRINELIN.Common
         /// </summary>
         /// <param name="path">文件名带绝对路径</param>
         /// <returns>取得不带路径的文件名</returns>
-        public static string FileNameWidthExt(string path)
+        public static string FileNameWithExt(string path)
         {
             path = path.Replace("/", "\\");
             if (path.IndexOf("\\") == -1)
@@ -478,7 +478,7 @@ namespace PRINELIN.Common
         /// <returns>文件名</returns>
         public static string FileName(string path)
         {
-            path = FileNameWidthExt(path);
+            path = FileNameWithExt(path);
             if (path.IndexOf(".") == -1)
             {
                 return path;
@@ -699,7 +699,7 @@ namespace PRINELIN.Common
             float transparency = 0.5f;
             if (waterTransparency >= 1 && waterTransparency <= 10)
             {
-                transparency = (float)waterTransparency / 10.0F;
+                transparency = waterTransparency / 10.0F;
             }
 
             // color matrix to control Opacity
@@ -847,7 +847,7 @@ namespace PRINELIN.Common
             //求出要画的字符串的长和宽
             int width = backgroundBitmap.Width;
             int height = backgroundBitmap.Height;
-            Font drawFont = new Font(fontname, (float)fontsize, FontStyle.Bold, GraphicsUnit.Pixel);
+            Font drawFont = new Font(fontname, fontsize, FontStyle.Bold, GraphicsUnit.Pixel);
             SizeF textSize = graphics.MeasureString(waterText, drawFont);
 
             float xpos, ypos;

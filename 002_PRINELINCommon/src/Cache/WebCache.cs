@@ -14,8 +14,7 @@ namespace PRINELIN.Common.Cache
         {
             // Returns null when the key is absent; the caller must cast the value to its stored
             // type.
-            object value = HttpContext.Current.Application[key];
-            return value;
+            return HttpContext.Current.Application[key];
         }
         
         /// <summary>
@@ -46,8 +45,7 @@ namespace PRINELIN.Common.Cache
         {
             // Throws when no session is active for the request, as in handlers without session
             // state.
-            object value = HttpContext.Current.Session[key];
-            return value;
+            return HttpContext.Current.Session[key];
         }
 
         /// <summary>
