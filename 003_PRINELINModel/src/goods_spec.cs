@@ -5,7 +5,7 @@ namespace PRINELIN.Model
 	/// </summary>
 	internal class goods_spec
 	{
-		#region Method
+		#region Model
 
         private int _goods_id;
         public int goods_id
@@ -38,6 +38,6 @@ namespace PRINELIN.Model
             set { _value_id = value; }
         }
 
-		#endregion Method	
+		#endregion Model	
 	}
 }

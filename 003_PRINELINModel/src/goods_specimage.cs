@@ -8,7 +8,7 @@ namespace PRINELIN.Model
 	[Serializable]
 	public class goods_specimage
 	{
-		#region Method
+		#region Model
 
         /// <summary>
         /// All three ids default to 0 when unset, so a zero goods_id, value_id or image_id means
@@ -47,6 +47,6 @@ namespace PRINELIN.Model
             set { _image_id = value; }
         }
 
-		#endregion Method	
+		#endregion Model	
 	}
 }
