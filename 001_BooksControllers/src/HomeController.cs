@@ -14,32 +14,30 @@ namespace Books.Controllers
         [OutputCache(Duration=3600)]
         public ActionResult Index()
         {
-            string html1 = Utils.GetHtml(@"http://www.kanshu.la/", "GB2312").Replace("\n","").Replace("\r","");
+            string html = Utils.GetHtml(@"http://www.kanshu.la/", "GB2312").Replace("\n","").Replace("\r","");
             ViewBag.Recom = "";
             //推荐小说
-            string html2 = Utils.RegexMatch(html1, @"<div class=""hot"">.*?</div>").Value;
-            MatchCollection matches2 = Utils.RegexMatches(html2, @"<dl>\s+<dt><a href=""/book/(?<id>[^\/]*?)/"" target=""_blank""><img src=""(?<img>[^""]*?)"" alt=""(?<name>[^""]*?)"" /></a></dt>.*?<p>作者：<a href=""/zz/.*?/"" target=""_blank"" >(?<author>[^\<].*?)</a></p>.*?</dl>");
-            foreach (Match match in matches2)
+            string hotHtml = Utils.RegexMatch(html, @"<div class=""hot"">.*?</div>").Value;
+            MatchCollection hotMatches = Utils.RegexMatches(hotHtml, @"<dl>\s+<dt><a href=""/book/(?<id>[^\/]*?)/"" target=""_blank""><img src=""(?<img>[^""]*?)"" alt=""(?<name>[^""]*?)"" /></a></dt>.*?<p>作者：<a href=""/zz/.*?/"" target=""_blank"" >(?<author>[^\<].*?)</a></p>.*?</dl>");
+            foreach (Match match in hotMatches)
             {
-                var x = string.Format(@"<li><a class=""bold"" href=""/Home/Book/{0}/"" title=""{1} - {2}""><img src=""{3}"" alt=""{1} - {2}"" />{1}</a></li>",
+                ViewBag.Recom += string.Format(@"<li><a class=""bold"" href=""/Home/Book/{0}/"" title=""{1} - {2}""><img src=""{3}"" alt=""{1} - {2}"" />{1}</a></li>",
                                       match.Groups["id"].Value,
                                       match.Groups["name"].Value, match.Groups["author"].Value,
                                       Utils.GetImage(match.Groups["img"].Value));
-                ViewBag.Recom += x;
             }
             ViewBag.Update = @"<li><a class=""bold"" href=""http://novelhub.example/"">书香站</a><small>Admin</small><a href=""http://novelhub.example/"">novelhub.example</a><span class=""date"">" + DateTime.Now.ToShortTimeString() + "</span></li>";
             //更新小说
-            string html3 = Utils.RegexMatch(html1, @"<table width=""100%"" border=""0"" align=""center"" cellpadding=""0"" cellspacing=""4"">(.*)</table>").Groups[1].Value;
+            string updateHtml = Utils.RegexMatch(html, @"<table width=""100%"" border=""0"" align=""center"" cellpadding=""0"" cellspacing=""4"">(.*)</table>").Groups[1].Value;
 
-            MatchCollection matches3 = Utils.RegexMatches(html3, @"<tr>\s+<td>(?<cate>[^\<]*?)</td>\s+<td><p class=""txtLeft""><a href=""/book/(?<id>[^\/]*?)/"">(?<name>[^\<]*?)</a></p></td>\s+<td><p class=""txtLeft""><a href=""/book/.*?/(?<chapid>\d+).shtml"" target=""_blank"">(?<chap>[^\<]*?)</a></p></td>\s+<td align=""left""><p class=""txtLeft""><a href=""/zz/.*?/"" target=""_blank"">(?<auth>[^\<]*?)</a></p></td>\s+<td>(?<time>[^\<]*?)</td>\s+</tr>");
-            foreach (Match match in matches3)
+            MatchCollection updateMatches = Utils.RegexMatches(updateHtml, @"<tr>\s+<td>(?<cate>[^\<]*?)</td>\s+<td><p class=""txtLeft""><a href=""/book/(?<id>[^\/]*?)/"">(?<name>[^\<]*?)</a></p></td>\s+<td><p class=""txtLeft""><a href=""/book/.*?/(?<chapid>\d+).shtml"" target=""_blank"">(?<chap>[^\<]*?)</a></p></td>\s+<td align=""left""><p class=""txtLeft""><a href=""/zz/.*?/"" target=""_blank"">(?<auth>[^\<]*?)</a></p></td>\s+<td>(?<time>[^\<]*?)</td>\s+</tr>");
+            foreach (Match match in updateMatches)
             {
-                var x = @"<li><a class=""bold"" href=""/Home/Book/" + match.Groups["id"].Value + @"/"">" + match.Groups["name"]
+                ViewBag.Update += @"<li><a class=""bold"" href=""/Home/Book/" + match.Groups["id"].Value + @"/"">" + match.Groups["name"]
                         .Value + @"</a><small>" + match.Groups["auth"].Value +
                         @"</small><a href=""/Home/Chapter/" + match.Groups["id"].Value + "/" +
                         match.Groups["chapid"].Value + @"/"">" + match.Groups["chap"].Value + @"</a><span class=""date"">" +
                         match.Groups["time"].Value + @"</span></li>";
-                ViewBag.Update += x;
             }
             return View();
         }
@@ -54,46 +52,43 @@ namespace Books.Controllers
             ViewBag.Title = Utils.RegexMatch(html, @"<title>([^\<]*?)</title>").Groups[1].Value;
             //小说列表
             ViewBag.List = "";
-            string html1 = Utils.RegexMatch(html,
+            string listHtml = Utils.RegexMatch(html,
                                             @"<div class=""classleft"">(.*?)</div>").
                 Groups[1].Value;
             MatchCollection matches =
-                Utils.RegexMatches(html1,
+                Utils.RegexMatches(listHtml,
                                    @"<dl>\s+<dt><a href=""http://www.kanshu.la/book/.*?/""><img src=""(?<img>[^""]*?)"" alt="".*?"" onerror=""src='http://img.kanshu.la:88/no.jpg'""/></a></dt>\s+<dd>\s+<p class=""name"">《<a href=""/book/(?<id>[^""]*?)/"">(?<name>[^\<]*?)</a>》</p>\s+作者：<a href=""/zz/.*?/"" target=""_blank"">(?<auth>[^\<]*?)</a><br>最新：<a href=""/book/.*?/(?<chapid>\d+).shtml"" title=""更新时间：(?<time>[^""]*?)"">(?<chap>[^\<]*?)</a>\s+</dd>\s+</dl>");
             foreach (Match match in matches)
             {
-                var x = @"<li><a class=""bold"" href=""/Home/Book/" + match.Groups["id"].Value + @"/"">" + match.Groups["name"]
+                ViewBag.List += @"<li><a class=""bold"" href=""/Home/Book/" + match.Groups["id"].Value + @"/"">" + match.Groups["name"]
                         .Value + @"</a><small>" + match.Groups["auth"].Value +
                         @"</small><a href=""/Home/Chapter/" + match.Groups["id"].Value + "/" +
                         match.Groups["chapid"].Value + @"/"">" + match.Groups["chap"].Value + @"</a><span class=""date"">" +
                         match.Groups["time"].Value + @"</span></li>";
-                ViewBag.List += x;
             }
             //翻页
-            Match html2 =
+            Match pager =
                 Utils.RegexMatch(html,
                                  @"<DIV class=pages>此类共(?<record>\d+)部小说，每页(?<size>\d+)部，当前第(?<curr>\d+)/(?<page>\d+)页 <br>");
-            int RecordCount = Utils.ToInt32(html2.Groups["record"].Value);
-            int PageSize = Utils.ToInt32(html2.Groups["size"].Value);
-            int PageCurr = Utils.ToInt32(html2.Groups["curr"].Value);
-            int PageCount = Utils.ToInt32(html2.Groups["page"].Value);
-            ViewBag.Page = ""+"<span>" + ViewBag.Title + " 共有" + RecordCount + "部小说，每页" + PageSize + "部，当前第" + PageCurr + "/" + PageCount + "页</span> ";
+            int RecordCount = Utils.ToInt32(pager.Groups["record"].Value);
+            int PageSize = Utils.ToInt32(pager.Groups["size"].Value);
+            int PageCurr = Utils.ToInt32(pager.Groups["curr"].Value);
+            int PageCount = Utils.ToInt32(pager.Groups["page"].Value);
+            ViewBag.Page = "<span>" + ViewBag.Title + " 共有" + RecordCount + "部小说，每页" + PageSize + "部，当前第" + PageCurr + "/" + PageCount + "页</span> ";
             string idPath = PathSegment(id);
             if (page > 1)
             {
-                string pageNav = @"<a href=""/Home/Category/" + idPath + "/1/" + @""">首页</a> " +
+                ViewBag.Page += @"<a href=""/Home/Category/" + idPath + "/1/" + @""">首页</a> " +
                                  @"<a href=""/Home/Category/" + idPath + "/" + (page - 1) + @"/"">上页</a> ";
-                ViewBag.Page += pageNav;
             }else
             {
                 ViewBag.Page += "<span>首页</span> <span>上页</span> ";
             }
             if (page < PageCount)
             {
-                string pageNav = @"<a href=""/Home/Category/" + idPath + "/" + (page + 1) + @"/"">下页</a> " +
+                ViewBag.Page += @"<a href=""/Home/Category/" + idPath + "/" + (page + 1) + @"/"">下页</a> " +
                                  @"<a href=""/Home/Category/" + idPath + "/" +
                                  PageCount + @"/"">尾页</a> ";
-                ViewBag.Page += pageNav;
             }
             else
             {
@@ -117,32 +112,30 @@ namespace Books.Controllers
             ViewBag.Page = "";
             if(html.IndexOf("没有搜索到您要找的内容")==-1)
             {
-                string html1 = Utils.RegexMatch(html,@"<div class=""classleft"">(.*?)</div>").Groups[1].Value;
-                MatchCollection matches = Utils.RegexMatches(html1,
+                string listHtml = Utils.RegexMatch(html,@"<div class=""classleft"">(.*?)</div>").Groups[1].Value;
+                MatchCollection matches = Utils.RegexMatches(listHtml,
                                 @"<dl>\s+<dt><a href=""http://www.kanshu.la/book/.*?/""><img src=""(?<img>[^""]*?)"" alt="".*?"" onerror=""src='http://img.kanshu.la:88/no.jpg'""/></a></dt>\s+<dd>\s+<p class=""name"">《<a href=""/book/(?<id>[^""]*?)/"">(?<name>[^\<]*?)</a>》</p>\s+作者：<a href=""/zz/.*?/"" target=""_blank"">(?<auth>[^\<]*?)</a><br>最新：<a href=""/book/.*?/(?<chapid>\d+).shtml"" title=""更新时间：(?<time>[^""]*?)"">(?<chap>[^\<]*?)</a>\s+</dd>\s+</dl>");
                 ViewBag.List = "";
                 foreach (Match match in matches)
                 {
-                    var x = @"<li><a class=""bold"" href=""/Home/Book/" + match.Groups["id"].Value + @"/"">" + match.Groups["name"]
+                    ViewBag.List += @"<li><a class=""bold"" href=""/Home/Book/" + match.Groups["id"].Value + @"/"">" + match.Groups["name"]
                             .Value + @"</a><small>" + match.Groups["auth"].Value +
                             @"</small><a href=""/Home/Chapter/" + match.Groups["id"].Value + "/" +
                             match.Groups["chapid"].Value + @"/"">" + match.Groups["chap"].Value + @"</a><span class=""date"">" +
                             match.Groups["time"].Value + @"</span></li>";
-                    ViewBag.List += x;
                 }
                 //翻页
-                Match html2 = Utils.RegexMatch(html,@"<DIV class=pages>此类共(?<record>\d+)部小说，每页(?<size>\d+)部，当前第(?<curr>\d+)/(?<page>\d+)页 <br>");
-                int RecordCount = Utils.ToInt32(html2.Groups["record"].Value);
-                int PageSize = Utils.ToInt32(html2.Groups["size"].Value);
-                int PageCurr = Utils.ToInt32(html2.Groups["curr"].Value);
-                int PageCount = Utils.ToInt32(html2.Groups["page"].Value);
-                ViewBag.Page = "" + "<span>" + HttpUtility.HtmlEncode((string)ViewBag.Title) + " 共有" + RecordCount + "部小说，每页" + PageSize + "部，当前第" + PageCurr + "/" + PageCount + "页</span> ";
+                Match pager = Utils.RegexMatch(html,@"<DIV class=pages>此类共(?<record>\d+)部小说，每页(?<size>\d+)部，当前第(?<curr>\d+)/(?<page>\d+)页 <br>");
+                int RecordCount = Utils.ToInt32(pager.Groups["record"].Value);
+                int PageSize = Utils.ToInt32(pager.Groups["size"].Value);
+                int PageCurr = Utils.ToInt32(pager.Groups["curr"].Value);
+                int PageCount = Utils.ToInt32(pager.Groups["page"].Value);
+                ViewBag.Page = "<span>" + HttpUtility.HtmlEncode((string)ViewBag.Title) + " 共有" + RecordCount + "部小说，每页" + PageSize + "部，当前第" + PageCurr + "/" + PageCount + "页</span> ";
                 string keyPath = PathSegment(key);
                 if (page > 1)
                 {
-                    string pageNav = @"<a href=""/Home/Search/" + keyPath + "/1/" + @""">首页</a> " +
+                    ViewBag.Page += @"<a href=""/Home/Search/" + keyPath + "/1/" + @""">首页</a> " +
                                      @"<a href=""/Home/Search/" + keyPath + "/" + (page - 1) + @"/"">上页</a> ";
-                    ViewBag.Page += pageNav;
                 }
                 else
                 {
@@ -150,10 +143,9 @@ namespace Books.Controllers
                 }
                 if (page < PageCount)
                 {
-                    string pageNav = @"<a href=""/Home/Search/" + keyPath + "/" + (page + 1) + @"/"">下页</a> " +
+                    ViewBag.Page += @"<a href=""/Home/Search/" + keyPath + "/" + (page + 1) + @"/"">下页</a> " +
                                      @"<a href=""/Home/Search/" + keyPath + "/" +
                                      PageCount + @"/"">尾页</a> ";
-                    ViewBag.Page += pageNav;
                 }
                 else
                 {
@@ -185,16 +177,15 @@ namespace Books.Controllers
                             @"</a><br />更新：<a href=""/Home/Chapter/" + matchHtml.Groups["id"].Value + "/" + matchHtml.Groups["chapid"].Value + @"/"">" + matchHtml.Groups["chap"].Value + @"</a> <i style=""font-weight: normal;"">" + matchHtml.Groups["chaptime"].Value + @"</i></p><p style=""margin: 3px 0 0; padding: 0px;"">" + matchHtml.Groups["intro"].Value.Replace("    ", "") + @"</p><div class=""clear"">&nbsp;</div></div>";
             //小说目录
             ViewBag.Chapters = "";
-            string html1 =
+            string catalogHtml =
                 Utils.RegexMatch(html, @"<div class=box1 id=book_detail>.*?</div>").Value;
             MatchCollection matches =
-                Utils.RegexMatches(html1,
+                Utils.RegexMatches(catalogHtml,
                                    @"<li><a href=""/book/.*?/(?<chapid>\d+).shtml"">(?<chap>[^\<]*?)</a></li>");
             foreach (Match match in matches)
             {
-                var x = @"<li><a href=""/Home/Chapter/" + PathSegment(id) + "/" + match.Groups["chapid"].Value + @"/ "">" +
+                ViewBag.Chapters += @"<li><a href=""/Home/Chapter/" + PathSegment(id) + "/" + match.Groups["chapid"].Value + @"/ "">" +
                         match.Groups["chap"].Value + @"</a></li>";
-                ViewBag.Chapters += x;
             }
             return View();
         }
@@ -210,8 +201,8 @@ namespace Books.Controllers
             ViewBag.Title = matchHtml.Groups["chap"].Value + " - " + matchHtml.Groups["name"].Value;
             string bookId = PathSegment(id);
             ViewBag.Info = "分类：<a href=\"/Home/Category/"+matchHtml.Groups["cateid"].Value+"/\">"+matchHtml.Groups["cate"].Value+"</a>&nbsp; 书名：<a href=\"/Home/Book/"+bookId+"/\">" + matchHtml.Groups["name"].Value + "</a>&nbsp; 作者："+Utils.RegexMatch(html,@"作者：<A href=""http://www.kanshu.la/zz/.*?/"" target=_blank> ([^\<]*?)</A></DIV>").Groups[1].Value;
-            string html1 = Utils.RegexMatch(html, @"outputTxt\(""([^""]*?)""\);").Groups[1].Value;
-            ViewBag.Content = Utils.GetHtml(@"http://txt.kanshu.la:88/index.php?txt=" + html1, "GB2312").Replace("document.writeln('", "").Replace("');", "");
+            string txt = Utils.RegexMatch(html, @"outputTxt\(""([^""]*?)""\);").Groups[1].Value;
+            ViewBag.Content = Utils.GetHtml(@"http://txt.kanshu.la:88/index.php?txt=" + txt, "GB2312").Replace("document.writeln('", "").Replace("');", "");
             Match matchPageNav =
                 Utils.RegexMatch(html,
                                  @"<DIV class=cz_bar><SPAN>(?<prev>[^\<]*?)</SPAN>\s+<A id=a_01 href=""/book/.*?/((\d+).shtml)?"">上一章 </A>\s+<A id=a_02 href=""http://www.kanshu.la/book/.*?/"">回目录</A>\s+<A id=a_03 href=""/book/.*?/((\d+).shtml)?"">下一章</A>\s+<SPAN>(?<next>[^\<]*?)</SPAN> </DIV>");
