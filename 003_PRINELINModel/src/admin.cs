@@ -44,12 +44,12 @@ namespace PRINELIN.Model
         }
 
         /// <summary>
-        /// A byte defaults to 0, which the summary names as system administrator, so an admin that
-        /// is never set reads as the top level.
+        /// A byte defaults to 0, an operator, so an admin that is never set is checked against
+        /// auths.
         /// </summary>
         private byte _super;
         /// <summary>
-        /// 管理员权限，0系统管理员，1为普通管理员，2为专用商户
+        /// 管理员权限，1为超级管理员（不查权限集合），0为操作员
         /// </summary>
         public byte super
         {
