@@ -25,7 +25,7 @@ namespace PRINELIN.Web
 		{
 		}
 
-        #region ;
+        #region 页面参数
 
         protected static string Action
         {
@@ -178,7 +178,7 @@ namespace PRINELIN.Web
 
                     if (list == null)
                     {
-                        ShowMessage(0, "模型数据加载失败，请刷新页面重试...", new Hashtable());
+                        ShowMessage(MessageType.info, "模型数据加载失败，请刷新页面重试...", new Hashtable());
                         return null;
                     }
                     else

@@ -12,12 +12,12 @@ namespace PRINELIN.Web.wap
         {
             var id = RequestHelper.QueryInt("id");
             if (id == 0)
-                ShowMessage(0, "有错误发生，请返回首页重试！", new Hashtable { { "返回首页", "/" } });
+                ShowMessage(MessageType.info, "有错误发生，请返回首页重试！", new Hashtable { { "返回首页", "/" } });
             else
             {
                 T = MsSql.Help(id);
                 if (T == null)
-                    ShowMessage(0, "对不起，帮助主题不存在或已被删除！", new Hashtable { { "返回前页", Context.Request.UrlReferrer }, { "返回首页", "/" } });
+                    ShowMessage(MessageType.info, "对不起，帮助主题不存在或已被删除！", new Hashtable { { "返回前页", Context.Request.UrlReferrer }, { "返回首页", "/" } });
             }
         }
     }

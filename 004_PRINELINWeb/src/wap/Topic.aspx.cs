@@ -11,11 +11,11 @@ namespace PRINELIN.Web.wap
         protected topic()
         {
             var id = RequestHelper.QueryInt("id");
-            if (id == 0) ShowMessage(0, "有错误发生，请返回首页重试！", new Hashtable { { "返回首页", "/" } });
+            if (id == 0) ShowMessage(MessageType.info, "有错误发生，请返回首页重试！", new Hashtable { { "返回首页", "/" } });
             else
             {
                 T = MsSql.Topic(id);
-                if (T == null) ShowMessage(0, "对不起，专题已过期或被删除！", new Hashtable { { "返回前页", Context.Request.UrlReferrer }, { "返回首页", "/" } });
+                if (T == null) ShowMessage(MessageType.info, "对不起，专题已过期或被删除！", new Hashtable { { "返回前页", Context.Request.UrlReferrer }, { "返回首页", "/" } });
             }
         }
     }

@@ -18,7 +18,7 @@ namespace PRINELIN.Web.wap
             if (this.Model == null) 
                 Utils.PageMessage("参数错误", "您请求的频道信息无效，返回首页重试！", new System.Collections.Hashtable());
 
-            PageAreas = MsSql.PageAreas("channel", ((navi)Model).id);
+            PageAreas = MsSql.PageAreas("channel", Model.id);
         }
     }
 }

@@ -98,18 +98,18 @@ namespace PRINELIN.Web.wap
         [Serializable]
         public class extra_size
         {
-            private int _iemId;
+            private int _itemId;
             private string _text;
-            public int item_id { get { return _iemId; } set { _iemId = value; } }
+            public int item_id { get { return _itemId; } set { _itemId = value; } }
             public string text { get { return _text; } set { _text = value; } }
         }
 
         [Serializable]
         public class extra_color
         {
-            private int _iemId;
+            private int _itemId;
             private string _text;
-            public int item_id { get { return _iemId; } set { _iemId = value; } }
+            public int item_id { get { return _itemId; } set { _itemId = value; } }
             public string text { get { return _text; } set { _text = value; } }
         }
 

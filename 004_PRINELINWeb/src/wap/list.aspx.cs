@@ -14,7 +14,7 @@ namespace PRINELIN.Web.wap
     public partial class list : BasePage
     {
         /// <summary>
-        /// 商品列表
+        /// 商品尺码
         /// </summary>  
         [Serializable]
         public class list_item_size

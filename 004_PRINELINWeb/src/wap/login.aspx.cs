@@ -25,7 +25,7 @@ namespace PRINELIN.Web.wap
                     sessionCookie.Expires = System.DateTime.Now.AddDays(-1);
                     Response.AppendCookie(sessionCookie);
                 }
-                ShowMessage(0, "您已经安全退出了登录! ", new System.Collections.Hashtable { { "重新登录", "login.aspx" }, { "返回首页", "/index.aspx" } });
+                ShowMessage(MessageType.info, "您已经安全退出了登录! ", new System.Collections.Hashtable { { "重新登录", "login.aspx" }, { "返回首页", "/index.aspx" } });
             }
             else if (Action == "do")
             {
@@ -53,7 +53,7 @@ namespace PRINELIN.Web.wap
                     session.user = user;
                     MsSql.Session(session, true);
                     Session[Config.SitePrefix + "SessionID"] = session;
-                    ShowMessage(0, "恭喜，登录成功! ", new System.Collections.Hashtable { { "用户中心", "user.aspx" } });
+                    ShowMessage(MessageType.info, "恭喜，登录成功! ", new System.Collections.Hashtable { { "用户中心", "user.aspx" } });
                 }
             }
         }

@@ -94,10 +94,7 @@ namespace PRINELIN.Web.wap
 
             if (session.user == null)
             {
-                Hashtable hashtable = new Hashtable();
-                hashtable.Add("登录", "login.aspx");
-
-                ShowMessage(0, "请登录后操作...", hashtable);
+                ShowMessage(MessageType.info, "请登录后操作...", new Hashtable { { "登录", "login.aspx" } });
                 return;
             }
 

@@ -25,7 +25,7 @@ namespace PRINELIN.Web.wap
             // The check runs before any query, because session.user.id is used below.
             if (session.user == null)
             {
-                ShowMessage(0, "请登录后操作...", new Hashtable {
+                ShowMessage(MessageType.info, "请登录后操作...", new Hashtable {
                     {"登录", "login.aspx"}
                 });
                 return;
@@ -35,7 +35,7 @@ namespace PRINELIN.Web.wap
             int id = RequestHelper.QueryInt("id");
             if (id == 0)
             {
-                ShowMessage(0, "参数错误...", new Hashtable {
+                ShowMessage(MessageType.info, "参数错误...", new Hashtable {
                     {"订单列表", "user_order.aspx"}
                 });
                 return;
@@ -50,7 +50,7 @@ namespace PRINELIN.Web.wap
                 , session.user.id, id));
             if (row == null)
             {
-                ShowMessage(0, "订单不存在...", new Hashtable {
+                ShowMessage(MessageType.info, "订单不存在...", new Hashtable {
                     {"订单列表", "user_order.aspx"}
                 });
                 return;
@@ -72,7 +72,7 @@ namespace PRINELIN.Web.wap
                 , O.no.Replace("'", "''")));
             if (row == null)
             {
-                ShowMessage(0, "订单信息错误...", new Hashtable {
+                ShowMessage(MessageType.info, "订单信息错误...", new Hashtable {
                     {"订单列表", "user_order.aspx"}
                 });
                 return;
@@ -94,7 +94,7 @@ namespace PRINELIN.Web.wap
             // An order with no live items counts as broken, just like one with a missing address.
             if(dtItems.Rows.Count == 0)
             {
-                ShowMessage(0, "订单信息错误...", new Hashtable {
+                ShowMessage(MessageType.info, "订单信息错误...", new Hashtable {
                     {"订单列表", "user_order.aspx"}
                 });
                 return;
