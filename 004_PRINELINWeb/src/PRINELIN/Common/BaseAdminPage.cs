@@ -56,8 +56,7 @@ namespace PRINELIN.Common
                 if (this.Admin.super == 1) return;
                 if (this.Admin.auths != null)
                 {
-                    List<AdminPermission> data = Admin.auths;
-                    if (data.Any(auth => auth.id == authority))
+                    if (Admin.auths.Any(auth => auth.id == authority))
                     {
                         return;
                     }
@@ -110,16 +109,16 @@ namespace PRINELIN.Common
         #region 属性
 
         /// <summary>
-        /// 取Cookie中的登录信息
+        /// 取登录信息：先取表单中的LoginInfo，没有时取Cookie
         /// </summary>
         protected static string LoginInfo
         {
             get
             {
-                string name = HttpContext.Current.Request.Form["LoginInfo"];
-                if (!string.IsNullOrEmpty(name))
+                string posted = HttpContext.Current.Request.Form["LoginInfo"];
+                if (!string.IsNullOrEmpty(posted))
                 {
-                    return name;
+                    return posted;
                 }
                 HttpCookie c = System.Web.HttpContext.Current.Request.Cookies["LoginInfo"];
                 return c == null ? "" : c.Value;

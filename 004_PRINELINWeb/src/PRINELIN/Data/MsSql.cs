@@ -9,8 +9,8 @@ using PRINELIN.Model;
 namespace PRINELIN.Data
 {
     /// <summary>
-    /// 模型数据读取：每个方法从数据库读出一个模型（或模型列表），找不到时返回null。
-    /// 所有的值都以参数传入SQL，只读取未删除的记录（[dele] = 0）。
+    /// 模型数据读写：每个方法从数据库读出一个模型（或模型列表），找不到时返回null（方法另有说明的除外）；
+    /// Session(session, bool)保存或删除会话。所有的值都以参数传入SQL，只读取未删除的记录（[dele] = 0），订单的配送方式除外。
     /// </summary>
     public class MsSql
     {
@@ -255,12 +255,12 @@ namespace PRINELIN.Data
         }
 
         /// <summary>
-        /// 分类的属性及其可选值。flag为1时只读可搜索的属性（列表页的筛选项），为0时读全部。
+        /// 分类的属性及其可选值。searchable为1时只读可搜索的属性（列表页的筛选项），为0时读全部。
         /// 没有时返回null
         /// </summary>
-        public static List<attr> CategoryAttrs(int categoryId, int flag)
+        public static List<attr> CategoryAttrs(int categoryId, int searchable)
         {
-            var list = LoadAttrs("[category_id] = @cid" + (flag == 1 ? " AND [search] = 1" : ""),
+            var list = LoadAttrs("[category_id] = @cid" + (searchable == 1 ? " AND [search] = 1" : ""),
                 new SqlParameter("@cid", categoryId));
             return list.Count == 0 ? null : list;
         }
@@ -307,10 +307,10 @@ namespace PRINELIN.Data
                 }
                 if (list.Count == 0) return list;
 
-                var ids = list.Select((a, i) => new SqlParameter("@a" + i, a.id)).ToArray();
+                var idParameters = list.Select((a, i) => new SqlParameter("@a" + i, a.id)).ToArray();
                 using (DataTable dt = SqlHelper.ExecuteDataTable(conn, CommandType.Text,
-                    "SELECT [id], [attr_id], [value] FROM [dbo].[shop_category_attrvalue] WHERE [dele] = 0 AND [attr_id] IN (" + string.Join(", ", ids.Select(p => p.ParameterName)) + ") ORDER BY [id] ASC",
-                    ids))
+                    "SELECT [id], [attr_id], [value] FROM [dbo].[shop_category_attrvalue] WHERE [dele] = 0 AND [attr_id] IN (" + string.Join(", ", idParameters.Select(p => p.ParameterName)) + ") ORDER BY [id] ASC",
+                    idParameters))
                 {
                     foreach (DataRow dr in dt.Rows)
                     {
@@ -355,14 +355,14 @@ namespace PRINELIN.Data
         public static List<spec> SpecByIds(string[] ids)
         {
             if (ids == null) return null;
-            var values = new List<int>();
+            var specIds = new List<int>();
             foreach (var s in ids)
             {
                 int n;
-                if (int.TryParse(s, out n) && n > 0 && !values.Contains(n)) values.Add(n);
+                if (int.TryParse(s, out n) && n > 0 && !specIds.Contains(n)) specIds.Add(n);
             }
-            if (values.Count == 0) return null;
-            var parameters = values.Select((v, i) => new SqlParameter("@s" + i, v)).ToArray();
+            if (specIds.Count == 0) return null;
+            var parameters = specIds.Select((v, i) => new SqlParameter("@s" + i, v)).ToArray();
             var list = LoadSpecs("s.[id] IN (" + string.Join(", ", parameters.Select(p => p.ParameterName)) + ")", parameters);
             return list.Count == 0 ? null : list;
         }
@@ -412,10 +412,10 @@ namespace PRINELIN.Data
                 }
                 if (list.Count == 0) return list;
 
-                var ids = list.Select((s, i) => new SqlParameter("@v" + i, s.id)).ToArray();
+                var idParameters = list.Select((s, i) => new SqlParameter("@v" + i, s.id)).ToArray();
                 using (DataTable dt = SqlHelper.ExecuteDataTable(conn, CommandType.Text,
-                    "SELECT [id], [spec_id], [text], [icon] FROM [dbo].[shop_spec_value] WHERE [dele] = 0 AND [spec_id] IN (" + string.Join(", ", ids.Select(p => p.ParameterName)) + ") ORDER BY [id] ASC",
-                    ids))
+                    "SELECT [id], [spec_id], [text], [icon] FROM [dbo].[shop_spec_value] WHERE [dele] = 0 AND [spec_id] IN (" + string.Join(", ", idParameters.Select(p => p.ParameterName)) + ") ORDER BY [id] ASC",
+                    idParameters))
                 {
                     foreach (DataRow dr in dt.Rows)
                     {
