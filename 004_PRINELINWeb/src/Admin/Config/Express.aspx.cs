@@ -15,7 +15,7 @@ namespace PRINELIN.Web.Admin.Config
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(7);
+            Authority((int)eyAuth.权限管理);
 
             if (IsPostBack) return;
 

@@ -21,7 +21,7 @@ namespace PRINELIN.Web.Admin.Config
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(7);
+            Authority((int)eyAuth.权限管理);
             // An id of 0 means a new carrier.
             int expressId = RequestHelper.QueryInt("id");
             if (IsPostBack)

@@ -19,8 +19,7 @@ namespace PRINELIN.Web.Admin.Config
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Payment methods need permission level 7.
-            Authority(7);
+            Authority((int)eyAuth.权限管理);
             if (IsPostBack) return;
             
             //当前页

@@ -37,7 +37,7 @@ namespace PRINELIN.Web.Admin.Config {
         protected Label logins;
 
         protected void Page_Load(object sender, EventArgs e) {
-            Authority(7);
+            Authority((int)eyAuth.权限管理);
             OperId = RequestHelper.QueryInt("id");
             if (IsPostBack)
                 Save(OperId);

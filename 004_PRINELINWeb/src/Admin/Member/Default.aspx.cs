@@ -10,7 +10,7 @@ namespace PRINELIN.Web.Admin.Member
         protected HtmlForm form1;
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(3);
+            Authority((int)eyAuth.用户管理);
             if (IsPostBack)
             {
             }

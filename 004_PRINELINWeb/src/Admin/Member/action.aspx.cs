@@ -16,7 +16,7 @@ namespace PRINELIN.Web.Admin.Member
         protected void Page_Load(object sender, EventArgs e)
         {
             // The permission check runs before any output is written.
-            Authority(3);
+            Authority((int)eyAuth.用户管理);
             Response.Clear();
             Response.ContentType = "text/html";
             Response.Charset = "UTF-8";

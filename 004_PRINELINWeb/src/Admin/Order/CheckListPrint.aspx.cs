@@ -6,6 +6,7 @@ using System.Data.SqlClient;
 using PRINELIN.Data;
 using PRINELIN.Common;
 using PRINELIN.Model;
+using PRINELIN.Common.Enum;
 
 namespace PRINELIN.Web.Admin.Order
 {
@@ -17,7 +18,7 @@ namespace PRINELIN.Web.Admin.Order
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(2);
+            Authority((int)ADMIN.MANAGE_2);
 
             if (IsPostBack) { }
 

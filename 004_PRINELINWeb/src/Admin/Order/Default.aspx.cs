@@ -3,6 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINELIN.Common;
+using PRINELIN.Common.Enum;
 
 namespace PRINELIN.Web.Admin.Order
 {
@@ -10,7 +11,7 @@ namespace PRINELIN.Web.Admin.Order
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(2);
+            Authority((int)ADMIN.MANAGE_2);
 
             if (IsPostBack) { }
 

@@ -4,6 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINELIN.Common;
 using PRINELIN.Data;
+using PRINELIN.Common.Enum;
 
 namespace PRINELIN.Web.Admin.Order
 {
@@ -15,7 +16,7 @@ namespace PRINELIN.Web.Admin.Order
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(2);
+            Authority((int)ADMIN.MANAGE_2);
 
             if (IsPostBack) return;
 

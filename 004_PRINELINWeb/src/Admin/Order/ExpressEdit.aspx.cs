@@ -6,6 +6,7 @@ using System.Data;
 using System.Data.SqlClient;
 using PRINELIN.Common;
 using PRINELIN.Data;
+using PRINELIN.Common.Enum;
 
 namespace PRINELIN.Web.Admin.Order
 {
@@ -18,7 +19,7 @@ namespace PRINELIN.Web.Admin.Order
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(2);
+            Authority((int)ADMIN.MANAGE_2);
 
             int id = RequestHelper.QueryInt("id");
 

@@ -1,4 +1,5 @@
 using PRINELIN.Common;
+using PRINELIN.Common.Enum;
 namespace PRINELIN.Web.Admin.Order
 {
     public class OrderPrint : BaseAdminPage
@@ -7,8 +8,8 @@ namespace PRINELIN.Web.Admin.Order
 
         protected void Page_Load(object sender, System.EventArgs e)
         {
-            // Permission level 2 is checked on every request, postbacks included.
-            this.Authority(2);
+            // The permission is checked on every request, postbacks included.
+            this.Authority((int)ADMIN.MANAGE_2);
             if (IsPostBack)
             {
 

@@ -1,6 +1,7 @@
 using System;
 using PRINELIN.Common;
 using PRINELIN.Data;
+using PRINELIN.Common.Enum;
 
 namespace PRINELIN.Web.Admin.Order
 {
@@ -8,7 +9,7 @@ namespace PRINELIN.Web.Admin.Order
     {
         protected void Page_Load(object sender, System.EventArgs e)
         {
-            Authority(2);
+            Authority((int)ADMIN.MANAGE_2);
             if (IsPostBack) return;
             int page =RequestHelper.QueryInt("page", 1);
             if (page < 1) page = 1;

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using PRINELIN.Common;
 using PRINELIN.Data;
+using PRINELIN.Common.Enum;
 
 namespace PRINELIN.Web.Admin.Order
 {
@@ -11,7 +12,7 @@ namespace PRINELIN.Web.Admin.Order
 
         protected void Page_Load(object sender, System.EventArgs e)
         {
-            Authority(2);
+            Authority((int)ADMIN.MANAGE_2);
             int id =RequestHelper.QueryInt("id");
 
                 express.DataSource = SqlHelper.ExecuteDataTable("SELECT [id],[name] FROM [dbo].[shop_express] WHERE [dele] = 0 ORDER BY [sort]");

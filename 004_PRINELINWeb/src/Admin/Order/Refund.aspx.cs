@@ -7,6 +7,7 @@ using System.Data.SqlClient;
 using PRINELIN.Common;
 using PRINELIN.Data;
 using PRINELIN.Model;
+using PRINELIN.Common.Enum;
 
 namespace PRINELIN.Web.Admin.Order
 {
@@ -14,7 +15,7 @@ namespace PRINELIN.Web.Admin.Order
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(2);
+            Authority((int)ADMIN.MANAGE_2);
             if (IsPostBack)
             {
                 return;

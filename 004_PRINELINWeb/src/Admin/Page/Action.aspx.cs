@@ -8,6 +8,7 @@ using Newtonsoft.Json;
 using PRINELIN.Common;
 using PRINELIN.Data;
 using PRINELIN.Model;
+using PRINELIN.Common.Enum;
 
 namespace PRINELIN.Web.Admin.Page
 {
@@ -20,7 +21,7 @@ namespace PRINELIN.Web.Admin.Page
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(5);
+            Authority((int)ADMIN.MANAGE_5);
 
             Response.Clear();
             Response.ContentType = "text/html";

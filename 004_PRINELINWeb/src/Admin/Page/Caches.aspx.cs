@@ -4,6 +4,7 @@ using System.Text;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using PRINELIN.Common.Enum;
 
 namespace PRINELIN.Web.Admin.Page
 {
@@ -15,7 +16,7 @@ namespace PRINELIN.Web.Admin.Page
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(5);
+            Authority((int)ADMIN.MANAGE_5);
             if (Common.RequestHelper.QueryString("action") == "clearcache")
             {
                 Session.Abandon();

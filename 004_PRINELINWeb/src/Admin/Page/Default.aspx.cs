@@ -3,6 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINELIN.Common;
+using PRINELIN.Common.Enum;
 
 namespace PRINELIN.Web.Admin.Page
 {
@@ -14,7 +15,7 @@ namespace PRINELIN.Web.Admin.Page
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(5);
+            Authority((int)ADMIN.MANAGE_5);
         }
     }
 }

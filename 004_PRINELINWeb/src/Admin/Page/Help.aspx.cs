@@ -15,7 +15,7 @@ namespace PRINELIN.Web.Admin.Page
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(1);
+            Authority((int)eyAuth.产品管理);
             if (IsPostBack) return;
             var category = RequestHelper.QueryInt("category");
 

@@ -7,6 +7,7 @@ using System.Data.SqlClient;
 using PRINELIN.Common;
 using PRINELIN.Data;
 using PRINELIN.Model;
+using PRINELIN.Common.Enum;
 
 
 namespace PRINELIN.Web.Admin.Page
@@ -19,7 +20,7 @@ namespace PRINELIN.Web.Admin.Page
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(5);
+            Authority((int)ADMIN.MANAGE_5);
 
             int helpId = RequestHelper.QueryInt("id");
 

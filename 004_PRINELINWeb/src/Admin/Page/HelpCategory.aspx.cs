@@ -5,6 +5,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using PRINELIN.Common;
 using PRINELIN.Data;
+using PRINELIN.Common.Enum;
 
 namespace PRINELIN.Web.Admin.Page
 {
@@ -15,7 +16,7 @@ namespace PRINELIN.Web.Admin.Page
         protected Repeater Repeater1;
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(5);
+            Authority((int)ADMIN.MANAGE_5);
             using (var sqlCon = new SqlConnection(SqlHelper.ConnectionString))
             {
                 if (sqlCon.State != ConnectionState.Open)

@@ -6,6 +6,7 @@ using System.Data.SqlClient;
 
 using PRINELIN.Common;
 using PRINELIN.Data;
+using PRINELIN.Common.Enum;
 
 namespace PRINELIN.Web.Admin.Page
 {
@@ -13,7 +14,7 @@ namespace PRINELIN.Web.Admin.Page
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(5);
+            Authority((int)ADMIN.MANAGE_5);
             int id = RequestHelper.QueryInt("id");
 
             if (IsPostBack)

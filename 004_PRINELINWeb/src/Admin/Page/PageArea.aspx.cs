@@ -7,6 +7,7 @@ using System.Web.UI.HtmlControls;
 using PRINELIN.Common;
 using PRINELIN.Data;
 using PRINELIN.Model;
+using PRINELIN.Common.Enum;
 
 namespace PRINELIN.Web.Admin.Page
 {
@@ -23,8 +24,7 @@ namespace PRINELIN.Web.Admin.Page
         protected int modelId;
         protected void Page_Load(object sender, System.EventArgs e)
         {
-            // Page layout areas need permission level 5.
-            Authority(5);
+            Authority((int)ADMIN.MANAGE_5);
             if (IsPostBack) return;
 
             CurrPage = RequestHelper.QueryString("page");

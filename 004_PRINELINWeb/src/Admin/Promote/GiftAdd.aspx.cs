@@ -27,7 +27,7 @@ namespace PRINELIN.Web.Admin.Promote
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(4);
+            Authority((int)eyAuth.促销);
             var giftId = RequestHelper.QueryInt("id");
             if (IsPostBack) Save(giftId);
             else

@@ -11,7 +11,7 @@ namespace PRINELIN.Web.Admin.Promote
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(4);
+            Authority((int)eyAuth.促销);
 
             if (IsPostBack) return;
 

@@ -25,7 +25,7 @@ namespace PRINELIN.Web.Admin.Promote
         protected HtmlTextArea remarks;
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(4);
+            Authority((int)eyAuth.促销);
             var promoteId = RequestHelper.QueryInt("id");
             if (IsPostBack) Save(promoteId);
             else

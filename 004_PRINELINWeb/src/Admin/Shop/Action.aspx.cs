@@ -15,7 +15,7 @@ namespace PRINELIN.Web.Admin.Shop
         {
             // This check runs before the response is cleared and before any action is dispatched,
             // so every action below goes through it.
-            Authority(1);  
+            Authority((int)eyAuth.产品管理);  
 
             // Discards anything the page has buffered so far, so the caller gets only the fragment
             // or JSON that the chosen action writes.
@@ -67,7 +67,7 @@ namespace PRINELIN.Web.Admin.Shop
                     GetBrandsByCategoryId();
                     break;
                 case "getattrsbycategoryid":
-                    GetAttrsByCategeoryId();
+                    GetAttrsByCategoryId();
                     break;
                 case "modeldelete":
                     ModelDelete();
@@ -204,7 +204,7 @@ namespace PRINELIN.Web.Admin.Shop
                 Response.Write("-");
                 return;
             }
-            // The second argument stays 0, the same value GetAttrsByCategeoryId passes.
+            // The second argument stays 0, the same value GetAttrsByCategoryId passes.
             var attrs = MsSql.CategoryAttrs(cid, 0);
             Response.Write(attrs != null ? Newtonsoft.Json.JsonConvert.SerializeObject(attrs) : "null");
         }
@@ -545,7 +545,7 @@ namespace PRINELIN.Web.Admin.Shop
             // The LEFT JOIN keeps related goods that have no cover image. For those rows the path,
             // filename and fileext come back null.
             var sql = string.Format("SELECT g.[id], g.[name], gi.[path], gi.[filename], gi.[fileext] FROM [shop_goods_rela] gr INNER JOIN [shop_goods] g ON g.[dele] = 0 AND gr.[rela_goods_id] = g.id LEFT JOIN [dbo].[shop_goods_image] gi ON g.[id] = gi.[goods_id] AND gi.[iscover] = 1 AND gi.[dele] = 0 WHERE gr.[dele] = 0 AND gr.[goods_id] = {0} ORDER BY g.[sort] ASC"
-                , RequestHelper.QueryInt("id"));
+                , id);
             using (DataTable dt = SqlHelper.ExecuteDataSet(sql).Tables[0])
             {
                 Response.Write(dt.Rows.Count == 0 ? "null" : Newtonsoft.Json.JsonConvert.SerializeObject(dt));
@@ -839,7 +839,7 @@ namespace PRINELIN.Web.Admin.Shop
             }
             // Convert.ToInt32 turns a null scalar into 0. An unknown category therefore ends up as
             // "null" below, and so does a top-level one.
-            var pid = Convert.ToInt32(SqlHelper.ExecuteScalar(GenSql.SqlSingle("[shop_category]", "[parent_id]", "AND [id] = " + RequestHelper.QueryInt("id", 0))));
+            var pid = Convert.ToInt32(SqlHelper.ExecuteScalar(GenSql.SqlSingle("[shop_category]", "[parent_id]", "AND [id] = " + cid)));
             if (pid == 0)
             {
                 Response.Write("null");
@@ -853,7 +853,7 @@ namespace PRINELIN.Web.Admin.Shop
         /// <summary>
         /// 读取属性列表
         /// </summary>
-        void GetAttrsByCategeoryId()
+        void GetAttrsByCategoryId()
         {
             var cid = RequestHelper.QueryInt("id", 0);
             if (cid == 0)
@@ -895,9 +895,8 @@ namespace PRINELIN.Web.Admin.Shop
                             sb.Append("<tr><td>颜色类</td><td></td></tr>");
                             foreach (var dr in foundRows)
                             {
-                                // The checkbox id is prefixed with "color_" so that it cannot
-                                // clash with the "size_" ids that the same spec ids get in the
-                                // size section.
+                                // The checkbox id is prefixed with "color_", and size rows use
+                                // "size_", so each label's for= points at its own checkbox.
                                 sb.AppendFormat("<tr><td width=\"20\"><input type=\"checkbox\" id=\"color_{0}\" name=\"color\" icon=\"{3}\" value=\"{0}\" /></td><td width=\"90\"><label for=\"color_{0}\">{1}[{2}]</label></td><td>", dr["id"], dr["name"], dr["note"], dr["icon"]);
                                 using (var dtVal = SqlHelper.ExecuteDataSet(conn, CommandType.Text, GenSql.SqlList("[shop_spec_value]", 0, "[id], [text], [icon]", "AND [spec_id] = " + dr["id"], "[id] ASC")).Tables[0])
                                 {
@@ -932,8 +931,8 @@ namespace PRINELIN.Web.Admin.Shop
                             sb.Append("<tr><td>尺寸类</td><td></td></tr>");
                             foreach (var dr in foundRows)
                             {
-                                // Same markup as the colour rows, but with the "size" name. The
-                                // client reads the two groups separately.
+                                // Same markup as the colour rows, but with the "size" name and id
+                                // prefix.
                                 sb.AppendFormat("<tr><td width=\"20\"><input type=\"checkbox\" id=\"size_{0}\" name=\"size\" icon=\"{3}\" value=\"{0}\" /></td><td width=\"90\"><label for=\"size_{0}\">{1}[{2}]</label></td><td>", dr["id"], dr["name"], dr["note"], dr["icon"]);
                                 using (var dtVal = SqlHelper.ExecuteDataSet(conn, CommandType.Text, GenSql.SqlList("[shop_spec_value]", 0, "[id], [text], [icon]", "AND [spec_id] = " + dr["id"], "[id] ASC")).Tables[0])
                                 {

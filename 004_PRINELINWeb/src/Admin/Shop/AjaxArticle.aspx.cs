@@ -14,7 +14,7 @@ namespace PRINELIN.Web.Admin.Shop
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(1);
+            Authority((int)eyAuth.产品管理);
 
             int category = RequestHelper.FormInt("category");
             string kw = RequestHelper.FormString("keyword");

@@ -17,7 +17,7 @@ namespace PRINELIN.Web.Admin.Shop
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(1);
+            Authority((int)eyAuth.产品管理);
             int categoryId = RequestHelper.FormInt("category");
             TagId = RequestHelper.FormInt("tag");
             string word = RequestHelper.FormString("keyword");

@@ -18,7 +18,7 @@ namespace PRINELIN.Web.Admin.Shop
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(1);
+            Authority((int)eyAuth.产品管理);
 
             int articleId = RequestHelper.QueryInt("id");
 
@@ -58,12 +58,12 @@ namespace PRINELIN.Web.Admin.Shop
                         this.sort.Value = data["sort"].ToString();
                         this.recom.Checked = Convert.ToByte(data["isrecom"]) == 1;
 
-                        DataRow seo = SqlHelper.ExecuteDataRow(GenSql.SqlList("[shop_seo]", 1, "[title], [keywords], [description]", string.Format("AND [obj_type] = 'arti' AND [obj_id] = {0}", articleId), ""));
-                        if (seo == null) return;
+                        DataRow seoRow = SqlHelper.ExecuteDataRow(GenSql.SqlList("[shop_seo]", 1, "[title], [keywords], [description]", string.Format("AND [obj_type] = 'arti' AND [obj_id] = {0}", articleId), ""));
+                        if (seoRow == null) return;
 
-                        seoTitle.Value = seo["title"].ToString();
-                        seoKeywords.Value = seo["keywords"].ToString();
-                        seoDesc.Value = seo["description"].ToString();
+                        seoTitle.Value = seoRow["title"].ToString();
+                        seoKeywords.Value = seoRow["keywords"].ToString();
+                        seoDesc.Value = seoRow["description"].ToString();
                     }
                 }
             }

@@ -19,15 +19,14 @@ namespace PRINELIN.Web.Admin.Shop
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Article categories need permission level 1.
-            Authority(1);
+            Authority((int)eyAuth.产品管理);
             // On postback the repeater is not rebound and keeps what view state restored.
             if (IsPostBack) return;
 
             using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
             {
                 if(conn.State != ConnectionState.Open)conn.Open();
-                // Every row is listed, in sort order.
+                // Every live (not deleted) row is listed, in sort order.
                 Repeater1.DataSource =
                     SqlHelper.ExecuteDataSet(conn, CommandType.Text, GenSql.SqlList("[shop_article_category]", 0, "[id], [name], [sort]", "", "[sort] ASC")).
                         Tables[0];

@@ -26,8 +26,8 @@ namespace PRINELIN.Web.Admin.Shop
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Brands use the same permission level as categories.
-            Authority(1);
+            // Brands use the same permission as categories.
+            Authority((int)eyAuth.产品管理);
 
             int brandId = RequestHelper.QueryInt("id");
             // Deleting goes through the query string on any request, GET or postback. It only sets
@@ -111,7 +111,7 @@ namespace PRINELIN.Web.Admin.Shop
                 // A duplicate means a live brand with the same name and the same alias, so one
                 // name may appear with different aliases. The result is -1 for a duplicate, 0 for
                 // failure, and the brand id otherwise.
-                int q =
+                int result =
                     Convert.ToInt32(SqlHelper.ExecuteScalar(conn, CommandType.Text,
                                                             string.Format(
                                                                 "IF EXISTS (SELECT 1 WHERE {0} > 0) " +
@@ -130,18 +130,18 @@ namespace PRINELIN.Web.Admin.Shop
                                                             new SqlParameter("@url", url ?? ""),
                                                             new SqlParameter("@description", description ?? "")));
 
-                if (q < 0)
+                if (result < 0)
                 {
                     Utils.ShowInfo("品牌“" + name + "”已经存在！", 1, "about:blank");
                 }
-                else if (q == 0)
+                else if (result == 0)
                 {
                     Utils.ShowInfo("有错误发生，请重试...", 1, "about:blank");
                 }
                 else
                 {
                     // A new brand's identity becomes the obj_id of its SEO row.
-                    if (brandId == 0) brandId = q;
+                    if (brandId == 0) brandId = result;
 
                     //操作SEO
                     string seoTitle = RequestHelper.FormString("seo_title");

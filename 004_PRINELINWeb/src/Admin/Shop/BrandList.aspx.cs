@@ -9,7 +9,7 @@ namespace PRINELIN.Web.Admin.Shop
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(1);
+            Authority((int)eyAuth.产品管理);
             if (IsPostBack) return;
 
             Repeater1.DataSource = SqlHelper.ExecuteDataSet(SqlHelper.ConnectionString,

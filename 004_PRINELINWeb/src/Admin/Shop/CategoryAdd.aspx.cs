@@ -44,7 +44,7 @@ namespace PRINELIN.Web.Admin.Shop
         {
             // The permission check runs before any query string is read or any row is loaded or
             // saved.
-            Authority(1);
+            Authority((int)eyAuth.产品管理);
             //父类ID
             var parentId = RequestHelper.QueryInt("pid", 0);
             //模型ID
@@ -103,7 +103,7 @@ namespace PRINELIN.Web.Admin.Shop
 
                 //获取分类下拉列表
                 CategorySelectList = GetCategoryList(parentId);
-                //如果模型为空或父类不为空时，模型等于父类模型
+                //如果模型为空且父类不为空时，模型等于父类模型
                 if (modelId == 0)
                 {
                     // The model is taken from the parent only when none is known yet. A top-level
@@ -146,8 +146,8 @@ namespace PRINELIN.Web.Admin.Shop
                 // One batch handles add and edit. A positive id updates that row and returns the
                 // id whether or not a row changed. Otherwise it returns -1 when a live category
                 // with the same name exists in the same model, or the new identity after insert.
-                // So q is -1 for a duplicate, 0 for failure and above 0 for the id.
-                var q = Convert.ToInt32(SqlHelper.ExecuteScalar(conn, CommandType.Text, string.Format(
+                // So result is -1 for a duplicate, 0 for failure and above 0 for the id.
+                var result = Convert.ToInt32(SqlHelper.ExecuteScalar(conn, CommandType.Text, string.Format(
                         "IF EXISTS (SELECT 1 WHERE {0} > 0) " +
                         "BEGIN UPDATE [shop_category] SET [model_id] = {1}, [parent_id] = {2}, [name] = @name, [sort] = {3} " +
                         "WHERE [dele] = 0 AND [id] = {0};SELECT {0}; END " +
@@ -158,19 +158,19 @@ namespace PRINELIN.Web.Admin.Shop
                         "BEGIN INSERT INTO [shop_category] ([model_id], [parent_id], [name], [sort]) VALUES ({1}, {2}, @name, {3}); SELECT @@IDENTITY; END END;"
                         , categoryId, modelid, parentid, sort
                         ), new SqlParameter("@name", name)));
-                if (q < 0)
+                if (result < 0)
                 {
                     Utils.ShowInfo("分类“" + name + "”已经存在！", 1, "about:blank");
                     return;
                 }
-                if (q == 0)
+                if (result == 0)
                 {
                     Utils.ShowInfo("操作失败，请重试...", 1, "about:blank");
                     return;
                 }
                 // From here on categoryId is the real id, which the brand, attribute, spec and SEO
                 // rows below depend on.
-                if (categoryId == 0) categoryId = q;
+                if (categoryId == 0) categoryId = result;
 
                 #region 添加品牌
                 // Brand links are synced. Live links whose brand is not in the submitted list get
@@ -220,7 +220,7 @@ namespace PRINELIN.Web.Admin.Shop
                         }
                         // This uses the same -1/0/id protocol as the category save, with duplicate
                         // names checked within this category only.
-                        q = Convert.ToInt32(SqlHelper.ExecuteScalar(conn, CommandType.Text, string.Format(
+                        result = Convert.ToInt32(SqlHelper.ExecuteScalar(conn, CommandType.Text, string.Format(
                             "IF EXISTS (SELECT 1 WHERE  {0} > 0) " +
                             "BEGIN UPDATE [shop_category_attr] SET name = @name, type = {1}, search = {2}, sort = {3} " +
                             "WHERE [dele] = 0 AND  [category_id] = {4} AND [id] = {0};SELECT {0} END " +
@@ -232,12 +232,12 @@ namespace PRINELIN.Web.Admin.Shop
                             "VALUES ( {4}, @name, {1}, {2}, {3} );SELECT @@IDENTITY; END; END;", Convert.ToInt32(attrIds[i]),
                             Convert.ToInt16(attrTypes[i]), Convert.ToByte(attrSearches[i]),
                             Convert.ToInt32(attrSorts[i]), categoryId), new SqlParameter("@name", attrNames[i])));
-                        if (q == -1)
+                        if (result == -1)
                         {
                             Utils.ShowInfo("添加失败！“" + attrNames[i] + "”已经存在...", 1, "about:blank");
                             return;
                         }
-                        if (q == 0)
+                        if (result == 0)
                         {
                             Utils.ShowInfo("有错误，操作失败！", 1, "about:blank");
                             return;
@@ -246,26 +246,26 @@ namespace PRINELIN.Web.Admin.Shop
                         // when adding.
                         if (Convert.ToInt32(attrIds[i]) != 0)
                         {
-                            q = Convert.ToInt32(attrIds[i]);
+                            result = Convert.ToInt32(attrIds[i]);
                         }
                         //添加属性值
-                        string[] thisvalue = attrValues[i].Split('|');
+                        string[] values = attrValues[i].Split('|');
                         var sb = new StringBuilder();
                         var valueParams = new List<SqlParameter>();
                         // Each value gets its own parameter, @v0 to @vn. For example "Red|Blue"
                         // gives @v0 = Red and @v1 = Blue, and each is inserted only if the
                         // attribute lacks it.
-                        for (int k = 0; k < thisvalue.Length; k++)
+                        for (int k = 0; k < values.Length; k++)
                         {
                             sb.AppendFormat("IF EXISTS(SELECT 1 FROM [shop_category_attrvalue] WHERE attr_id = {0} " +
                                             "AND [value] = @v{1}) BEGIN SELECT -1 END ELSE BEGIN INSERT INTO [shop_category_attrvalue] ([attr_id], [value]) " +
-                                            "VALUES ({0}, @v{1}) END;", q, k);
-                            valueParams.Add(new SqlParameter("@v" + k, thisvalue[k]));
+                                            "VALUES ({0}, @v{1}) END;", result, k);
+                            valueParams.Add(new SqlParameter("@v" + k, values[k]));
                         }
                         // This runs after the inserts in the same batch and removes rows outright.
                         // For example, stored Red, Green, Blue with "Red|Blue" submitted deletes
                         // Green.
-                        sb.AppendFormat("DELETE FROM shop_category_attrvalue WHERE attr_id = {0} AND NOT [value] IN ({1});", q, string.Join(",", valueParams.Select(p => p.ParameterName)));
+                        sb.AppendFormat("DELETE FROM shop_category_attrvalue WHERE attr_id = {0} AND NOT [value] IN ({1});", result, string.Join(",", valueParams.Select(p => p.ParameterName)));
                         if (sb.Length != 0)
                         {
                             SqlHelper.ExecuteNonQuery(conn, CommandType.Text, sb.ToString(), valueParams.ToArray());
@@ -361,7 +361,7 @@ namespace PRINELIN.Web.Admin.Shop
         }
 
         /// <summary>
-        /// 取子分列表
+        /// 取子分类列表
         /// </summary>
         /// <param name="categoryId"></param>
         /// <param name="split"></param>
@@ -373,29 +373,29 @@ namespace PRINELIN.Web.Admin.Shop
             // Recursion follows parent_id, so the links must form a tree. A cycle would recurse
             // without end.
             DataRow[] drs = _categoryDt.Select("[parent_id] = " + categoryId);
-            // c is the position of the current child, counted from 1, used to spot the last one.
-            int c = 1;
+            // index is the position of the current child, counted from 1, used to spot the last one.
+            int index = 1;
             foreach (DataRow dr in drs)
             {
-                string preuChar = split;
-                string newStr = split;
+                string prefix = split;
+                string childSplit = split;
                 // The last child gets "└", and its children indent by split twice. Other children
                 // get "├" and indent by split plus one extra space. With split = two spaces,
                 // children of a middle child get five spaces and those of a last child get four.
-                if (drs.Length == c)
+                if (drs.Length == index)
                 {
-                    preuChar += "└";
-                    newStr += split;
+                    prefix += "└";
+                    childSplit += split;
                 }
                 else
                 {
-                    preuChar += "├";
-                    newStr += "&nbsp;" + split;
+                    prefix += "├";
+                    childSplit += "&nbsp;" + split;
                 }
                 tmpSb.AppendFormat("<option value=\"{0}\"{2}>{1}</option>", dr["id"],
-                                   preuChar + HttpUtility.HtmlEncode(dr["name"].ToString()), Convert.ToInt32(dr["id"]) == selectId ? " selected=\"selected\"" : "");
-                tmpSb.Append(this.GetSubCategoryList(Convert.ToInt32(dr["id"].ToString()), newStr, selectId));
-                c++;
+                                   prefix + HttpUtility.HtmlEncode(dr["name"].ToString()), Convert.ToInt32(dr["id"]) == selectId ? " selected=\"selected\"" : "");
+                tmpSb.Append(this.GetSubCategoryList(Convert.ToInt32(dr["id"]), childSplit, selectId));
+                index++;
             }
             return tmpSb.ToString();
         }

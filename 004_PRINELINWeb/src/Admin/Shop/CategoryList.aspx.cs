@@ -27,7 +27,7 @@ namespace PRINELIN.Web.Admin.Shop {
         private DataTable _dtNew = new DataTable();
 
         protected void Page_Load(object sender, EventArgs e) {
-            Authority(1);
+            Authority((int)eyAuth.产品管理);
             using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString)) {
                 if (conn.State != ConnectionState.Open)
                     conn.Open();
@@ -36,7 +36,7 @@ namespace PRINELIN.Web.Admin.Shop {
                 foreach (DataRow dr in _dt.Select("[parent_id] = 0")) {
                     dr["name"] = Plus + dr["name"];
                     _dtNew.Rows.Add(dr.ItemArray);
-                    BindNode(Convert.ToInt32(dr["id"].ToString()), Blank);
+                    BindNode(Convert.ToInt32(dr["id"]), Blank);
                 }
                 _dt.Dispose();
             }
@@ -48,19 +48,19 @@ namespace PRINELIN.Web.Admin.Shop {
             DataRow[] rows = _dt.Select("[parent_id] = " + parentid);
             int i = 1;
             foreach (DataRow dr in rows) {
-                string s = split;
-                string m = split;
+                string prefix = split;
+                string childSplit = split;
                 if (rows.Length == i) {
-                    s = s + Line2;
-                    m = m + split;
+                    prefix = prefix + Line2;
+                    childSplit = childSplit + split;
                 }
                 else {
-                    s = s + Line1;
-                    m = m + Blank + split;
+                    prefix = prefix + Line1;
+                    childSplit = childSplit + Blank + split;
                 }
-                dr["name"] = s + dr["name"];
+                dr["name"] = prefix + dr["name"];
                 _dtNew.Rows.Add(dr.ItemArray);
-                BindNode(Convert.ToInt32(dr["id"].ToString()), m);
+                BindNode(Convert.ToInt32(dr["id"]), childSplit);
                 i++;
             }
         }

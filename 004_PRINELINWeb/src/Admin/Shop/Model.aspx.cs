@@ -16,7 +16,7 @@ namespace PRINELIN.Web.Admin.Shop
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(1);
+            Authority((int)eyAuth.产品管理);
             if (IsPostBack) return;
 
             Repeater1.DataSource = SqlHelper.ExecuteDataSet(GenSql.SqlList("[shop_model]", 0, "[id], [name], [logo], [islink], [link], [enable], [isbr], [sort]", "", "[sort] ASC")).Tables[0];

@@ -20,7 +20,7 @@ namespace PRINELIN.Web.Admin.Shop
         protected HtmlInputSubmit btnSave;
         protected void Page_Load(object sender, EventArgs e)
         {
-            Authority(1);
+            Authority((int)eyAuth.产品管理);
             var modelId = RequestHelper.QueryInt("id");
             if (IsPostBack) Save(modelId);
             else
@@ -101,12 +101,12 @@ namespace PRINELIN.Web.Admin.Shop
                 sqlcon.Open();
                 result = cmd.ExecuteScalar();
             }
-            var modelIdNew = Convert.ToInt32(result);
-            if (modelIdNew == -1)
+            var savedId = Convert.ToInt32(result);
+            if (savedId == -1)
             {
                 Utils.ShowInfo("模型名称已经存在！", 1, "about:blank");
             }
-            else if (modelIdNew == 0)
+            else if (savedId == 0)
             {
                 Utils.ShowInfo("操作失败，请重试！", 1, "about:blank");
             }

@@ -100,8 +100,8 @@ namespace PRINELIN.Web.Admin.Shop
                     List<SqlParameter> valueParams = new List<SqlParameter>();
                     for (int i = 0; i < ids.Length; i++)
                     {
-                        // An empty value text aborts all the remaining values, although the spec
-                        // row above has already been written.
+                        // An empty value text aborts every value, because the batch runs only after
+                        // the loop, although the spec row above has already been written.
                         if (texts[i] == "")
                         {
                             Utils.ShowInfo("规格值名称不能为空！", 1, "about:blank");

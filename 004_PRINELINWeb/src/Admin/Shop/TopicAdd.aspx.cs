@@ -93,8 +93,8 @@ namespace PRINELIN.Web.Admin.Shop
         private void Save(int topicId)
         {
             #region 表单获取
-            int model_id = RequestHelper.FormInt("model_id", 0);
-            if (model_id == 0)
+            int modelId = RequestHelper.FormInt("model_id", 0);
+            if (modelId == 0)
             {
                 Utils.ShowInfo("请选择专题所属频道！", 1, "about:blank");
                 return;
@@ -122,7 +122,7 @@ namespace PRINELIN.Web.Admin.Shop
                 // A positive topicId updates the live topic and selects topicId. Otherwise -1 is
                 // selected when a live topic in the same model has the submitted name,
                 // or else the new topic is inserted and its identity selected.
-                int result = Convert.ToInt32(SqlHelper.ExecuteScalar(conn, CommandType.Text, string.Format(@"IF EXISTS (SELECT 1 WHERE {0} > 0) BEGIN UPDATE [shop_topic] SET [model_id] = {1}, [tag] = @tag, [name] = @name, [cover] = @cover, [intro] = @intro, [isrecom] = {2}, [sort] = {3} WHERE [dele] = 0 AND [id] = {0}; SELECT {0}; END ELSE BEGIN IF EXISTS (SELECT 1 FROM shop_topic WHERE dele = 0 AND [model_id] = {1} AND name = @name) BEGIN SELECT -1; END ELSE BEGIN INSERT INTO [shop_topic] ([model_id], [tag], [name], [cover], [intro], [isrecom], [sort]) VALUES ({1}, @tag, @name, @cover, @intro, {2}, {3}); SELECT @@IDENTITY; END; END;", topicId, model_id, recom, sort),
+                int result = Convert.ToInt32(SqlHelper.ExecuteScalar(conn, CommandType.Text, string.Format(@"IF EXISTS (SELECT 1 WHERE {0} > 0) BEGIN UPDATE [shop_topic] SET [model_id] = {1}, [tag] = @tag, [name] = @name, [cover] = @cover, [intro] = @intro, [isrecom] = {2}, [sort] = {3} WHERE [dele] = 0 AND [id] = {0}; SELECT {0}; END ELSE BEGIN IF EXISTS (SELECT 1 FROM shop_topic WHERE dele = 0 AND [model_id] = {1} AND name = @name) BEGIN SELECT -1; END ELSE BEGIN INSERT INTO [shop_topic] ([model_id], [tag], [name], [cover], [intro], [isrecom], [sort]) VALUES ({1}, @tag, @name, @cover, @intro, {2}, {3}); SELECT @@IDENTITY; END; END;", topicId, modelId, recom, sort),
                     new SqlParameter("@tag", tag),
                     new SqlParameter("@name", name),
                     new SqlParameter("@cover", cover),
