@@ -61,15 +61,15 @@ namespace PRINELIN.Web.Admin.Config
                 return;
             }
 
-            // q is declared outside the using block so the connection is closed before any message
+            // result is declared outside the using block so the connection is closed before any message
             // is shown.
-            int q;
+            int result;
             using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
             {
                 if (conn.State != ConnectionState.Open) conn.Open();
                 // A positive id updates and returns the id. Otherwise it returns -1 when a live
                 // carrier has the same name, or the new identity. So 0 means nothing came back.
-                q =
+                result =
                    Convert.ToInt32( SqlHelper.ExecuteScalar(conn, CommandType.Text,
                         string.Format("IF EXISTS (SELECT 1 WHERE {0} > 0) " +
                 "BEGIN UPDATE [dbo].[shop_express] SET [name] = @name, [website] = @website, [sort] = {1} " +
@@ -83,12 +83,12 @@ namespace PRINELIN.Web.Admin.Config
                         new SqlParameter("@name", name), new SqlParameter("@website", website)));
             }
 
-            if (q == -1)
+            if (result == -1)
             {
                 Utils.ShowInfo("该物流公司信息已存在！", 1, "about:blank");
                 return;
             }
-            if (q == 0)
+            if (result == 0)
             {
                 Utils.ShowInfo("提交失败，请重试！", 1, "about:blank");
                 return;

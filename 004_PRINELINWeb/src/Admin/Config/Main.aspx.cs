@@ -24,11 +24,11 @@ namespace PRINELIN.Web.Admin.Config
             
             //当前页
             int currPage = RequestHelper.QueryInt("page", 1);
-            // A missing or out-of-range page number falls back to page 1.
+            // A missing page number or one below 1 falls back to page 1.
             if (currPage < 1) currPage = 1;
 
             //参数设置
-            var pageParamen = new PageParam
+            var param = new PageParam
                                   {
                                       CurrPage = currPage,
                                       Tables = "[shop_payment]",
@@ -41,13 +41,13 @@ namespace PRINELIN.Web.Admin.Config
                                       PageCount = 0
                                   };
             //执行页过程
-            Repeater1.DataSource = SqlHelper.ExecutePageProc(pageParamen).Tables[0];
+            Repeater1.DataSource = SqlHelper.ExecutePageProc(param).Tables[0];
             Repeater1.DataBind();
             //绑定页信息
-            Pager1.PageSize = pageParamen.PageSize;
+            Pager1.PageSize = param.PageSize;
             // RecordCount starts at 0 and is read only after ExecutePageProc, which has to set it
             // for the pager to count pages.
-            Pager1.RecordCount = pageParamen.RecordCount;
+            Pager1.RecordCount = param.RecordCount;
         }
     }
 }

@@ -113,8 +113,8 @@ namespace PRINELIN.Web.Admin.Config {
             string no = RequestHelper.FormString("operno");
             string depart = RequestHelper.FormString("depart");
             string remarks = RequestHelper.FormString("remarks");
-            byte islock2 = RequestHelper.FormByte("islock");
-            int x;
+            byte isLock = RequestHelper.FormByte("islock");
+            int adminId;
             using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
             using (SqlCommand cmd = new SqlCommand(String.Format(@"
                 IF EXISTS (SELECT 1 WHERE @id > 0)
@@ -143,14 +143,14 @@ namespace PRINELIN.Web.Admin.Config {
                 cmd.Parameters.AddWithValue("@number", no ?? "");
                 cmd.Parameters.AddWithValue("@department", depart ?? "");
                 cmd.Parameters.AddWithValue("@remarks", remarks ?? "");
-                cmd.Parameters.AddWithValue("@islock", islock2);
+                cmd.Parameters.AddWithValue("@islock", isLock);
                 conn.Open();
-                x = Convert.ToInt32(cmd.ExecuteScalar());
+                adminId = Convert.ToInt32(cmd.ExecuteScalar());
             }
 
-            if (x == -1)
+            if (adminId == -1)
                 Utils.ShowInfo("管理员信息已经存在！", 1, "about:blank");
-            else if (x == 0)
+            else if (adminId == 0)
                 Utils.ShowInfo("提交失败，请重试！", 1, "about:blank");
             else {
                 if (super == 0) {
@@ -158,8 +158,8 @@ namespace PRINELIN.Web.Admin.Config {
                     string[] ids = RequestHelper.FormString("auth", ',');
                     foreach (string item in ids)
                         sb.AppendFormat("IF EXISTS(SELECT 1 FROM [shop_admin_auth] WHERE [dele] = 0 AND [admin_id] = {0} AND [auth_id] = {1}) BEGIN SELECT -1; END ELSE BEGIN INSERT INTO [shop_admin_auth] ([admin_id], [auth_id]) VALUES ({0}, {1}); END;",
-                            x, Convert.ToInt32(item));
-                    sb.AppendFormat(@"UPDATE [dbo].[shop_admin_auth] SET [dele] = 1 WHERE [dele] = 0 AND [admin_id] = {0} AND NOT [auth_id] IN ({1})", x, String.Join(",", ids));
+                            adminId, Convert.ToInt32(item));
+                    sb.AppendFormat(@"UPDATE [dbo].[shop_admin_auth] SET [dele] = 1 WHERE [dele] = 0 AND [admin_id] = {0} AND NOT [auth_id] IN ({1})", adminId, String.Join(",", ids));
                     if (sb.Length != 0)
                         SqlHelper.ExecuteNonQuery(sb.ToString());
                 }

@@ -67,7 +67,7 @@ namespace PRINELIN.Web.Admin.FileManager
                         parent = Utils.GetConfigString("FilesPath") +
                             dir.Parent.FullName.Substring(Server.MapPath(Utils.GetConfigString("FilesPath")).Length).Replace("\\", "/");
                 }
-                // Actions run before xBind so the listing reflects the folder after the change;
+                // Actions run before BindFileList so the listing reflects the folder after the change;
                 // unknown actions are ignored.
                 string action = RequestHelper.FormString("action");
                 if (!string.IsNullOrEmpty(action))
@@ -85,7 +85,7 @@ namespace PRINELIN.Web.Admin.FileManager
                             break;
                     }
                 }
-                xBind(dir);
+                BindFileList(dir);
             }
         }
 
@@ -120,7 +120,7 @@ namespace PRINELIN.Web.Admin.FileManager
                     return;
                 }
 
-                // Only uploads outside the root and outside any "upload\" folder are saved as-is;
+                // Only uploads into a folder other than the root and not inside an "upload" folder are saved as-is;
                 // everything else goes to the dated upload folder with thumbnails.
                 if (pathReal.ToLower() != Utils.MapPath(Common.Config.FilesPath).ToLower()
                     && pathReal.ToLower().IndexOf("upload" + Path.DirectorySeparatorChar) == -1)
@@ -150,7 +150,7 @@ namespace PRINELIN.Web.Admin.FileManager
                         if (int.Parse(size[3]) == 0)
                         {
                             // Without a watermark the thumbnail goes straight to
-                            // "<width>\<name>.jpg".
+                            // "<width>/<name>.jpg".
                             Utils.ImageThumbnail(string.Format("{0}temp/{1}{2}", pathReal, fileName, ext),
                                 string.Format("{0}{1}/{2}.jpg", pathReal, size[0], fileName), int.Parse(size[0]), int.Parse(size[1]), size[2]);
                         }
@@ -246,7 +246,7 @@ namespace PRINELIN.Web.Admin.FileManager
             }
             else
             {
-                // Rejects slashes, colon, "*", "?", comma, quotes, angle brackets, "|" and
+                // Rejects "/", colon, "*", "?", comma, double quote, angle brackets, "|" and
                 // whitespace. A backslash is not in the set, so the root check after it still
                 // matters.
                 Regex r = new Regex(@"^[^/\:*\?,\"",\<\>|\s]+$");
@@ -275,7 +275,7 @@ namespace PRINELIN.Web.Admin.FileManager
             return target.StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
         }
 
-        private void xBind(DirectoryInfo currentDir)
+        private void BindFileList(DirectoryInfo currentDir)
         {
             dt = new DataTable();
             dt.Columns.Add(new DataColumn("Name", typeof(string)));

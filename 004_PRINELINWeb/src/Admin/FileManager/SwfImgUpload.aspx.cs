@@ -60,9 +60,6 @@ namespace PRINELIN.Web.Admin.FileManager
 
 
 
-                 string temppath = ppath;
-
-
                  //生成缩略图
                  string[] thumbnails = Utils.GetConfigString("ThumbSize").Split(new char[] { '|' });
 
@@ -79,11 +76,11 @@ namespace PRINELIN.Web.Admin.FileManager
                      if (Convert.ToInt32(t[3]) == 0)
                      {
                          //0不加水印
-                         Utils.ImageThumbnail(temppath + "temp/" + newFilename + extension, ppath + t[0] + "/" + newFilename + ".jpg", Convert.ToInt32(t[0]), Convert.ToInt32(t[1]), t[2]);
+                         Utils.ImageThumbnail(ppath + "temp/" + newFilename + extension, ppath + t[0] + "/" + newFilename + ".jpg", Convert.ToInt32(t[0]), Convert.ToInt32(t[1]), t[2]);
                      }
                      else {
                          //生成原图缩略图
-                         Utils.ImageThumbnail(temppath + "temp/" + newFilename + extension, temppath + "temp/" + newFilename +"_"+ t[0] + extension, Convert.ToInt32(t[0]), Convert.ToInt32(t[1]), t[2]);
+                         Utils.ImageThumbnail(ppath + "temp/" + newFilename + extension, ppath + "temp/" + newFilename +"_"+ t[0] + extension, Convert.ToInt32(t[0]), Convert.ToInt32(t[1]), t[2]);
 
 
                     
@@ -91,14 +88,14 @@ namespace PRINELIN.Web.Admin.FileManager
                          if (Convert.ToInt32(t[3]) == 1)
                          {
                              //文字
-                             Utils.ImageAddWater(temppath + "temp/" + newFilename + "_" + t[0] + extension, ppath + t[0] + "/" + newFilename + ".jpg", 4, Utils.GetConfigString("WaterText"), 80, "Verdana", 12);
+                             Utils.ImageAddWater(ppath + "temp/" + newFilename + "_" + t[0] + extension, ppath + t[0] + "/" + newFilename + ".jpg", 4, Utils.GetConfigString("WaterText"), 80, "Verdana", 12);
                          }
                          else {
                              //图片
-                             Utils.ImageAddWater(temppath + "temp/" + newFilename + "_" + t[0] + extension, ppath + t[0] + "/" + newFilename + ".jpg", 4, Utils.GetConfigString("WaterPath"), 80, 80);
+                             Utils.ImageAddWater(ppath + "temp/" + newFilename + "_" + t[0] + extension, ppath + t[0] + "/" + newFilename + ".jpg", 4, Utils.GetConfigString("WaterPath"), 80, 80);
                          }
                          //删除原图缩略图
-                         Utils.FileDelete(temppath + "temp/" + newFilename + "_" + t[0] + extension, false);
+                         Utils.FileDelete(ppath + "temp/" + newFilename + "_" + t[0] + extension, false);
 
 
                      }

@@ -62,7 +62,7 @@ namespace PRINELIN.Web.Admin.Member
         private static void Save(int groupId)
         {
             string name = RequestHelper.FormString("name");
-            int num = RequestHelper.FormInt("discount");
+            int discount = RequestHelper.FormInt("discount");
             int score = RequestHelper.FormInt("score");
             byte def = RequestHelper.FormByte("isdef");
 
@@ -71,13 +71,13 @@ namespace PRINELIN.Web.Admin.Member
                 Utils.ShowInfo("用户分组名称不能为空！", 1, "about:blank");
             }
             // The accepted discount is 1 to 10 inclusive, checked before scaling.
-            if (num < 1 || num > 10)
+            if (discount < 1 || discount > 10)
             {
                 Utils.ShowInfo("折扣请填写1-10以内数字！", 1, "about:blank");
             }
 
             // This scales to the stored form: an entry of 8 is saved as 80.
-            num *= 10;
+            discount *= 10;
             using (SqlConnection conn = new SqlConnection(SqlHelper.ConnectionString))
             {
                 if (conn.State != ConnectionState.Open)
@@ -86,7 +86,7 @@ namespace PRINELIN.Web.Admin.Member
                 // A groupId of 0 or more updates the live row and selects the id. Otherwise an insert
                 // runs unless a live group already has this name, in which case -1 is selected.
                 // Name clashes are checked only on insert.
-                int result = Convert.ToInt32(SqlHelper.ExecuteScalar(conn, CommandType.Text, string.Format(@"IF EXISTS (SELECT 1 WHERE {0} > -1) BEGIN UPDATE [dbo].[shop_user_group] SET [name] = @name, [discount] = {1}, [score] = {2}, [isdef] = {3} WHERE [dele] = 0 AND [id] = {0}; SELECT {0}; END ELSE BEGIN IF EXISTS (SELECT 1 FROM [dbo].[shop_user_group] WHERE [dele] = 0 AND [name] = @name) BEGIN SELECT -1; END ELSE BEGIN INSERT INTO [dbo].[shop_user_group] ([name], [discount], [score], [isdef]) VALUES (@name, {1}, {2}, {3}); SELECT @@IDENTITY; SELECT @@IDENTITY; END END", groupId, num, score, def), new SqlParameter("@name", name ?? string.Empty)));
+                int result = Convert.ToInt32(SqlHelper.ExecuteScalar(conn, CommandType.Text, string.Format(@"IF EXISTS (SELECT 1 WHERE {0} > -1) BEGIN UPDATE [dbo].[shop_user_group] SET [name] = @name, [discount] = {1}, [score] = {2}, [isdef] = {3} WHERE [dele] = 0 AND [id] = {0}; SELECT {0}; END ELSE BEGIN IF EXISTS (SELECT 1 FROM [dbo].[shop_user_group] WHERE [dele] = 0 AND [name] = @name) BEGIN SELECT -1; END ELSE BEGIN INSERT INTO [dbo].[shop_user_group] ([name], [discount], [score], [isdef]) VALUES (@name, {1}, {2}, {3}); SELECT @@IDENTITY; SELECT @@IDENTITY; END END", groupId, discount, score, def), new SqlParameter("@name", name ?? string.Empty)));
                 if (result == -1)
                 {
                     Utils.ShowInfo("用户分组“" + name + "”已经存在！", 1, "about:blank");

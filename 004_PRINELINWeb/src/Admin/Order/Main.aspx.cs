@@ -29,7 +29,7 @@ namespace PRINELIN.Web.Admin.Order
                     Fields =
                         "o.[id], o.[ispay], o.[state], o.[user_id], o.[no], o.[total], o.[datetime], o.[delivery_id], oa.[name], d.[express_id], d.[payment_id], d.[name] delivery, u.[mobile]",
                     Condition =
-                        string.Format("{0}.[dele] = 0", "o"),
+                        "o.[dele] = 0",
                     OrderBy =
                         "o.[datetime] DESC",
                     PageSize = PageSize,

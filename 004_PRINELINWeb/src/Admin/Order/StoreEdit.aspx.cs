@@ -91,23 +91,23 @@ namespace PRINELIN.Web.Admin.Order
             // A new warehouse has nothing to load into the form.
             if (Id == 0) return;
 
-            using (var ds = SqlHelper.ExecuteDataTable(@"SELECT [alias], [name], [address], [zip], [mobile], [phone], [remarks], [isdef] FROM [dbo].[shop_store] WHERE [dele] = 0 AND [id] = " + Id))
+            using (var dt = SqlHelper.ExecuteDataTable(@"SELECT [alias], [name], [address], [zip], [mobile], [phone], [remarks], [isdef] FROM [dbo].[shop_store] WHERE [dele] = 0 AND [id] = " + Id))
             {
                 // An id matching no live row sends the user back to the warehouse list.
-                if (ds.Rows.Count == 0)
+                if (dt.Rows.Count == 0)
                 {
                     Utils.ShowInfo("参数错误！", 1, "Store.aspx");
                 }
 
-                alias.Value = ds.Rows[0]["alias"].ToString();
-                name.Value = ds.Rows[0]["name"].ToString();
-                address.Value = ds.Rows[0]["address"].ToString();
-                zip.Value = ds.Rows[0]["zip"].ToString();
-                mobile.Value = ds.Rows[0]["mobile"].ToString();
-                phone.Value = ds.Rows[0]["phone"].ToString();
-                remarks.Value = ds.Rows[0]["remarks"].ToString();
+                alias.Value = dt.Rows[0]["alias"].ToString();
+                name.Value = dt.Rows[0]["name"].ToString();
+                address.Value = dt.Rows[0]["address"].ToString();
+                zip.Value = dt.Rows[0]["zip"].ToString();
+                mobile.Value = dt.Rows[0]["mobile"].ToString();
+                phone.Value = dt.Rows[0]["phone"].ToString();
+                remarks.Value = dt.Rows[0]["remarks"].ToString();
                 // The checkbox is ticked only when the stored isdef is exactly 1.
-                isdef.Checked = Convert.ToInt32(ds.Rows[0]["isdef"]) == 1;
+                isdef.Checked = Convert.ToInt32(dt.Rows[0]["isdef"]) == 1;
             }
         }
     }

@@ -24,11 +24,11 @@ namespace PRINELIN.Web.Admin.Page
         /// <summary>
         /// The indent: one step for each folder level.
         /// </summary>
-        private string _s = "";
+        private string _indent = "";
 
         /// <summary>
-        /// Rebuilds every template listed in the table and returns an HTML outline of their folders
-        /// and .htm files.
+        /// Rebuilds every template listed in the table and puts an HTML outline of their folders
+        /// and .htm files into Result.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -55,35 +55,34 @@ namespace PRINELIN.Web.Admin.Page
             var ds = Directory.GetDirectories(dirName);
             foreach (string d in ds)
             {
-                _s += "&nbsp;&nbsp;";
+                _indent += "&nbsp;&nbsp;";
                 // Each folder prints at the current indent, then its files, then its subfolders,
                 // depth first.
-                b.AppendFormat("{1}{0}<br />", GetDirName(d), _s);
-                b.Append(GetFileList(d, _s));
+                b.AppendFormat("{1}{0}<br />", GetDirName(d), _indent);
+                b.Append(GetFileList(d, _indent));
                 b.Append(GetDirList(d));
-                _s = _s.Substring(12);
+                _indent = _indent.Substring(12);
             }
             return b.ToString();
         }
-        private string GetFileList(string dirPath, string split)
+        private string GetFileList(string dirPath, string indent)
         {
             var b = new StringBuilder();
             var fs = Directory.GetFiles(dirPath, "*.htm").Select(t => new FileInfo(t));
             foreach (var f in fs)
             {
-                b.AppendFormat("{1}&nbsp;&nbsp;{0}<br />", f.Name, split);
+                b.AppendFormat("{1}&nbsp;&nbsp;{0}<br />", f.Name, indent);
                 // Files starting with an underscore are listed but not built.
                 if (f.Name.StartsWith("_")) continue;
                 // Files in subfolders are built once with their folder name and once again without
                 // it.
-                if (split != "")
+                if (indent != "")
                 {
                     _pageTemplate.GetTemplate(PRINELIN.Common.Config.SitePath, _templateName, Utils.FileName(f.Name), GetDirName(dirPath), 1, _templateId);
                 }
                 _pageTemplate.GetTemplate(PRINELIN.Common.Config.SitePath, _templateName, Utils.FileName(f.Name), 1, _templateId);
             }
-            var s = b.ToString();
-            return s;
+            return b.ToString();
         }
 
         private static string GetDirName(string dirPath)

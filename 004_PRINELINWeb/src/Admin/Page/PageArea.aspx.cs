@@ -12,7 +12,7 @@ using PRINELIN.Common.Enum;
 namespace PRINELIN.Web.Admin.Page
 {
     /// <summary>
-    /// 页面元素分配测览页
+    /// 页面元素分配浏览页
     /// </summary>
     public class PageArea : BaseAdminPage
     {
@@ -56,7 +56,6 @@ namespace PRINELIN.Web.Admin.Page
             // content items.
             List<page_area> areas = MsSql.PageAreas(pageName, mId);
             StringBuilder stringBuilder = new StringBuilder();
-            page_areaitem item;
 
             foreach (var area in areas)
             {
@@ -66,9 +65,8 @@ namespace PRINELIN.Web.Admin.Page
                                            area.id, area.name, area.sort);
                 //区域标题与内容
                 stringBuilder.Append("<div class=\"xin04\">【");
-                foreach (var titleItem in area.title_items)
+                foreach (var item in area.title_items)
                 {
-                    item = titleItem;
                     stringBuilder.AppendFormat("<a href=\"javascript:;\" id=\"{0}\" title=\"点击编辑标题条目&#13;排序：{1}\" onclick=\"eitem(this)\"",
                                               item.id, item.sort);
                     // These flags take effect only when equal to 1. Any other value counts as off.
@@ -100,9 +98,8 @@ namespace PRINELIN.Web.Admin.Page
                 stringBuilder.Append("[<a href=\"javascript:;\" onclick=\"aitem(this)\" title=\"添加标题条目\">添</a>]】</div>\r\n");
                 //内容
                 stringBuilder.Append("<p>");
-                foreach (var contentItem in area.content_items)
+                foreach (var item in area.content_items)
                 {
-                    item = contentItem;
                     stringBuilder.AppendFormat("<a href=\"javascript:;\" id=\"{0}\" onclick=\"eitem(this)\"", item.id);
                     if (item.isred == 1)
                     {

@@ -31,24 +31,24 @@ namespace PRINELIN.Web.Admin.Promote
         {
             // The id list is split on commas; any id that converts to 0 stops the whole delete
             // with "-1".
-            var id = RequestHelper.QueryString("id", ',');
-            if (id.Any(t => Convert.ToInt32(t) == 0))
+            var ids = RequestHelper.QueryString("id", ',');
+            if (ids.Any(t => Convert.ToInt32(t) == 0))
             {
                 Response.Write("-1");
                 return;
             }
             // Writes the number of affected rows back to the caller.
-            Response.Write(SqlHelper.ExecuteNonQuery(GenSql.SqlDelete("[shop_gift]", id)));
+            Response.Write(SqlHelper.ExecuteNonQuery(GenSql.SqlDelete("[shop_gift]", ids)));
         }
         private void EventDelete()
         {
-            var id = RequestHelper.QueryString("id", ',');
-            if (id.Any(t => Convert.ToInt32(t) == 0))
+            var ids = RequestHelper.QueryString("id", ',');
+            if (ids.Any(t => Convert.ToInt32(t) == 0))
             {
                 Response.Write("-1");
                 return;
             }
-            Response.Write(SqlHelper.ExecuteNonQuery(GenSql.SqlDelete("[shop_promote]", id)));
+            Response.Write(SqlHelper.ExecuteNonQuery(GenSql.SqlDelete("[shop_promote]", ids)));
         }
     }
 }
