@@ -132,7 +132,7 @@ namespace PRINELIN.Tests
         public void Article_categories_and_articles_are_listed_created_and_edited()
         {
             string cname = "acat" + U;
-            Assert.Contains("ArticleCategory.aspx", ShopSite.Submit(_admin, "/Admin/Shop/ArticleCategoryAdd.aspx", "name", cname, "sort", "1"));
+            Assert.Contains("parent.location.href=\"ArticleCategory.aspx\"", ShopSite.Submit(_admin, "/Admin/Shop/ArticleCategoryAdd.aspx", "name", cname, "sort", "1"));
             int cid = _site.Id("SELECT [id] FROM [shop_article_category] WHERE [dele] = 0 AND [name] = @p0", cname);
             Assert.Contains("ArticleCategoryAdd.aspx?id=" + cid, Get("/Admin/Shop/ArticleCategory.aspx"));
             ShopSite.Submit(_admin, "/Admin/Shop/ArticleCategoryAdd.aspx?id=" + cid, "name", cname, "sort", "5");

@@ -69,7 +69,7 @@ namespace PRINELIN.Web.Admin.Shop
                 {
                     Utils.ShowInfo("文章分类“" + name + "”已经存在！", (int)InfoType.Fail, "about:blank");
                 }
-                Utils.ShowInfo("", (int)InfoType.Fail, "ArticleCategory.aspx");
+                Utils.ShowInfo("", (int)InfoType.Success, "ArticleCategory.aspx");
             }
         }
     }
